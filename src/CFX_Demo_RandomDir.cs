@@ -1,0 +1,16 @@
+using System;
+using UnityEngine;
+
+/// <summary>
+/// Each axis is drawn independently from [min, max]. The defaults vary the Y rotation only.
+/// </summary>
+public class CFX_Demo_RandomDir : MonoBehaviour
+{
+    public Vector3 min = new Vector3(0,0,0);
+    public Vector3 max = new Vector3(0,360,0);
+ 
+    void Awake()
+    {
+        transform.eulerAngles = new Vector3(UnityEngine.Random.Range(min.x, max.x), UnityEngine.Random.Range(min.y, max.y), UnityEngine.Random.Range(min.z, max.z));
+    }
+}

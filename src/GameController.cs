@@ -1,0 +1,163 @@
+using UnityEngine;
+
+public class GameController : MonoBehaviour
+{
+    public static GameController Instance;
+    public HUDBombs UIBombs;
+    public HUDRockets UIWeapons;
+
+    [SerializeField]
+    private GameObject[] UIprestart, UIgame;
+    [SerializeField]
+    private GameObject pauseScr, hudScr;
+
+    [SerializeField]
+    private Water _water;
+    [SerializeField]
+    private GameObject Level;
+    public GameState State = GameState.PRESTART;
+    public bool inTheGame = false;
+
+    void OnDestroy()
+    {
+        Instance = null;
+    }
+
+    void Awake()
+    {
+        inTheGame = false;
+        _water.m_TextureSize = 256;
+        Instance = this;
+        ResetValues();
+
+        // Both ship grids are set to the same water height as mines.
+        MyOwnUnity.SetPos(GameObject.Find("ShipsGrid").transform, null, 0.7447718f, null);
+        MyOwnUnity.SetPos(GameObject.Find("LinkorGrid").transform, null, 0.7447718f, null);
+    }
+
+    void Start()
+    {
+        if (State == GameState.PRESTART)
+        {
+            Camera.main.orthographic = false;
+            OnStart();
+            Spawner spawner = GetComponent<Spawner>();
+        }
+        else
+        {
+            Camera.main.SendMessage("Prestart", enabled);
+        }
+    }
+
+    private void UpdateState()
+    {
+        // Ships and the game UI are enabled only while State is PRESTART.
+        bool isRunning = (State == GameState.PRESTART);
+
+        for (int i = 0; i < GameObject.FindGameObjectsWithTag("Ship").Length; i++)
+        {
+            GameObject contrl = GameObject.FindGameObjectsWithTag("Ship")[i];
+            contrl.GetComponent<ShipBehaviour>().enabled = isRunning;
+        }
+
+        if (UIprestart.Length > 0 && UIgame.Length > 0)
+        {
+            SetActiveArray(isRunning ? UIprestart : UIgame, false);
+            SetActiveArray(isRunning ? UIgame : UIprestart, true);
+        }
+    }
+
+
+    private void ResetValues()
+    {
+        Game.ShipsList.Clear();
+
+        Game.RedFlagCarrier = null;
+        Game.BlueFlagCarrier = null;
+
+        Game.RedFlagsCounter = 0;
+        Game.BlueFlagsCounter = 0;
+
+        Game.isBigShips = false;
+
+        inTheGame = false;
+    }
+
+    private void PauseClicked()
+    {
+        hudScr.SetActive(false);
+        pauseScr.SetActive(true);
+
+        Time.timeScale = 0;
+        AudioListener.volume = 0;
+    }
+
+    private void ResumeClicked()
+    {
+        pauseScr.SetActive(false);
+        hudScr.SetActive(true);
+
+        Time.timeScale = 1;
+        AudioListener.volume = 1;
+    }
+
+    private void OnStart()
+    {
+        // This returns at once when State is PRESTART, the only state in which Start calls it.
+        if (State == GameState.PRESTART)
+        {
+            return;
+        }
+        State = GameState.GAME;
+        UpdateState();
+        Camera.main.SendMessage("Prestart", !enabled);
+        if(Game.gameMode == 2)
+        {
+            t = GameSettingsController.Config.SURV_TimeInSec;
+            // Survival mode counts down once a second, starting 0.5 seconds in.
+            InvokeRepeating("Timer", 0.5f, 1);
+        }
+    }
+
+    int t = -1;
+    void Timer()
+    {
+        if (HUDFlags.Instance == null) return;
+        t--;
+        // t=75 shows "1:15", but 65 shows "1:5" because seconds are not zero-padded.
+        int tmp = t / 60;
+        int tmp2 = t % 60;
+        string s = string.Format("{0}:{1}", tmp, tmp2);
+        HUDFlags.Instance.UpdateCounter(s);
+        if (t <= 0)
+        {
+            InvokeDelayedEnd();
+        }
+    }
+
+    void DelayedEnd()
+    {
+        UIResultScr.I.Show();
+    }
+
+    public void InvokeDelayedEnd()
+    {
+        // Guards against playing the fanfare twice when several callers end the match.
+        if (IsInvoking("DelayedEnd"))
+            return;
+
+        Sound.Play("Fanfare");
+        CancelInvoke("Timer");
+
+        Invoke("DelayedEnd", 1);
+    }
+
+    void SetActiveArray(GameObject[] GOs, bool flag)
+    {
+        for (int i = 0; i < GOs.Length; i++)
+        {
+            GameObject GO = GOs[i];
+            GO.SetActive(flag);
+        }
+    }
+}

@@ -1,0 +1,37 @@
+using UnityEngine;
+
+public class MissileTriggerDetected : WeaponTriggerDetected
+{
+
+    void Awake()
+    {
+        base.Awake();
+    }
+
+    protected override void DoEnter(Collider col)
+    {
+        // Keeps the first locked target; other ships entering are ignored until it leaves.
+        if(current_target != null){
+            return;
+        }
+
+        if (col.CompareTag("Ship") && col.GetComponent<ShipBehaviour>() 
+            && col.GetComponent<ShipBehaviour>().team == opositTeam)
+        {
+            current_target = col.transform;
+            missile_logic.GetTarget(current_target);
+        }  
+    }
+
+    protected override void DoExit(Collider col)
+    {
+        if (col.CompareTag("Ship") && col.GetComponent<ShipBehaviour>()
+            && col.GetComponent<ShipBehaviour>().team == opositTeam)
+        {
+            // Any enemy ship leaving clears the lock, even one other than the locked target.
+            current_target = null;
+            missile_logic.GetTarget(current_target);
+        }
+    }
+
+}

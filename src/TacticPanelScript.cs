@@ -1,0 +1,45 @@
+using UnityEngine;
+
+public class TacticPanelScript : MonoBehaviour {
+	
+	[SerializeField]
+	private GameObject SelectionGame;
+	
+	[SerializeField]
+	private GameObject Shop;
+	
+	[SerializeField]
+	private GameObject BackFromSelection;
+
+	private void BackButtonClicked()
+	{
+		this.gameObject.SetActive(false);
+		SelectionGame.SetActive(true);
+		Invoke("EnableButton", 0.4f);
+	}
+
+	private void EnableButton()
+	{
+		HelpFuncClacc.DisableButton(BackFromSelection, false);
+	}
+	
+	private void ShopButtonClicked()
+    {
+		this.gameObject.SetActive(false);
+		Shop.SetActive(true);
+    }
+
+    private void StartClicked()
+    {
+        Debug.Log("Start");
+    }
+
+	
+	void Start () {
+	
+	}
+	
+	void Update () {
+	
+	}
+}

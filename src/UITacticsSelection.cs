@@ -1,0 +1,175 @@
+using UnityEngine;
+
+/// <summary>
+/// Tactic picker for one slot. The choice is stored under "uitactics_slot" plus slotID, with Random
+/// as the default.
+/// </summary>
+public class UITacticsSelection : MonoBehaviour
+{
+	const float t = 0.25f;
+
+	[SerializeField]
+	GameObject FakeList;
+
+	public UITactics Label;
+
+	[SerializeField]
+	int slotID;
+
+	[SerializeField]
+	Button life_button;
+
+	void Awake()
+	{
+		// Subscribed here and removed in OnDestroy, so no event reaches a destroyed picker.
+		UIControllerScript.OnGameModeUpdate += OnGameModeUpdate;
+	}
+
+	void Start()
+	{
+		UIControllerScript.instance.SaveSlots();
+	}
+
+	void OnDestroy()
+	{
+		UIControllerScript.OnGameModeUpdate -= OnGameModeUpdate;
+	}
+
+	/// <summary>
+	/// Mode 1 forces Attack and locks the picker. Mode 2 disables only the Attack option, and a
+	/// saved Attack is not applied, so the label keeps its current text.
+	/// </summary>
+	void OnGameModeUpdate()
+	{
+		if (Game.gameMode == 1)
+		{
+			Label.StartSet("Attack");
+			GetComponent<BoxCollider>().enabled = false;
+			GetComponent<Button>().enabled = false;
+			GetComponent<exSprite>().color = Color.gray;
+		}
+		else if (Game.gameMode == 2)
+		{
+			GameObject Icon = transform.FindChild("Icons").FindChild("Attack").gameObject;
+			GameObject tacticsAI = transform.FindChild("TacticsList").FindChild("Attack").gameObject;
+
+			Debug.Log(Icon + " | " + tacticsAI);
+
+			if (Icon && tacticsAI)
+			{
+				Icon.GetComponent<exSprite>().color = Color.gray;
+				tacticsAI.GetComponent<exSpriteFont>().topColor = tacticsAI.GetComponent<exSpriteFont>().botColor = Color.gray;
+				tacticsAI.GetComponent<Button>().enabled = false;
+				tacticsAI.GetComponent<BoxCollider>().enabled = false;
+				if (RestoreValue() != "Attack")
+				{
+					Label.StartSet(RestoreValue());
+				}
+			}
+		}
+		else
+		{
+			Label.StartSet(RestoreValue());
+		}
+	}
+	#region Events
+	void OnClick()
+	{
+		collider.enabled = false;
+		ShowFakeList();
+	}
+
+	void KeepValue(string value)
+	{
+		PlayerPrefs.SetString("uitactics_slot" + slotID, value);
+	}
+
+	string RestoreValue()
+	{
+		return PlayerPrefs.GetString("uitactics_slot" + slotID, "Random");
+	}
+
+	void Custom()
+	{
+		Label.Set("Random");
+		HideFakeList();
+		KeepValue("Random");
+	}
+
+	void Attack()
+	{
+		Label.Set("Attack");
+		HideFakeList();
+		KeepValue("Attack");
+	}
+
+	void FollowMe()
+	{
+		Label.Set("Follow");
+		HideFakeList();
+		KeepValue("Follow");
+	}
+
+	void Defense()
+	{
+		Label.Set("Defense");
+		HideFakeList();
+		KeepValue("Defense");
+	}
+
+	void ShowFakeList()
+	{
+		// Option colliders turn on after t seconds, so the opening click cannot land on an option.
+		Invoke("EnableColliders", t);
+
+		FakeList.SetActive(true);
+		Debug.Log("Open");
+		life_button.disable = true;
+	}
+
+	void ForInvoke()
+	{
+		life_button.disable = false;
+	}
+	void HideFakeList()
+	{
+		SetColliders(false);
+
+		FakeList.SetActive(false);
+		// The picker's own collider returns after t seconds, and the life button unlocks after 0.4
+		// seconds.
+		Invoke("EnableCollider", t);
+
+		Debug.Log("Close");
+		
+		Sound.Play("TacticsSelectedSound");
+
+		Invoke("ForInvoke", 0.4f);
+	}
+
+	void EnableCollider()
+	{
+		collider.enabled = true;
+	}
+
+	void EnableColliders()
+	{
+		SetColliders(true);
+	}
+
+	void SetColliders(bool enabled)
+	{
+		for (int i = 0; i < FakeList.transform.childCount; i++)
+		{
+			Transform CurTransform = FakeList.transform.GetChild(i);
+			// In mode 2 the Attack option keeps its collider state, so it stays disabled.
+			if (!(CurTransform.name.ToLower() == "attack" && (Game.gameMode == 2)) ) 
+			{
+				CurTransform.collider.enabled = enabled;
+			}
+		}
+	}
+
+
+	#endregion
+}
