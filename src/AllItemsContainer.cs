@@ -73,10 +73,10 @@ public class AllItemsContainer : MonoBehaviour
     public void InitWeaponInTheBagCountDictionary()
     {
         weaponInTheBagCountDictionary = new Dictionary<WeaponTypeEnum, int>(){
-            {WeaponTypeEnum.HomingMissiles, GameSettingsController.Config.myRockets},
-            {WeaponTypeEnum.Freezing, GameSettingsController.Config.myIceCube},
+            {WeaponTypeEnum.Missile, GameSettingsController.Config.myRockets},
+            {WeaponTypeEnum.IceCube, GameSettingsController.Config.myIceCube},
             {WeaponTypeEnum.Nitro, GameSettingsController.Config.myNitro},
-            {WeaponTypeEnum.PenetrativeTorpedo, GameSettingsController.Config.myTorpedo}
+            {WeaponTypeEnum.SuperTorpedo, GameSettingsController.Config.myTorpedo}
         };
     }
 
@@ -176,9 +176,9 @@ public class AllItemsContainer : MonoBehaviour
     public void InitWeaponShopCostDictionary()
     {
         weaponShopCostDictionary = new Dictionary<WeaponTypeEnum, int>(){
-            {WeaponTypeEnum.HomingMissiles, GameSettingsController.Config.homingMissilesCost},
-            {WeaponTypeEnum.PenetrativeTorpedo, GameSettingsController.Config.PenetrativeTorpedoCost},
-            {WeaponTypeEnum.Freezing, GameSettingsController.Config.FreezingCost},
+            {WeaponTypeEnum.Missile, GameSettingsController.Config.homingMissilesCost},
+            {WeaponTypeEnum.SuperTorpedo, GameSettingsController.Config.PenetrativeTorpedoCost},
+            {WeaponTypeEnum.IceCube, GameSettingsController.Config.FreezingCost},
             {WeaponTypeEnum.Nitro, GameSettingsController.Config.NitroCost}
         };
     }
@@ -189,9 +189,9 @@ public class AllItemsContainer : MonoBehaviour
     public void InitWeaponShopDescriptionDictionary()
     {
         weaponShopDescriptionDictionary = new Dictionary<WeaponTypeEnum, string>(){
-            {WeaponTypeEnum.HomingMissiles, "自动瞄准导弹会追踪最近的敌人。仅限水面舰艇。"},
-            {WeaponTypeEnum.PenetrativeTorpedo, "穿透众多敌人。仅限潜水艇。"},
-            {WeaponTypeEnum.Freezing, "冰冻敌人，持续10秒。"},
+            {WeaponTypeEnum.Missile, "自动瞄准导弹会追踪最近的敌人。仅限水面舰艇。"},
+            {WeaponTypeEnum.SuperTorpedo, "穿透众多敌人。仅限潜水艇。"},
+            {WeaponTypeEnum.IceCube, "冰冻敌人，持续10秒。"},
             {WeaponTypeEnum.Nitro, "让你的速度提高10秒钟。"}
         };
     }

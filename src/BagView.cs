@@ -79,11 +79,11 @@ public class BagView : MonoBehaviour {
     void ShowAllShipConfigParameters()
     {
         for (int i = 0; i < GameObjectSingleTon.Instance.SmallShipConfigView.Length; i++)
-            GameObjectSingleTon.Instance.SmallShipConfigView[i].text = AllItemsContainer.instance.shipViewConfigDictionary[ShipType.SMALL][i].ToString();
+            GameObjectSingleTon.Instance.SmallShipConfigView[i].text = AllItemsContainer.instance.shipViewConfigDictionary[ShipType.Small][i].ToString();
         for (int i = 0; i < GameObjectSingleTon.Instance.MiddleShipConfigView.Length; i++)
-            GameObjectSingleTon.Instance.MiddleShipConfigView[i].text = AllItemsContainer.instance.shipViewConfigDictionary[ShipType.MIDDLE][i].ToString();
+            GameObjectSingleTon.Instance.MiddleShipConfigView[i].text = AllItemsContainer.instance.shipViewConfigDictionary[ShipType.Middle][i].ToString();
         for (int i = 0; i < GameObjectSingleTon.Instance.BigShipConfigView.Length; i++)
-            GameObjectSingleTon.Instance.BigShipConfigView[i].text = AllItemsContainer.instance.shipViewConfigDictionary[ShipType.BIG][i].ToString();
+            GameObjectSingleTon.Instance.BigShipConfigView[i].text = AllItemsContainer.instance.shipViewConfigDictionary[ShipType.Big][i].ToString();
     }
 
     /// <summary>
@@ -93,49 +93,49 @@ public class BagView : MonoBehaviour {
     /// </summary>
     void ShowAllShipState()
     {
-        GameObjectSingleTon.Instance.SmallShipBuyButton.SetActive(!AllItemsContainer.instance.shipShopStateDictionary[ShipType.SMALL]);
-        GameObjectSingleTon.Instance.MiddleShipBuyButton.SetActive(!AllItemsContainer.instance.shipShopStateDictionary[ShipType.MIDDLE]);
-        GameObjectSingleTon.Instance.BigShipBuyButton.SetActive(!AllItemsContainer.instance.shipShopStateDictionary[ShipType.BIG]);
+        GameObjectSingleTon.Instance.SmallShipBuyButton.SetActive(!AllItemsContainer.instance.shipShopStateDictionary[ShipType.Small]);
+        GameObjectSingleTon.Instance.MiddleShipBuyButton.SetActive(!AllItemsContainer.instance.shipShopStateDictionary[ShipType.Middle]);
+        GameObjectSingleTon.Instance.BigShipBuyButton.SetActive(!AllItemsContainer.instance.shipShopStateDictionary[ShipType.Big]);
 
-        GameObjectSingleTon.Instance.SmallShipSelectionButtons.SetActive(AllItemsContainer.instance.shipShopStateDictionary[ShipType.SMALL]);
-        GameObjectSingleTon.Instance.MiddleShipSelectionButtons.SetActive(AllItemsContainer.instance.shipShopStateDictionary[ShipType.MIDDLE]);
-        GameObjectSingleTon.Instance.BigShipSelectionButtons.SetActive(AllItemsContainer.instance.shipShopStateDictionary[ShipType.BIG]);
+        GameObjectSingleTon.Instance.SmallShipSelectionButtons.SetActive(AllItemsContainer.instance.shipShopStateDictionary[ShipType.Small]);
+        GameObjectSingleTon.Instance.MiddleShipSelectionButtons.SetActive(AllItemsContainer.instance.shipShopStateDictionary[ShipType.Middle]);
+        GameObjectSingleTon.Instance.BigShipSelectionButtons.SetActive(AllItemsContainer.instance.shipShopStateDictionary[ShipType.Big]);
 
         slotSelector.CheckShipBagState();
     }
 
     void ShowPriceAllShips()
     {
-        GameObjectSingleTon.Instance.SmallShipCostView.text = AllItemsContainer.instance.shipShopCostDictionary[ShipType.SMALL].ToString();
-        GameObjectSingleTon.Instance.MiddleShipCostView.text = AllItemsContainer.instance.shipShopCostDictionary[ShipType.MIDDLE].ToString();
-        GameObjectSingleTon.Instance.BigShipCostView.text = AllItemsContainer.instance.shipShopCostDictionary[ShipType.BIG].ToString();
+        GameObjectSingleTon.Instance.SmallShipCostView.text = AllItemsContainer.instance.shipShopCostDictionary[ShipType.Small].ToString();
+        GameObjectSingleTon.Instance.MiddleShipCostView.text = AllItemsContainer.instance.shipShopCostDictionary[ShipType.Middle].ToString();
+        GameObjectSingleTon.Instance.BigShipCostView.text = AllItemsContainer.instance.shipShopCostDictionary[ShipType.Big].ToString();
     }
 
     /// <summary>
-    /// The slot order is fixed: 0 BLUE, 1 RIFLE, 2 RED, 3 SHOTGUN. Every key must be in the
-    /// dictionary, or the lookup throws.
+    /// The slot order is the shop's: 0 Missile, 1 Nitro, 2 SuperTorpedo, 3 IceCube. Every key must
+    /// be in the dictionary, or the lookup throws.
     /// </summary>
     void ShowAllWeaponCountText()
     {
-        GameObjectSingleTon.Instance.weaponInTheBagViewCount[0].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.BLUE].ToString();
-        GameObjectSingleTon.Instance.weaponInTheBagViewCount[1].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.RIFLE].ToString();
-        GameObjectSingleTon.Instance.weaponInTheBagViewCount[2].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.RED].ToString();
-        GameObjectSingleTon.Instance.weaponInTheBagViewCount[3].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.SHOTGUN].ToString();
+        GameObjectSingleTon.Instance.weaponInTheBagViewCount[0].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.Missile].ToString();
+        GameObjectSingleTon.Instance.weaponInTheBagViewCount[1].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.Nitro].ToString();
+        GameObjectSingleTon.Instance.weaponInTheBagViewCount[2].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.SuperTorpedo].ToString();
+        GameObjectSingleTon.Instance.weaponInTheBagViewCount[3].text = AllItemsContainer.instance.weaponInTheBagCountDictionary[WeaponTypeEnum.IceCube].ToString();
     }
     /// <summary>
-    /// Slots 0 to 7 map to these upgrade keys in this exact order. The array must hold at least 8
-    /// entries.
+    /// Slots 0 to 7 are the upgrades in their enum order, LightArmor to StableTurbine. The array must
+    /// hold at least 8 entries.
     /// </summary>
     void ShowAllUpgradeCountText()
     {
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[0].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.HEAD].ToString();
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[1].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.HEALTH].ToString();
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[2].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.HELMET].ToString();
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[3].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.MAIN].ToString();
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[4].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.PLASMA].ToString();
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[5].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.RIFLE].ToString();
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[6].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.SPIDER].ToString();
-        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[7].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.WAR].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[0].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.LightArmor].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[1].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.GunPump].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[2].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.ShellAccelerator].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[3].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.LightTurbine].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[4].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.MineSwepper].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[5].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.StableHeavyArmor].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[6].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.StableLightArmor].ToString();
+        GameObjectSingleTon.Instance.upgradeInTheBagVievCount[7].text = AllItemsContainer.instance.upgradeInTheBagCountDictionary[UpgradeTypeEnum.StableTurbine].ToString();
     }
 
     void ShowLifeCountText()

@@ -176,7 +176,7 @@ public class FlagParent : MonoBehaviour
     /// D1_A3 yields BaseDefense for slots 1 to 3 and CaptureEnemy for 4. D3_A1 gives two of each.
     /// D2_A2 gives BaseDefense only for slot 1. Other slots and tactics default to BaseDefense.
     /// </summary>
-    private AIType GetAIType(AITactics tact, int i)
+    internal static AIType GetAIType(AITactics tact, int i)
     {
         AIType k = AIType.BaseDefense;
         

@@ -6,10 +6,10 @@ using UnityEngine.EventSystems;
 public class ItemsInShopButtonsEventer : MonoBehaviour
 {
 	
-	[SerializeField] private Button lifeButton;
-	[SerializeField] private Button[] itemButtons;
-	[SerializeField] private Button[] equipWeaponButtons;
-	[SerializeField] private Button equipLifeButton;
+	[SerializeField] private UnityEngine.UI.Button lifeButton;
+	[SerializeField] private UnityEngine.UI.Button[] itemButtons;
+	[SerializeField] private UnityEngine.UI.Button[] equipWeaponButtons;
+	[SerializeField] private UnityEngine.UI.Button equipLifeButton;
 
 	void Awake()
 	{

@@ -15,8 +15,8 @@ public class SelectionButton : MonoBehaviour {
 	private GameObject Selected;
 
 
-	private Button selectButton;
-	private Button selectedButton;
+	private UnityEngine.UI.Button selectButton;
+	private UnityEngine.UI.Button selectedButton;
 
 
 	private ShipContainer shipContainer;
@@ -29,7 +29,7 @@ public class SelectionButton : MonoBehaviour {
 
 		if (Select != null)
 		{
-			selectButton = Select.GetComponent<Button>();
+			selectButton = Select.GetComponent<UnityEngine.UI.Button>();
 			selectButton.onClick.AddListener(() => {SelectButtonHandler();});
 		}
 		// The ship named "Slot0" is the default target until a selection event supplies another

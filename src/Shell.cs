@@ -41,7 +41,7 @@ public class Shell : MonoBehaviour
         hit = 1;
     }
 
-    public virtual void Set(TeamType t, Vector3 position, Transform p, ShipBehaviour My, int hit)
+    public virtual void Set(TeamType t, Vector3 position, Transform p, ShipBehaviour My, int hit = 1)
     {
         team = t;
         transform.parent = p;

@@ -814,7 +814,7 @@ public class ShipBehaviour : MonoBehaviour
         BombCooldown = data.BombCooldown;
         Bombs = MaxBombs = data.Bombs;
         maxSpeedWithoutFlag = MaxSpeed;
-        if (tactics != AIType.None)
+        if (tactics != AIType.HumanControls)
         {
             Bombs *= 3;
         }
@@ -1006,7 +1006,7 @@ public class ShipBehaviour : MonoBehaviour
     /// </summary>
     private void DelayedAgentStart()
     {
-        if (tactics != AIType.None)
+        if (tactics != AIType.HumanControls)
         {
 
             _c = GetComponent<AICaptureEnemy>();

@@ -167,7 +167,7 @@ public class ShipContainer : MonoBehaviour
         {
             for (int i = 0; i < this.upgradesInTheShip.Length; i++)
             {
-                if (this.upgradesInTheShip[i] == UpgradeTypeEnum.Armor ||
+                if (this.upgradesInTheShip[i] == UpgradeTypeEnum.LightArmor ||
                 this.upgradesInTheShip[i] == UpgradeTypeEnum.GunPump ||
                 this.upgradesInTheShip[i] == UpgradeTypeEnum.ShellAccelerator ||
                 this.upgradesInTheShip[i] == UpgradeTypeEnum.LightTurbine ||

@@ -5,7 +5,7 @@ using UnityEngine.UI;
 public class TopShopButtonEventer : MonoBehaviour
 {
     [SerializeField]
-    private Button[] topButtons;
+    private UnityEngine.UI.Button[] topButtons;
 
     [SerializeField]
     private Image[] tobButtonsImages;

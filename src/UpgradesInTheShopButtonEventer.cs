@@ -5,10 +5,10 @@ using UnityEngine.UI;
 public class UpgradesInTheShopButtonEventer : MonoBehaviour 
 {
 	[SerializeField]
-	private Button[] upgradeButtons;
+	private UnityEngine.UI.Button[] upgradeButtons;
 	
 	[SerializeField]
-	private Button[] upgradeEquipButtons;
+	private UnityEngine.UI.Button[] upgradeEquipButtons;
 
 	private void Awake()
 	{
