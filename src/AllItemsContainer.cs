@@ -32,9 +32,6 @@ public class AllItemsContainer : MonoBehaviour
     public Dictionary<string, string> itemShopDescriptionDictionary;
     public Dictionary<ShipType, int> shipShopCostDictionary;
     public Dictionary<ShipType, bool> shipShopStateDictionary;
-    /// <summary>
-    /// Nothing in this class sets this value.
-    /// </summary>
     public int lifeCountInTheBag {get; set;}
 
     #endregion

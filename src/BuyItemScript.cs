@@ -60,9 +60,9 @@ public class BuyItemScript : MonoBehaviour {
     {
         switch (Event_Type)
         {
-            // The life path does not set is_weapon, so the flag keeps its previous value.
             case EVENT_TYPE.BUY_LIFE_BUTTON_CLICK:
                 string itemName = (string)Param;
+                is_weapon = false;
                 ShowItemInfoByName(itemName);
                 break;
             case EVENT_TYPE.BUY_WEAPON_BUTTON_CLICK:
