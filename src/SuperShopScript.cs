@@ -14,7 +14,7 @@ public class SuperShopEventer : MonoBehaviour
 
     public void SuperShopBuyButtonClick(int index)
     {
-        EventManager.Instance.PostNotification(EVENT_TYPE.SUPER_SHOP_EVENT, this, 1);
+        EventManager.Instance.PostNotification(EVENT_TYPE.SUPER_SHOP_EVENT, this, index);
     }
 }
 
@@ -23,7 +23,7 @@ public class SuperShopScript : MonoBehaviour, SuperPayCallback
     private Dictionary<int, string> appTuttiDictionary;
     private Dictionary<int, int> navyDollarCountDictionary;
 
-    private void Avake()
+    private void Awake()
     {
         appTuttiDictionary = new Dictionary<int, string>()
         {
