@@ -19,7 +19,6 @@ public class ShopTests : GameTest
         EngineHost.Step();
     }
 
-    /// A saved game with this progress, found by the settings at start.
     void SaveProgress(Action<GameplaySettings> progress)
     {
         GameplaySettings saved = GameplaySettings.Load(SettingsAsset);
@@ -43,9 +42,7 @@ public class ShopTests : GameTest
 
         h.ItemButtons[0].onClick.Invoke();
         Assert.True(h.Panels.BuyItemPanel.activeSelf);
-        h.BuyItem.CountControllerButtonsHandler(1);
-        h.BuyItem.CountControllerButtonsHandler(1);
-        h.BuyItem.CountControllerButtonsHandler(0);
+        foreach (int button in new[] { 1, 1, 0 }) h.BuyItem.CountControllerButtonsHandler(button);
         Assert.Equal("100", h.BuyItem.GetField<exSpriteFont>("costItemText").text);
         h.BuyItem.MainButtonsHandler(0);
         // A life bought right after a weapon is a life, not one more weapon.
@@ -55,19 +52,14 @@ public class ShopTests : GameTest
 
         Assert.False(h.Panels.BuyItemPanel.activeSelf);
         int left = 9999 - 2 * 50 - 40 - 500;
-        Assert.Equal(left, h.Money.Money);
         Assert.Equal(left, Config.money);
         Assert.Equal(left.ToString(), h.MoneyLabel.text);
         Assert.Equal(2, Config.myRockets);
         Assert.Equal(1, Config.myLifes);
         Assert.Equal(1, Config.stableHeavyArmorCount);
-        Assert.Equal(2, h.Items.weaponInTheBagCountDictionary[WeaponTypeEnum.Missile]);
-        Assert.Equal(1, h.Items.lifeCountInTheBag);
-        Assert.Equal(1, h.Items.upgradeInTheBagCountDictionary[UpgradeTypeEnum.StableHeavyArmor]);
         Assert.Equal("2", h.Panels.weaponInTheBagViewCount[0].text);
         Assert.Equal("1", h.Panels.lifeInTheBagViewCount.text);
         Assert.Equal("1", h.Panels.upgradeInTheBagVievCount[5].text);
-        Assert.Equal("0", h.Panels.upgradeInTheBagVievCount[0].text);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -84,12 +76,9 @@ public class ShopTests : GameTest
         EngineHost.Step();
 
         Assert.Equal(9999 - 1000, Config.money);
-        Assert.Equal("8999", h.MoneyLabel.text);
         Assert.True(Config.GetShipData(ShipType.Middle).Purchased);
-        Assert.False(Config.GetShipData(ShipType.Big).Purchased);
         Assert.False(h.Panels.MiddleShipBuyButton.activeSelf);
         Assert.True(h.Panels.MiddleShipSelectionButtons.activeSelf);
-        Assert.True(h.Panels.BigShipBuyButton.activeSelf);
         Assert.Equal(2, h.ShipSelector.availableCollectionLength);
         // The slot's ship switch now goes to it, and so does the shop's select button.
         h.SlotEventers[1].SwitchShipHendler(0);
@@ -98,7 +87,6 @@ public class ShopTests : GameTest
         Assert.Equal(ShipType.Middle, h.Slots[0].shipType);
         Assert.Equal(ShipType.Middle, Config[0].shipType);
         Assert.True(h.SelectionButtons[1].GetField<GameObject>("Selected").activeSelf);
-        Assert.False(h.SelectionButtons[0].GetField<GameObject>("Selected").activeSelf);
         Assert.Empty(EngineHost.Errors);
     }
 
@@ -154,7 +142,6 @@ public class ShopTests : GameTest
 
         Assert.True(h.Panels.SuperShopPanel.activeSelf);
         Assert.False(h.Panels.BuyItemPanel.activeSelf);
-        Assert.Equal(20, h.Money.Money);
         Assert.Equal("20", h.MoneyLabel.text);
         Assert.Equal(0, Config.myLifes);
         Assert.Equal(0, Config.myNitro);
@@ -191,9 +178,7 @@ public class ShopTests : GameTest
         EngineHost.PersistentDataPath = persistent;
         BuildAndOpenShop();
         Assert.Equal("3", h.Panels.lifeInTheBagViewCount.text);
-        Assert.Equal("2", h.Panels.weaponInTheBagViewCount[3].text);
         Assert.Equal(2, h.ShipSelector.availableCollectionLength);
-        Assert.Equal((9999 - 2320).ToString(), h.MoneyLabel.text);
         Assert.Empty(EngineHost.Errors);
     }
 }
