@@ -37,7 +37,7 @@ public class GameController : MonoBehaviour
 
     void Start()
     {
-        if (State == GameState.PRESTART)
+        if (State != GameState.PRESTART)
         {
             Camera.main.orthographic = false;
             OnStart();
@@ -51,8 +51,8 @@ public class GameController : MonoBehaviour
 
     private void UpdateState()
     {
-        // Ships and the game UI are enabled only while State is PRESTART.
-        bool isRunning = (State == GameState.PRESTART);
+        // Ships and the game UI are enabled only while State is GAME.
+        bool isRunning = (State == GameState.GAME);
 
         for (int i = 0; i < GameObject.FindGameObjectsWithTag("Ship").Length; i++)
         {
@@ -103,8 +103,8 @@ public class GameController : MonoBehaviour
 
     private void OnStart()
     {
-        // This returns at once when State is PRESTART, the only state in which Start calls it.
-        if (State == GameState.PRESTART)
+        // The match starts once, from PRESTART.
+        if (State != GameState.PRESTART)
         {
             return;
         }
@@ -124,10 +124,10 @@ public class GameController : MonoBehaviour
     {
         if (HUDFlags.Instance == null) return;
         t--;
-        // t=75 shows "1:15", but 65 shows "1:5" because seconds are not zero-padded.
+        // Seconds are zero-padded: t=75 shows "1:15" and 65 shows "1:05".
         int tmp = t / 60;
         int tmp2 = t % 60;
-        string s = string.Format("{0}:{1}", tmp, tmp2);
+        string s = string.Format("{0}:{1}", tmp, ((tmp2 > 9) ? tmp2.ToString() : "0" + tmp2));
         HUDFlags.Instance.UpdateCounter(s);
         if (t <= 0)
         {

@@ -204,11 +204,20 @@ public class Spawner : MonoBehaviour
         for (int i = 0; i < upgrades.Length; i++)
         {
             upgrades[i] = UpgradeTypeEnum.EmptyUpgrade;
-            UpgradeTypeEnum upgrade = (UpgradeTypeEnum)Random.Range(0, (int)UpgradeTypeEnum.EmptyUpgrade);
-            if (Random.Range(0, 100) < Game.ProbabilityUpdate && System.Array.IndexOf(upgrades, upgrade) < 0)
+        }
+        for (int i = 0; i < upgrades.Length; i++)
+        {
+            if (Random.Range(0, 100) >= Game.ProbabilityUpdate)
             {
-                upgrades[i] = upgrade;
+                continue;
             }
+            UpgradeTypeEnum upgrade;
+            do
+            {
+                upgrade = (UpgradeTypeEnum)Random.Range(0, (int)UpgradeTypeEnum.EmptyUpgrade);
+            }
+            while (System.Array.IndexOf(upgrades, upgrade) >= 0);
+            upgrades[i] = upgrade;
         }
         return upgrades;
     }

@@ -2,7 +2,7 @@ using UnityEngine;
 
 /// <summary>
 /// Result screen shown at match end. The award, the life restore and the per-mode score are applied
-/// only when the red side is judged the winner.
+/// only when the player's side, blue, is judged the winner.
 /// </summary>
 public class UIResultScr : MonoBehaviour
 {
@@ -69,9 +69,9 @@ public class UIResultScr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each mode has its own win test. Mode 0 needs red strictly ahead, mode 1 needs red strictly
-	/// behind blue, and mode 2 also accepts a tie. Attempts rise by one per counted win but never
-	/// past _maxAttempts.
+	/// Each mode has its own win test and its own score. Mode 0 needs red strictly ahead, mode 1
+	/// needs red strictly behind blue and adds the player's kills, and mode 2 also accepts a tie.
+	/// Attempts rise by one per counted win but never past _maxAttempts.
 	/// </summary>
 	static void AddScoreWin()
 	{
@@ -91,7 +91,7 @@ public class UIResultScr : MonoBehaviour
 		{
 			if (Game.RedFlagsCounter < Game.BlueFlagsCounter)
 			{
-				levelScoreWinSurvival += Game.RedFlagsCounter;
+				levelScoreWinDeathMath += Game.BlueFlagsCounter;
 				if (_attempts < _maxAttempts)
 				{
 					_attempts++;
@@ -103,7 +103,7 @@ public class UIResultScr : MonoBehaviour
 		{
 			if (Game.RedFlagsCounter >= Game.BlueFlagsCounter)
 			{
-				levelScoreWinDeathMath += Game.RedFlagsCounter;
+				levelScoreWinSurvival += Game.RedFlagsCounter;
 				if (_attempts < _maxAttempts)
 				{
 					_attempts++;
@@ -160,8 +160,9 @@ public class UIResultScr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Modes 0 and 2 show red on the left and count a tie as a red win. Mode 1 swaps the sides and
-	/// counts red &lt;= blue as a red win.
+	/// Modes 0 and 2 show the red counter (the red flags the player took) on the left and count a
+	/// tie as the player's win. Mode 1 swaps the sides and counts red &lt;= blue (the enemy's kills
+	/// against the player's) as the player's win.
 	/// </summary>
 	public void Show()
 	{
@@ -171,7 +172,7 @@ public class UIResultScr : MonoBehaviour
 			_rightScore.text = Game.BlueFlagsCounter.ToString();
 			if (Game.RedFlagsCounter >= Game.BlueFlagsCounter)
 			{
-				_caption.text = "红方胜利";
+				_caption.text = "蓝方胜利";
 				// AddAward must run before the award text is built, because it sets prizeCount and
 				// solatiumCount.
 				AddAward();
@@ -185,7 +186,7 @@ public class UIResultScr : MonoBehaviour
 			}
 			else
 			{
-				_caption.text = "蓝方胜利";
+				_caption.text = "红方胜利";
 			}
 
 			_dm.SetActive(false);
@@ -205,11 +206,11 @@ public class UIResultScr : MonoBehaviour
 
 			if (Game.RedFlagsCounter > Game.BlueFlagsCounter)
 			{
-				_caption.text = "蓝方胜利";
+				_caption.text = "红方胜利";
 			}
 			else
 			{
-				_caption.text = "红方胜利";
+				_caption.text = "蓝方胜利";
 				AddAward();
 				AddLife();
 				AddScoreWin();

@@ -52,14 +52,14 @@ public class UITacticsScreen : MonoBehaviour
 
 	void SpawnShipsInGame() // Обязательно вызывать SpawnShipsInGame до активации пути и грида, иначе пути некоректно пропишутся..
 	{
-		// Blue ships are spawned by index 0 to count-1 of alive ships, so this assumes the alive
-		// containers come first.
+		// Each alive slot is spawned by its own index.
 		int _teamSize = ColculateTeamSize();
 		if (_teamSize > 0)
 		{
-			for (int j = 0; j < _teamSize; j++)
+			for (int j = 0; j < shipsContainers.teamSize; j++)
 			{
 					ShipContainer shipContainer = shipsContainers.GetShipByIndex(j);
+					if (!shipContainer.isAlive) continue;
 					string editablePathName = "EditablePath" + j;
 					spawnerShip.SpawnShip(TeamType.Blue, shipContainer, editablePathName); // точка спавна для синей команды
 			}
@@ -101,9 +101,10 @@ public class UITacticsScreen : MonoBehaviour
 		
 		if (_teamSize > 0)
 		{	
-			for (int j = 0; j < _teamSize; j++)
+			for (int j = 0; j < shipsContainers.teamSize; j++)
 			{
 				ShipContainer shipContainer = shipsContainers.GetShipByIndex(j);
+				if (!shipContainer.isAlive) continue;
 				shipContainer.SpendLife();
 			}
 		}
@@ -115,9 +116,10 @@ public class UITacticsScreen : MonoBehaviour
 
 		if (_teamSize > 0)
 		{
-			for (int j = 0; j < _teamSize; j++)
+			for (int j = 0; j < shipsContainers.teamSize; j++)
 			{
 				ShipContainer shipContainer = shipsContainers.GetShipByIndex(j);
+				if (!shipContainer.isAlive) continue;
 				shipContainer.SubSingleUpdates();
 			}
 		}
@@ -125,7 +127,7 @@ public class UITacticsScreen : MonoBehaviour
 	
 	/// <summary>
 	/// A start needs the first ship alive. Leaving early while a fade runs or CheckFade is pending
-	/// prevents a double start. The timer starts in every case.
+	/// prevents a double start. The timer starts only with a start.
 	/// </summary>
 	void StartClicked()
 	{
@@ -146,9 +148,9 @@ public class UITacticsScreen : MonoBehaviour
 			MusicScript.instance.SelectMusic("Gameplay");
 			// Polls until the fade reports it has ended (FadeStarted < 0).
 			InvokeRepeating("CheckFade", 0.9f, 0.01f);
-		}
 
-		StartGameTimer.instance.StartTimer();
+			StartGameTimer.instance.StartTimer();
+		}
 	}
 
 	void CheckFade()
