@@ -37,6 +37,90 @@ public class MatchTests : GameTest
         return ship.transform.FindChild("mneploho").gameObject.activeSelf;
     }
 
+    HangarScene h;
+
+    /// The Game scene with its hangar: the team slots load from the settings at the first frame.
+    void BuildGame(System.Action<GameplaySettings> fit)
+    {
+        EngineHost.Build(() =>
+        {
+            AddSettings();
+            h = Hangar.Add();
+            m = Match.Build();
+        });
+        m.Tactics.SetField("shipsContainers", h.Team);
+        fit(Config);
+        EngineHost.Step();
+    }
+
+    [Fact]
+    public void StartingPutsEachAliveSlotAndTheRedTeamOnTheWaterAndTheTimerLetsThemGo()
+    {
+        Game.gameMode = 0;
+        BuildGame(c =>
+        {
+            c[1].lifeCount = 0;
+            c[2].shipType = ShipType.Big;
+            c[2].controller = AIType.BaseDefense;
+            c[2].weaponType = WeaponTypeEnum.Missile;
+            c[2].weaponCount = 3;
+            c[2].upgrades = new[] { UpgradeTypeEnum.LightArmor, UpgradeTypeEnum.StableTurbine, UpgradeTypeEnum.EmptyUpgrade };
+        });
+        EditablePath drawn = m.EditablePaths[2];
+        drawn.point1 = new Vector3(12, 0, 12);
+        drawn.Setted();
+        drawn.point2 = new Vector3(24, 0, 32);
+        drawn.Setted();
+        EngineHost.Run(1f);
+        Assert.Equal(GameState.PRESTART, m.Controller.State);
+        Assert.True((m.Camera.transform.position - m.CameraPrestart.position).magnitude < 1);
+
+        m.Tactics.gameObject.SendMessage("StartClicked");
+        Assert.Equal(GameState.GAME, m.Controller.State);
+        Assert.True(m.GameUI.activeSelf && !m.PrestartUI.activeSelf);
+        EngineHost.Run(0.95f);
+        Assert.True((m.Camera.transform.position - m.CameraGame.position).magnitude < 1);
+        Assert.Empty(Game.ShipsList);
+        EngineHost.Run(0.2f);
+
+        ShipBehaviour[] blue = Game.ShipsList.Where(s => s.team == TeamType.Blue).ToArray();
+        Assert.Equal(new[] { 0, 2, 3 }, blue.Select(s => s.indexShip));
+        Assert.Equal(4, Game.ShipsList.Count(s => s.team == TeamType.Red));
+        Assert.NotNull(blue[0].GetComponent<HumanControls>());
+        ShipBehaviour big = blue[1];
+        Assert.Equal(new object[] { ShipType.Big, WeaponTypeEnum.Missile, 3, 7 }, new object[] { big.type, big.weaponType, big.weaponCount, big.MaxHitPoints });
+        Assert.Contains(UpgradeTypeEnum.LightArmor, big.enableUpgrades);
+        Assert.Equal(new Vector3(24, 0, 32), big.GetComponent<AIGuardZone>().path.GetField<Vector3[]>("points").Last());
+        Assert.Equal(UpgradeTypeEnum.EmptyUpgrade, h.Slots[2].upgradesInTheShip[0]);
+        Assert.Equal(new[] { 2, 0, 2, 2 }, h.Slots.Select(s => s.lifeCount));
+        Assert.True(m.Hud.activeSelf && m.Water.activeSelf);
+        Assert.False(h.Panels.LoadingPanel.activeSelf);
+
+        EngineHost.Run(5.7f);
+        Assert.False(Game.IsStartGame);
+        Assert.Subset(Object.FindObjectsOfType(typeof(exSpriteFont)).Select(t => ((exSpriteFont)t).text).ToHashSet(),
+            new System.Collections.Generic.HashSet<string> { "1", "走!" });
+        EngineHost.Run(0.2f);
+        Assert.True(Game.IsStartGame);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void ARefusedStartLeavesTheTimerForTheRealOne()
+    {
+        BuildGame(c => c[0].lifeCount = 0);
+        m.Tactics.gameObject.SendMessage("StartClicked");
+        EngineHost.Run(8f);
+        Assert.Equal(GameState.PRESTART, m.Controller.State);
+        Assert.Empty(Game.ShipsList);
+
+        h.Slots[0].ChangeLifeValue(1);
+        m.Tactics.gameObject.SendMessage("StartClicked");
+        EngineHost.Run(7.1f);
+        Assert.True(Game.IsStartGame);
+        Assert.Equal(0, h.Slots[0].lifeCount);
+    }
+
     [Fact]
     public void ASunkShipComesBackAsItWasAfterTheDelayAndItsWreckSinks()
     {
