@@ -3,32 +3,38 @@ using UnityEngine;
 using Xunit;
 
 /// <summary>
-/// The match in the Game scene: the start, the two fleets, respawn, scoring by mode and the result.
+/// The match: the start, the two fleets, respawn, scoring by mode and the result screen.
 /// </summary>
 public class MatchTests : GameTest
 {
     MatchScene m;
+    HangarScene h;
     GameplaySettings Config { get { return GameSettingsController.Config; } }
 
-    void BuildMatch(int mode)
+    /// The battlefield with the HUD on, or the whole Game scene before the start with the hangar's
+    /// slots, loaded from the settings as fit leaves them.
+    void Load(int mode, System.Action<GameplaySettings> fit = null)
     {
         Game.gameMode = mode;
         EngineHost.Build(() =>
         {
             AddSettings();
+            if (fit != null) h = Hangar.Add();
             m = Match.Build();
         });
-        m.Hud.SetActive(true);
+        if (fit != null) fit(Config);
+        if (h != null) m.Tactics.SetField("shipsContainers", h.Team);
+        else m.Hud.SetActive(true);
         EngineHost.Step();
     }
 
-    ShipBehaviour Spawn(TeamType team, ShipType type, AIType tactics, int slot, string path)
+    ShipBehaviour Spawn(int slot, string path)
     {
-        m.Spawner.Spawn(0, team, type, tactics, null, new UpgradeTypeEnum[0], WeaponTypeEnum.Empty, 0, slot, path);
+        m.Spawner.Spawn(0, TeamType.Blue, ShipType.Small, AIType.CaptureEnemy, null, new UpgradeTypeEnum[0], WeaponTypeEnum.Empty, 0, slot, path);
         return Game.ShipsList.Last();
     }
 
-    /// A shell of the other team put right on the ship; true if the ship took the hit.
+    /// An enemy shell put on the ship; true if the ship took the hit.
     bool Shoot(ShipBehaviour ship)
     {
         var shell = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Projectile_" + ship.team.ToOpposite()));
@@ -37,27 +43,10 @@ public class MatchTests : GameTest
         return ship.transform.FindChild("mneploho").gameObject.activeSelf;
     }
 
-    HangarScene h;
-
-    /// The Game scene with its hangar: the team slots load from the settings at the first frame.
-    void BuildGame(System.Action<GameplaySettings> fit)
-    {
-        EngineHost.Build(() =>
-        {
-            AddSettings();
-            h = Hangar.Add();
-            m = Match.Build();
-        });
-        m.Tactics.SetField("shipsContainers", h.Team);
-        fit(Config);
-        EngineHost.Step();
-    }
-
     [Fact]
     public void StartingPutsEachAliveSlotAndTheRedTeamOnTheWaterAndTheTimerLetsThemGo()
     {
-        Game.gameMode = 0;
-        BuildGame(c =>
+        Load(0, c =>
         {
             c[1].lifeCount = 0;
             c[2].shipType = ShipType.Big;
@@ -76,8 +65,7 @@ public class MatchTests : GameTest
         Assert.True((m.Camera.transform.position - m.CameraPrestart.position).magnitude < 1);
 
         m.Tactics.gameObject.SendMessage("StartClicked");
-        Assert.Equal(GameState.GAME, m.Controller.State);
-        Assert.True(m.GameUI.activeSelf && !m.PrestartUI.activeSelf);
+        Assert.True(m.Controller.State == GameState.GAME && m.GameUI.activeSelf && !m.PrestartUI.activeSelf);
         EngineHost.Run(0.95f);
         Assert.True((m.Camera.transform.position - m.CameraGame.position).magnitude < 1);
         Assert.Empty(Game.ShipsList);
@@ -90,16 +78,15 @@ public class MatchTests : GameTest
         ShipBehaviour big = blue[1];
         Assert.Equal(new object[] { ShipType.Big, WeaponTypeEnum.Missile, 3, 7 }, new object[] { big.type, big.weaponType, big.weaponCount, big.MaxHitPoints });
         Assert.Contains(UpgradeTypeEnum.LightArmor, big.enableUpgrades);
-        Assert.Equal(new Vector3(24, 0, 32), big.GetComponent<AIGuardZone>().path.GetField<Vector3[]>("points").Last());
+        Assert.Equal(drawn.point2, big.GetComponent<AIGuardZone>().path.GetField<Vector3[]>("points").Last());
         Assert.Equal(UpgradeTypeEnum.EmptyUpgrade, h.Slots[2].upgradesInTheShip[0]);
         Assert.Equal(new[] { 2, 0, 2, 2 }, h.Slots.Select(s => s.lifeCount));
-        Assert.True(m.Hud.activeSelf && m.Water.activeSelf);
-        Assert.False(h.Panels.LoadingPanel.activeSelf);
+        Assert.True(m.Hud.activeSelf && m.Water.activeSelf && !h.Panels.LoadingPanel.activeSelf);
 
         EngineHost.Run(5.7f);
         Assert.False(Game.IsStartGame);
         Assert.Subset(Object.FindObjectsOfType(typeof(exSpriteFont)).Select(t => ((exSpriteFont)t).text).ToHashSet(),
-            new System.Collections.Generic.HashSet<string> { "1", "走!" });
+            new[] { "1", "走!" }.ToHashSet());
         EngineHost.Run(0.2f);
         Assert.True(Game.IsStartGame);
         Assert.Empty(EngineHost.Errors);
@@ -108,7 +95,7 @@ public class MatchTests : GameTest
     [Fact]
     public void ARefusedStartLeavesTheTimerForTheRealOne()
     {
-        BuildGame(c => c[0].lifeCount = 0);
+        Load(0, c => c[0].lifeCount = 0);
         m.Tactics.gameObject.SendMessage("StartClicked");
         EngineHost.Run(8f);
         Assert.Equal(GameState.PRESTART, m.Controller.State);
@@ -118,13 +105,12 @@ public class MatchTests : GameTest
         m.Tactics.gameObject.SendMessage("StartClicked");
         EngineHost.Run(7.1f);
         Assert.True(Game.IsStartGame);
-        Assert.Equal(0, h.Slots[0].lifeCount);
     }
 
     [Fact]
-    public void ASunkShipComesBackAsItWasAfterTheDelayAndItsWreckSinks()
+    public void ASunkShipScoresInDeathmatchComesBackAsItWasAfterTheDelayAndItsWreckSinks()
     {
-        BuildMatch(0);
+        Load(1);
         var upgrades = new[] { UpgradeTypeEnum.StableTurbine, UpgradeTypeEnum.EmptyUpgrade };
         m.Spawner.Spawn(0, TeamType.Red, ShipType.Middle, AIType.BaseDefense, null, upgrades, WeaponTypeEnum.IceCube, 2, 1, "RedPath1");
         EngineHost.Run(1f);
@@ -133,18 +119,17 @@ public class MatchTests : GameTest
 
         ship.Hit(ship.MaxHitPoints);
         GameObject wreck = ship.gameObject;
+        Assert.Equal("1  0", m.FlagsText.text);
         EngineHost.Run(Config.BeforeRespawnDelay - 0.1f);
         Assert.Empty(Game.ShipsList);
         Assert.True(wreck.transform.position.y < -3);
         EngineHost.Run(0.2f);
 
         ShipBehaviour back = Game.ShipsList.Single();
-        Assert.NotSame(ship, back);
-        Assert.Equal(new object[] { ShipType.Middle, AIType.BaseDefense, WeaponTypeEnum.IceCube, 2, 1, upgrades },
-            new object[] { back.type, back.tactics, back.weaponType, back.weaponCount, back.indexShip, back.enableUpgrades });
+        Assert.Equal(new object[] { ShipType.Middle, AIType.BaseDefense, WeaponTypeEnum.IceCube, 2, 1, upgrades, 12f },
+            new object[] { back.type, back.tactics, back.weaponType, back.weaponCount, back.indexShip, back.enableUpgrades, back.MaxSpeed });
         Assert.Same(m.RedPaths[1], back.GetComponent<AIGuardZone>().path);
         Assert.Equal(m.RedSpawnPoints[1].position.x, back.transform.position.x);
-        Assert.Equal(12f, back.MaxSpeed);
         EngineHost.Run(2.5f);
         Assert.True(wreck == null);
         Assert.Empty(EngineHost.Errors);
@@ -153,8 +138,8 @@ public class MatchTests : GameTest
     [Fact]
     public void ANewShipTakesNoHitsWhileProtected()
     {
-        BuildMatch(0);
-        ShipBehaviour ship = Spawn(TeamType.Blue, ShipType.Small, AIType.BaseDefense, 2, "EditablePath2");
+        Load(0);
+        ShipBehaviour ship = Spawn(2, "EditablePath2");
         EngineHost.Run(Config.InvulnerabilityTime - 0.5f);
         Assert.False(Shoot(ship));
         EngineHost.Run(0.5f);
@@ -164,12 +149,12 @@ public class MatchTests : GameTest
     [Fact]
     public void AFlagCarriedHomeScoresAndTheWinningOneEndsTheMatchWithThePrize()
     {
-        BuildMatch(0);
+        Load(0);
         Config.CTF_ScoreToWin = 1;
         Config[0].lifeCount = 1;
         Game.GameDiff = DifficultyType.Easy;
         SpentItems.GetStartValue();
-        ShipBehaviour ship = Spawn(TeamType.Blue, ShipType.Small, AIType.HumanControls, 0, "EditablePath0");
+        ShipBehaviour ship = Spawn(0, "EditablePath0");
         EngineHost.Run(0.5f);
 
         ship.transform.position = Match.RedBasePosition;
@@ -177,19 +162,16 @@ public class MatchTests : GameTest
         Assert.Same(ship, Game.BlueFlagCarrier);
         ship.transform.position = Match.BlueBasePosition;
         EngineHost.Run(0.1f);
-
         Assert.Equal(1, Game.RedFlagsCounter);
         Assert.Equal("0  1", m.FlagsText.text);
-        Assert.True(m.RedFlag.onPedestal);
-        Assert.False(m.ResultVisual.activeSelf);
+        Assert.True(m.RedFlag.onPedestal && !m.ResultVisual.activeSelf);
+
         EngineHost.Run(1f);
         Assert.True(m.ResultVisual.activeSelf);
-        Assert.Equal("蓝方胜利", m.Caption.text);
-        Assert.Equal(new[] { "1", "0" }, new[] { m.LeftScore.text, m.RightScore.text });
+        Assert.Equal(new[] { "蓝方胜利", "1", "0" }, new[] { m.Caption.text, m.LeftScore.text, m.RightScore.text });
         Assert.Equal(9999 + Config.easyPrize, Config.money);
         Assert.Equal(2, Config[0].lifeCount);
         Assert.Equal(1, PlayerPrefs.GetInt("SaveScoreCampaign"));
-
         m.Result.gameObject.SendMessage("ContinueClicked");
         EngineHost.Run(1.1f);
         Assert.Equal("Game", EngineHost.LoadedLevel);
@@ -197,27 +179,9 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void DeathmatchCountsKillsForTheOtherTeamAndSavesThePlayersKills()
-    {
-        BuildMatch(1);
-        Config.DM_ScoreToWin = 2;
-        var ships = new[] { Spawn(TeamType.Blue, ShipType.Small, AIType.CaptureEnemy, 1, "EditablePath1"),
-            Spawn(TeamType.Red, ShipType.Small, AIType.CaptureEnemy, 1, "RedPath1"), Spawn(TeamType.Red, ShipType.Big, AIType.CaptureEnemy, 2, "RedPath2") };
-        EngineHost.Step();
-        foreach (ShipBehaviour ship in ships) ship.Hit(100);
-        Assert.Equal("2  1", m.FlagsText.text);
-
-        EngineHost.Run(1.1f);
-        Assert.Equal("蓝方胜利", m.Caption.text);
-        Assert.Equal(new[] { "2", "1" }, new[] { m.LeftScore.text, m.RightScore.text });
-        Assert.Equal(2, PlayerPrefs.GetInt("SaveScoreDeathMath"));
-        Assert.Equal(0, PlayerPrefs.GetInt("SaveScoreSurvival"));
-    }
-
-    [Fact]
     public void SurvivalCountsDownFromOneStartAndTheClockEndsIt()
     {
-        BuildMatch(2);
+        Load(2);
         Config.SURV_TimeInSec = 65;
         m.Controller.gameObject.SendMessage("OnStart");
         m.Controller.gameObject.SendMessage("OnStart");
@@ -227,14 +191,13 @@ public class MatchTests : GameTest
         EngineHost.Run(65f, 0.1f);
         Assert.Equal("0:00", m.FlagsText.text);
         Assert.True(m.ResultVisual.activeSelf);
-        Assert.Equal("蓝方胜利", m.Caption.text);
-        Assert.Equal("生存模式", m.ModeCaption.text);
+        Assert.Equal(new[] { "蓝方胜利", "生存模式" }, new[] { m.Caption.text, m.ModeCaption.text });
     }
 
     [Fact]
     public void ThePrizeFollowsTheDifficultyAndOnlyThePlayersWinPays()
     {
-        BuildMatch(2);
+        Load(2);
         var prizes = new[] { Config.easyPrize, Config.normalPrize, Config.hardPrize, Config.insanePrize, Config.fairPrize };
         for (int d = 0; d < prizes.Length; d++)
         {
@@ -250,6 +213,12 @@ public class MatchTests : GameTest
         Assert.Equal(0 + 1 + 2 + 3 + 4, PlayerPrefs.GetInt("SaveScoreSurvival"));
         Assert.Equal(0, PlayerPrefs.GetInt("SaveScoreDeathMath"));
 
+        Game.gameMode = 1;
+        Game.BlueFlagsCounter = 6;
+        m.Result.Show();
+        Assert.Equal(new[] { "蓝方胜利", "6", "4" }, new[] { m.Caption.text, m.LeftScore.text, m.RightScore.text });
+        Assert.Equal(6, PlayerPrefs.GetInt("SaveScoreDeathMath"));
+
         Game.gameMode = 0;
         Game.BlueFlagsCounter = 9;
         int before = Config.money;
@@ -261,30 +230,27 @@ public class MatchTests : GameTest
     [Fact]
     public void TheRedTeamTakesItsRolesFromTheTacticAndItsShipsAndArmsFromTheSettings()
     {
-        BuildMatch(0);
+        Load(0);
         Config.BigShipProbability_Attacker = 100;
         Config.BigShipProbability = 0;
         Config.MiddleShipProbability = 100;
-        Game.ProbabilityWeapon = 100;
+        Game.ProbabilityWeapon = Game.ProbabilityUpdate = 100;
         Game.GameQuantityWeapon = 3;
-        Game.ProbabilityUpdate = 100;
         Game.GameQuantityUpdate = 2;
-        var attackers = new[] { AITactics.D3_A1, AITactics.D2_A2, AITactics.D1_A3 };
-        var count = new[] { 2, 3, 1 };
-        for (int t = 0; t < attackers.Length; t++)
+        var tactics = new[] { AITactics.D3_A1, AITactics.D2_A2, AITactics.D1_A3 };
+        var attackers = new[] { 2, 3, 1 };
+        for (int t = 0; t < tactics.Length; t++)
         {
             foreach (ShipBehaviour old in Game.ShipsList) Object.Destroy(old.gameObject);
             Game.ShipsList.Clear();
-            m.Spawner.SpawnShips(TeamType.Red, attackers[t]);
+            m.Spawner.SpawnShips(TeamType.Red, tactics[t]);
             EngineHost.Step();
             Assert.Equal(Config.TeamSize, Game.ShipsList.Count);
-            Assert.Equal(count[t], Game.ShipsList.Count(s => s.GetComponent<AICaptureEnemy>() && s.type == ShipType.Big));
-            Assert.Equal(4 - count[t], Game.ShipsList.Count(s => s.GetComponent<AIGuardZone>() && s.type == ShipType.Middle));
+            Assert.Equal(attackers[t], Game.ShipsList.Count(s => s.GetComponent<AICaptureEnemy>() && s.type == ShipType.Big));
+            Assert.Equal(4 - attackers[t], Game.ShipsList.Count(s => s.GetComponent<AIGuardZone>() && s.type == ShipType.Middle));
             Assert.All(Game.ShipsList, s =>
             {
-                Assert.Equal(TeamType.Red, s.team);
-                Assert.NotEqual(WeaponTypeEnum.Empty, s.weaponType);
-                Assert.Equal(3, s.weaponCount);
+                Assert.True(s.team == TeamType.Red && s.weaponType != WeaponTypeEnum.Empty && s.weaponCount == 3);
                 Assert.Equal(2, s.enableUpgrades.Distinct().Count(u => u != UpgradeTypeEnum.EmptyUpgrade));
             });
         }

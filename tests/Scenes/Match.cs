@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using UnityEngine;
 
 /// <summary>
@@ -41,11 +42,11 @@ public class MatchScene
 
 /// <summary>
 /// Builds what the Game scene holds for a match: the GameController with its Spawner and the ship
-/// prefabs, the camera, the two grids, the bases and flags, the HUD, the start timer, the tactics
-/// screen with its drawable paths, the result screen, the effect pool, and the prefabs the ships
-/// load from Resources. The settings (GameTest.AddSettings) must be built first, in the same build;
-/// the team slots come from the hangar (set UITacticsScreen's "shipsContainers").
-/// Blue's base is at (4, 0, 4), Red's at (36, 0, 36), on a 40 x 40 field of 4-unit cells.
+/// prefabs, the camera, the grids, the bases and flags, the HUD (inactive until the start), the start
+/// timer, the tactics screen with its drawable paths, the result screen, the effect pool and what the
+/// ships load from Resources. Build the settings first, in the same build; the team slots come from
+/// the hangar (set UITacticsScreen's "shipsContainers"). A 40 x 40 field of 4-unit cells (8 for the
+/// big ships), Blue's base at (4, 0, 4), Red's at (36, 0, 36), a spawn point per slot around each.
 /// </summary>
 public static class Match
 {
@@ -54,11 +55,9 @@ public static class Match
 
     public static MatchScene Build()
     {
-        // The game's statics outlive the engine's reset: a scene load starts with no flag cooldown
-        // and the ships waiting for the start timer.
+        // The game's statics outlive the engine's reset.
         FlagParent._cd = 0f;
         Game.IsStartGame = false;
-
         var m = new MatchScene();
         EngineHost.Build(() =>
         {
@@ -66,163 +65,146 @@ public static class Match
             m.SmallShip = Ship(ShipType.Small);
             m.MiddleShip = Ship(ShipType.Middle);
             m.BigShip = Ship(ShipType.Big);
-
-            new GameObject("DT").AddComponent<DT>();
-            m.UIController = new GameObject("UIController").AddComponent<UIControllerScript>();
-            GameObject music = new GameObject("Music");
+            Go("DT").AddComponent<DT>();
+            m.UIController = Go("UIController").AddComponent<UIControllerScript>();
+            GameObject music = Go("Music");
             music.AddComponent<AudioSource>();
             m.Music = music.AddComponent<MusicScript>();
-            m.Money = new GameObject("Money").AddComponent<MoneyScript>();
-            m.Pool = new GameObject("PoolManager").AddComponent<PoolManager>();
+            m.Money = Go("Money").AddComponent<MoneyScript>();
+            m.Pool = Go("PoolManager").AddComponent<PoolManager>();
 
-            GameObject cam = new GameObject("Main Camera");
-            cam.tag = "MainCamera";
-            cam.transform.position = new Vector3(20, 40, -10);
+            GameObject cam = Go("Main Camera", null, new Vector3(20, 40, -10), "MainCamera");
             m.Camera = cam.AddComponent<Camera>();
-            m.CameraPrestart = Child(null, "CameraPrestart", new Vector3(20, 60, -20)).transform;
-            m.CameraGame = Child(null, "CameraGame", new Vector3(20, 30, -15)).transform;
-            m.CameraResult = Child(null, "CameraResult", new Vector3(20, 80, 20)).transform;
-            m.CameraFollows = cam.AddComponent<CameraFollowsShip>()
-                .SetField("prestart", m.CameraPrestart).SetField("game", m.CameraGame).SetField("resultScrPiv", m.CameraResult);
-            m.GameView = Child(null, "gameView", Vector3.zero);
-            m.GameView.tag = "gameView";
-
+            m.CameraPrestart = Go("CameraPrestart", null, new Vector3(20, 60, -20)).transform;
+            m.CameraGame = Go("CameraGame", null, new Vector3(20, 30, -15)).transform;
+            m.CameraResult = Go("CameraResult", null, new Vector3(20, 80, 20)).transform;
+            m.CameraFollows = cam.AddComponent<CameraFollowsShip>().SetField("prestart", m.CameraPrestart)
+                .SetField("game", m.CameraGame).SetField("resultScrPiv", m.CameraResult);
+            m.GameView = Go("gameView", null, Vector3.zero, "gameView");
             m.ShipsGrid = GridOf("ShipsGrid", 4);
             m.LinkorGrid = GridOf("LinkorGrid", 8);
 
-            m.Water = Child(null, "Water", Vector3.zero);
-            Water water = m.Water.AddComponent<Water>();
-            m.Water.SetActive(false);
-            m.Rain = Child(null, "Rain", Vector3.zero);
-            m.Rain.SetActive(false);
-            m.Level = Child(null, "Level", Vector3.zero);
-            m.PrestartUI = Child(null, "PrestartUI", Vector3.zero);
-            m.GameUI = Child(null, "GameUI", Vector3.zero);
-            m.GameUI.SetActive(false);
-            m.PauseScreen = Child(null, "PauseScreen", Vector3.zero);
-            m.PauseScreen.SetActive(false);
+            m.Water = Go("Water", null, Vector3.zero, null, false);
+            m.Rain = Go("Rain", null, Vector3.zero, null, false);
+            m.Level = Go("Level");
+            m.PrestartUI = Go("PrestartUI");
+            m.GameUI = Go("GameUI", null, Vector3.zero, null, false);
+            m.PauseScreen = Go("PauseScreen", null, Vector3.zero, null, false);
 
-            // The UI camera: the trace places, the HUD and the result screen sit under it.
-            GameObject ui = Child(null, "UICamera", new Vector3(0, 500, 0));
+            // The UI camera holds the trace places, the HUD and the result screen.
+            GameObject ui = Go("UICamera", null, new Vector3(0, 500, 0));
             ui.AddComponent<Camera>();
-            m.TracePlace = Child(ui, "TracePlace", new Vector3(0, 520, 0)).transform;
-            m.TracePlace.tag = "UITracePlace";
-            m.TimerTracePlace = Child(ui, "TimerTracePlace", new Vector3(0, 500, 0)).transform;
-            m.TimerTracePlace.tag = "UITimerTracePlace";
-
-            m.Hud = Child(ui, "HUD", Vector3.zero);
-            m.Bombs = Font(m.Hud, "Bombs", out m.BombsText).AddComponent<HUDBombs>();
-            m.Weapons = Font(m.Hud, "Weapons", out m.WeaponsText).AddComponent<HUDRockets>();
-            m.Flags = Font(m.Hud, "Flags", out m.FlagsText).AddComponent<HUDFlags>();
+            m.TracePlace = Go("TracePlace", ui, new Vector3(0, 520, 0), "UITracePlace").transform;
+            m.TimerTracePlace = Go("TimerTracePlace", ui, new Vector3(0, 500, 0), "UITimerTracePlace").transform;
+            m.Hud = Go("HUD", ui, Vector3.zero);
+            m.Bombs = (m.BombsText = Font("Bombs", m.Hud)).gameObject.AddComponent<HUDBombs>();
+            m.Weapons = (m.WeaponsText = Font("Weapons", m.Hud)).gameObject.AddComponent<HUDRockets>();
+            m.Flags = (m.FlagsText = Font("Flags", m.Hud)).gameObject.AddComponent<HUDFlags>();
             m.Hud.SetActive(false);
-            m.Joystick = new GameObject("Joystick").AddComponent<Joystick>();
+            m.Joystick = Go("Joystick").AddComponent<Joystick>();
 
             m.BlueBase = Base("BlueBase", TeamType.Blue, BlueBasePosition, out m.BlueFlagBase);
             m.RedBase = Base("RedBase", TeamType.Red, RedBasePosition, out m.RedFlagBase);
             m.BlueFlag = Flag("BlueFlag", TeamType.Blue, m.BlueBase, m.Flags);
             m.RedFlag = Flag("RedFlag", TeamType.Red, m.RedBase, m.Flags);
+            m.BlueSpawnPoints = new Transform[4];
+            m.RedSpawnPoints = new Transform[4];
+            m.BluePaths = new Path[4];
+            m.RedPaths = new Path[4];
+            for (int i = 0; i < 4; i++)
+            {
+                var corner = new Vector3(i % 2 == 0 ? -4 : 4, 0, i < 2 ? -4 : 4);
+                m.BlueSpawnPoints[i] = Go("BlueSpawn" + i, null, BlueBasePosition + corner).transform;
+                m.RedSpawnPoints[i] = Go("RedSpawn" + i, null, RedBasePosition + corner).transform;
+                m.BluePaths[i] = PathOf("BluePath" + i, new Vector3(4, 0, 20), new Vector3(20, 0, 4));
+                m.RedPaths[i] = PathOf("RedPath" + i, new Vector3(36, 0, 20), new Vector3(20, 0, 36));
+            }
 
-            m.BlueSpawnPoints = Points("BlueSpawn", BlueBasePosition);
-            m.RedSpawnPoints = Points("RedSpawn", RedBasePosition);
-            m.BluePaths = Paths("BluePath", new Vector3(4, 0, 20), new Vector3(20, 0, 4));
-            m.RedPaths = Paths("RedPath", new Vector3(36, 0, 20), new Vector3(20, 0, 36));
-
-            GameObject gc = new GameObject("GameController");
-            gc.tag = "GameController";
-            m.Controller = gc.AddComponent<GameController>()
-                .SetField("UIprestart", new[] { m.PrestartUI }).SetField("UIgame", new[] { m.GameUI })
-                .SetField("pauseScr", m.PauseScreen).SetField("hudScr", m.Hud)
-                .SetField("_water", water).SetField("Level", m.Level);
+            GameObject gc = Go("GameController", null, Vector3.zero, "GameController");
+            m.Controller = gc.AddComponent<GameController>().SetField("UIprestart", new[] { m.PrestartUI })
+                .SetField("UIgame", new[] { m.GameUI }).SetField("pauseScr", m.PauseScreen).SetField("hudScr", m.Hud)
+                .SetField("_water", m.Water.AddComponent<Water>()).SetField("Level", m.Level);
             m.Controller.UIBombs = m.Bombs;
             m.Controller.UIWeapons = m.Weapons;
-            m.Spawner = gc.AddComponent<Spawner>()
-                .SetField("SmallShip", m.SmallShip).SetField("MiddleShip", m.MiddleShip).SetField("BigShip", m.BigShip)
-                .SetField("BlueSpawnPoints", m.BlueSpawnPoints).SetField("RedSpawnPoints", m.RedSpawnPoints)
+            m.Spawner = gc.AddComponent<Spawner>().SetField("SmallShip", m.SmallShip).SetField("MiddleShip", m.MiddleShip)
+                .SetField("BigShip", m.BigShip).SetField("BlueSpawnPoints", m.BlueSpawnPoints).SetField("RedSpawnPoints", m.RedSpawnPoints)
                 .SetField("BluePaths", m.BluePaths).SetField("RedPaths", m.RedPaths);
+            m.StartTimer = Go("StartGameTimer").AddComponent<StartGameTimer>();
 
-            m.StartTimer = new GameObject("StartGameTimer").AddComponent<StartGameTimer>();
-
-            GameObject black = Child(cam, "BlackScreen", Vector3.zero);
+            GameObject black = Go("BlackScreen", cam, Vector3.zero);
             black.AddComponent<exSprite>();
             m.BlackScreen = black.AddComponent<UIMask>().SetField("Fade", true).SetField("Max", 1f);
             m.EditablePaths = new EditablePath[4];
-            for (int i = 0; i < 4; i++)
-            {
-                m.EditablePaths[i] = new GameObject("EditablePath" + i).AddComponent<EditablePath>();
-            }
-            m.Tactics = new GameObject("UITacticsScreen").AddComponent<UITacticsScreen>()
-                .SetField("HUD", m.Hud).SetField("blackScr", m.BlackScreen).SetField("slots_Path", m.EditablePaths)
-                .SetField("Water", m.Water).SetField("_rainEffect", m.Rain)
-                .SetField("ShipsGrid", m.ShipsGrid).SetField("LinkorGrid", m.LinkorGrid).SetField("spawnerShip", m.Spawner);
+            for (int i = 0; i < 4; i++) m.EditablePaths[i] = Go("EditablePath" + i).AddComponent<EditablePath>();
+            m.Tactics = Go("UITacticsScreen").AddComponent<UITacticsScreen>().SetField("HUD", m.Hud)
+                .SetField("blackScr", m.BlackScreen).SetField("slots_Path", m.EditablePaths).SetField("Water", m.Water)
+                .SetField("_rainEffect", m.Rain).SetField("ShipsGrid", m.ShipsGrid).SetField("LinkorGrid", m.LinkorGrid)
+                .SetField("spawnerShip", m.Spawner);
 
-            GameObject result = Child(ui, "ResultScreen", Vector3.zero);
-            m.ResultVisual = Child(result, "visual", Vector3.zero);
-            m.Caption = Font(m.ResultVisual, "Caption").GetComponent<exSpriteFont>();
-            m.ModeCaption = Font(m.ResultVisual, "GameMode").GetComponent<exSpriteFont>();
-            m.LeftScore = Font(m.ResultVisual, "LeftScore").GetComponent<exSpriteFont>();
-            m.RightScore = Font(m.ResultVisual, "RightScore").GetComponent<exSpriteFont>();
-            m.DeathmatchScore = Child(m.ResultVisual, "DeathMatch", Vector3.zero);
-            m.AwardPanel = Child(m.ResultVisual, "AwardPanel", Vector3.zero);
-            m.AwardText = Font(m.AwardPanel, "SpriteFontObject").GetComponent<exSpriteFont>();
+            GameObject result = Go("ResultScreen", ui, Vector3.zero);
+            m.ResultVisual = Go("visual", result, Vector3.zero);
+            m.Caption = Font("Caption", m.ResultVisual);
+            m.ModeCaption = Font("GameMode", m.ResultVisual);
+            m.LeftScore = Font("LeftScore", m.ResultVisual);
+            m.RightScore = Font("RightScore", m.ResultVisual);
+            m.DeathmatchScore = Go("DeathMatch", m.ResultVisual, Vector3.zero);
+            m.AwardPanel = Go("AwardPanel", m.ResultVisual, Vector3.zero);
+            m.AwardText = Font("SpriteFontObject", m.AwardPanel);
             m.ResultVisual.SetActive(false);
-            m.Result = result.AddComponent<UIResultScr>()
-                .SetField("PanelWithAward", m.AwardPanel).SetField("_caption", m.Caption).SetField("_gameMode", m.ModeCaption)
-                .SetField("_leftScore", m.LeftScore).SetField("_rightScore", m.RightScore)
-                .SetField("_hud", m.Hud).SetField("_dm", m.DeathmatchScore).SetField("Level", m.Level);
+            m.Result = result.AddComponent<UIResultScr>().SetField("PanelWithAward", m.AwardPanel)
+                .SetField("_caption", m.Caption).SetField("_gameMode", m.ModeCaption).SetField("_leftScore", m.LeftScore)
+                .SetField("_rightScore", m.RightScore).SetField("_hud", m.Hud).SetField("_dm", m.DeathmatchScore).SetField("Level", m.Level);
         });
         return m;
     }
 
-    static GameObject Child(GameObject parent, string name, Vector3 position)
+    static GameObject Go(string name, GameObject parent = null, Vector3 position = default(Vector3), string tag = null, bool active = true)
     {
         var go = new GameObject(name);
         if (parent != null) go.transform.parent = parent.transform;
         go.transform.position = position;
+        if (tag != null) go.tag = tag;
+        go.SetActive(active);
         return go;
     }
 
-    static GameObject Font(GameObject parent, string name)
+    static exSpriteFont Font(string name, GameObject parent)
     {
-        exSpriteFont font;
-        return Font(parent, name, out font);
-    }
-
-    static GameObject Font(GameObject parent, string name, out exSpriteFont font)
-    {
-        GameObject go = Child(parent, name, parent.transform.position);
-        font = go.AddComponent<exSpriteFont>();
+        GameObject go = Go(name, parent, parent.transform.position);
+        exSpriteFont font = go.AddComponent<exSpriteFont>();
         font.meshFilter = go.AddComponent<MeshFilter>();
-        return go;
+        return font;
+    }
+
+    static T Trigger<T>(GameObject go, float size) where T : Collider
+    {
+        T c = go.AddComponent<T>();
+        c.isTrigger = true;
+        var box = c as BoxCollider;
+        if (box != null) box.size = Vector3.one * size;
+        else (c as SphereCollider).radius = size;
+        return c;
     }
 
     /// The grid's points are its children, row by row; its corners are the first and the last.
     static Grid GridOf(string name, int cell)
     {
-        var go = new GameObject(name);
-        go.tag = name;
+        GameObject go = Go(name, null, Vector3.zero, name);
         for (int z = 0; z <= 40; z += cell)
-            for (int x = 0; x <= 40; x += cell)
-                Child(go, x + "_" + z, new Vector3(x, 0, z));
-        return go.AddComponent<Grid>()
-            .SetField("LeftTopCorner", go.transform.GetChild(0))
+            for (int x = 0; x <= 40; x += cell) Go(x + "_" + z, go, new Vector3(x, 0, z));
+        return go.AddComponent<Grid>().SetField("LeftTopCorner", go.transform.GetChild(0))
             .SetField("RightDownCorner", go.transform.GetChild(go.transform.childCount - 1));
     }
 
-    /// A team base: the "RespawnPoints" trigger where mines reload, the flag's pedestal and the
-    /// "BaseCollider" trigger where a flag is stolen or delivered.
+    /// A base: the "RespawnPoints" trigger where mines reload, the flag's pedestal and the
+    /// "BaseCollider" where a flag is stolen or delivered.
     static GameObject Base(string name, TeamType team, Vector3 position, out FlagBase flagBase)
     {
-        GameObject b = Child(null, name, position);
-        b.tag = "RespawnPoints";
-        BoxCollider area = b.AddComponent<BoxCollider>();
-        area.size = new Vector3(12, 4, 12);
-        area.isTrigger = true;
-        Child(b, "Pedestal", position);
-        GameObject c = Child(b, "BaseCollider", position);
-        c.tag = "FlagBase";
-        SphereCollider sphere = c.AddComponent<SphereCollider>();
-        sphere.radius = 1.5f;
-        sphere.isTrigger = true;
+        GameObject b = Go(name, null, position, "RespawnPoints");
+        Trigger<BoxCollider>(b, 12);
+        Go("Pedestal", b, position);
+        GameObject c = Go("BaseCollider", b, position, "FlagBase");
+        Trigger<SphereCollider>(c, 1.5f);
         flagBase = c.AddComponent<FlagBase>();
         flagBase.team = team;
         return b;
@@ -230,45 +212,26 @@ public static class Match
 
     static FlagParent Flag(string name, TeamType team, GameObject teamBase, HUDFlags hud)
     {
-        GameObject f = Child(null, name, teamBase.transform.position);
-        f.tag = name;
+        GameObject f = Go(name, null, teamBase.transform.position, name);
         f.AddComponent<MeshRenderer>();
-        SphereCollider sphere = f.AddComponent<SphereCollider>();
-        sphere.radius = 1f;
-        sphere.isTrigger = true;
-        GameObject cloth = Child(f, "Flag", f.transform.position);
+        Trigger<SphereCollider>(f, 1);
+        GameObject cloth = Go("Flag", f, f.transform.position);
         cloth.AddComponent<MeshRenderer>();
-        Child(cloth, "FlagEffect", f.transform.position);
-        FlagParent flag = f.AddComponent<FlagParent>()
-            .SetField("pedestal", teamBase.transform.FindChild("Pedestal")).SetField("hudFlags", hud);
+        Go("FlagEffect", cloth, f.transform.position);
+        FlagParent flag = f.AddComponent<FlagParent>().SetField("pedestal", teamBase.transform.FindChild("Pedestal")).SetField("hudFlags", hud);
         flag.team = team;
         return flag;
     }
 
-    /// Four spawn points, one per slot, on grid nodes at the corners of the base.
-    static Transform[] Points(string name, Vector3 centre)
+    static Path PathOf(string name, Vector3 from, Vector3 to)
     {
-        var points = new Transform[4];
-        for (int i = 0; i < 4; i++)
-            points[i] = Child(null, name + i, centre + new Vector3(i % 2 == 0 ? -4 : 4, 0, i < 2 ? -4 : 4)).transform;
-        return points;
+        GameObject p = Go(name, null, from);
+        Go("0", p, from);
+        Go("1", p, to);
+        return p.AddComponent<Path>();
     }
 
-    /// A patrol route per slot, from one waypoint to the other.
-    static Path[] Paths(string name, Vector3 from, Vector3 to)
-    {
-        var paths = new Path[4];
-        for (int i = 0; i < 4; i++)
-        {
-            GameObject p = Child(null, name + i, from);
-            Child(p, "0", from);
-            Child(p, "1", to);
-            paths[i] = p.AddComponent<Path>();
-        }
-        return paths;
-    }
-
-    /// A ship prefab: the children ShipBehaviour.Start and Initialize look for.
+    /// A ship prefab with the children ShipBehaviour.Start and Initialize look for.
     static GameObject Ship(ShipType type)
     {
         return EngineHost.Prefab(type + "Ship", go =>
@@ -277,48 +240,38 @@ public static class Match
             go.layer = 11;
             go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
             go.AddComponent<ShipBehaviour>();
-            Child(go, "Mesh", Vector3.zero).AddComponent<MeshRenderer>();
-            Child(go, "mneploho", Vector3.zero).SetActive(false);
-            Child(go, "Large_4", Vector3.zero).SetActive(false);
-            Child(go, "SpeedAura", Vector3.zero).SetActive(false);
-            GameObject upgrades = Child(go, "Upgrades", Vector3.zero);
+            Go("Mesh", go).AddComponent<MeshRenderer>();
+            Go("mneploho", go, Vector3.zero, null, false);
+            Go("Large_4", go, Vector3.zero, null, false);
+            Go("SpeedAura", go, Vector3.zero, null, false);
+            GameObject upgrades = Go("Upgrades", go);
             var marks = new GameObject[8];
             for (int i = 0; i < marks.Length; i++)
             {
-                marks[i] = Child(upgrades, ((UpgradeTypeEnum)i).ToString(), Vector3.zero);
+                marks[i] = Go(((UpgradeTypeEnum)i).ToString(), upgrades, Vector3.zero, null, false);
                 marks[i].AddComponent<MeshRenderer>();
-                marks[i].SetActive(false);
             }
             upgrades.AddComponent<UpgradeActivator>().SetField("Upgrades", marks);
-            Child(go, "FireHelper", new Vector3(0, 0, 1.5f));
-            if (type == ShipType.Big) Child(go, "FireHelper2", new Vector3(0.5f, 0, 1.5f));
-            Child(go, "BombHelper", new Vector3(0, 0, -1.5f));
-            Child(go, "RocketHelper", new Vector3(0, 0, 1.5f));
-            if (type == ShipType.Middle)
-            {
-                GameObject detect = Child(go, "detectShellCollider", Vector3.zero);
-                SphereCollider sphere = detect.AddComponent<SphereCollider>();
-                sphere.radius = 4f;
-                sphere.isTrigger = true;
-                detect.AddComponent<DetectShellCollider>();
-                detect.SetActive(false);
-            }
+            Go("FireHelper", go, new Vector3(0, 0, 1.5f));
+            if (type == ShipType.Big) Go("FireHelper2", go, new Vector3(0.5f, 0, 1.5f));
+            Go("BombHelper", go, new Vector3(0, 0, -1.5f));
+            Go("RocketHelper", go, new Vector3(0, 0, 1.5f));
+            if (type != ShipType.Middle) return;
+            GameObject detect = Go("detectShellCollider", go);
+            Trigger<SphereCollider>(detect, 4);
+            detect.AddComponent<DetectShellCollider>();
+            detect.SetActive(false);
         });
     }
-
-    static readonly string[] Effects =
-    {
-        "CFXM_Splash", "CFXM_Explosion", "CFXM_Explosion_Torpedo", "CFXM_Hit", "CFXM2_GroundRockHit",
-        "CFXM_Splash for Bomb", "CFXM_SmokeExplosion", "CFXM2_GroundWoodHit", "CFXM_SmokeExplosionAlt",
-        "CFXM2_iceHit", "CFXM2_Missile", "CFXM2_IceBall"
-    };
 
     /// The effect prefabs the pool loads, the trace labels, and the shells, mines and weapons the
     /// ships fire, at the paths the game loads them from.
     static void RegisterResources()
     {
-        var fx = new System.Collections.Generic.Dictionary<string, Transform>();
-        foreach (string name in Effects)
+        var fx = new Dictionary<string, Transform>();
+        foreach (string name in new[] { "CFXM_Splash", "CFXM_Explosion", "CFXM_Explosion_Torpedo", "CFXM_Hit",
+            "CFXM2_GroundRockHit", "CFXM_Splash for Bomb", "CFXM_SmokeExplosion", "CFXM2_GroundWoodHit",
+            "CFXM_SmokeExplosionAlt", "CFXM2_iceHit", "CFXM2_Missile", "CFXM2_IceBall" })
         {
             GameObject effect = EngineHost.Prefab(name, go =>
             {
@@ -328,65 +281,46 @@ public static class Match
             EngineHost.RegisterResource("Prefabs/ExplosionsGen/" + name, effect);
             fx[name] = effect.transform;
         }
-        EngineHost.RegisterResource("Prefabs/Label", Label("Label", "UITrace"));
-        EngineHost.RegisterResource("Prefabs/TimerLabel", Label("TimerLabel", "Untagged"));
-
+        foreach (string label in new[] { "Label", "TimerLabel" })
+            EngineHost.RegisterResource("Prefabs/" + label, EngineHost.Prefab(label, go =>
+            {
+                go.tag = label == "Label" ? "UITrace" : "Untagged";
+                go.AddComponent<exSpriteFont>().meshFilter = go.AddComponent<MeshFilter>();
+                go.AddComponent<UITrace>();
+            }));
         foreach (string team in new[] { "Red", "Blue" })
         {
-            EngineHost.RegisterResource("Prefabs/Projectile_" + team, Shot<Projectile>("Projectile_" + team, "Shell", fx, fx["CFXM_Explosion"]));
-            EngineHost.RegisterResource("Weapons/Missile/Prefabs/" + team + "MissilePrefab", Missile(team + "MissilePrefab", fx));
+            EngineHost.RegisterResource("Prefabs/Projectile_" + team, Shot<Projectile>("Projectile_" + team, "Shell", fx, "CFXM_Explosion"));
+            EngineHost.RegisterResource("Weapons/Missile/Prefabs/" + team + "MissilePrefab", EngineHost.Prefab(team + "MissilePrefab", go =>
+            {
+                // The body hits through a small trigger; a wide one locks on.
+                MissileLogic missile = go.AddComponent<MissileLogic>().SetField("Explosion", fx["CFXM2_Missile"])
+                    .SetField("Splash", fx["CFXM_Splash"]).SetField("Fire", fx["CFXM_Hit"]).SetField("Stones", fx["CFXM2_GroundRockHit"]);
+                GameObject body = Go("Stuck", go);
+                Trigger<SphereCollider>(body, 0.3f);
+                body.AddComponent<StuckTriggerSctipt>().SetField("missileLogic", missile);
+                GameObject sensor = Go("Sensor", go);
+                Trigger<SphereCollider>(sensor, 10);
+                missile.SetField("weaponTriggerDetected", sensor.AddComponent<MissileTriggerDetected>());
+            }));
         }
-        EngineHost.RegisterResource("Prefabs/Torpedo", Shot<Projectile>("Torpedo", "Shell", fx, fx["CFXM_Explosion_Torpedo"]));
-        EngineHost.RegisterResource("Prefabs/Bomb", Shot<Bomb>("Bomb", "Mine", fx, fx["CFXM_Explosion"]));
-        EngineHost.RegisterResource("Weapons/SuperTorpedo/Prefabs/SuperTorpedo", Shot<SuperTorpedo>("SuperTorpedo", "Shell", fx, fx["CFXM_Explosion_Torpedo"]));
-        EngineHost.RegisterResource("Weapons/IceBall/Prefabs/IceBall", Shot<IceBallScript>("IceBall", "Shell", fx, fx["CFXM2_IceBall"]));
-    }
-
-    static GameObject Label(string name, string tag)
-    {
-        return EngineHost.Prefab(name, go =>
-        {
-            go.tag = tag;
-            go.AddComponent<exSpriteFont>().meshFilter = go.AddComponent<MeshFilter>();
-            go.AddComponent<UITrace>();
-        });
+        EngineHost.RegisterResource("Prefabs/Torpedo", Shot<Projectile>("Torpedo", "Shell", fx, "CFXM_Explosion_Torpedo"));
+        EngineHost.RegisterResource("Prefabs/Bomb", Shot<Bomb>("Bomb", "Mine", fx, "CFXM_Explosion"));
+        EngineHost.RegisterResource("Weapons/SuperTorpedo/Prefabs/SuperTorpedo", Shot<SuperTorpedo>("SuperTorpedo", "Shell", fx, "CFXM_Explosion_Torpedo"));
+        EngineHost.RegisterResource("Weapons/IceBall/Prefabs/IceBall", Shot<IceBallScript>("IceBall", "Shell", fx, "CFXM2_IceBall"));
     }
 
     /// A shell-like prefab (projectile, mine, torpedo, ice ball) with its effects.
-    static GameObject Shot<T>(string name, string tag, System.Collections.Generic.Dictionary<string, Transform> fx, Transform explosion) where T : Shell
+    static GameObject Shot<T>(string name, string tag, Dictionary<string, Transform> fx, string explosion) where T : Shell
     {
         return EngineHost.Prefab(name, go =>
         {
             go.tag = tag;
             go.AddComponent<MeshRenderer>();
-            SphereCollider sphere = go.AddComponent<SphereCollider>();
-            sphere.radius = 0.3f;
-            sphere.isTrigger = true;
-            T shell = go.AddComponent<T>();
-            shell.SetField("Explosion", explosion);
-            if (!(shell is Bomb)) shell.SetField("Fire", fx["CFXM_Hit"]).SetField("Stones", fx["CFXM2_GroundRockHit"]);
-            shell.SetField("Splash", fx[shell is Bomb ? "CFXM_Splash for Bomb" : "CFXM_Splash"]);
-        });
-    }
-
-    /// A homing missile: its body hits through a "Stuck" trigger and locks on through a wider one.
-    static GameObject Missile(string name, System.Collections.Generic.Dictionary<string, Transform> fx)
-    {
-        return EngineHost.Prefab(name, go =>
-        {
-            MissileLogic missile = go.AddComponent<MissileLogic>()
-                .SetField("Explosion", fx["CFXM2_Missile"]).SetField("Splash", fx["CFXM_Splash"])
-                .SetField("Fire", fx["CFXM_Hit"]).SetField("Stones", fx["CFXM2_GroundRockHit"]);
-            GameObject stuck = Child(go, "Stuck", Vector3.zero);
-            SphereCollider body = stuck.AddComponent<SphereCollider>();
-            body.radius = 0.3f;
-            body.isTrigger = true;
-            stuck.AddComponent<StuckTriggerSctipt>().SetField("missileLogic", missile);
-            GameObject sensor = Child(go, "Sensor", Vector3.zero);
-            SphereCollider wide = sensor.AddComponent<SphereCollider>();
-            wide.radius = 10f;
-            wide.isTrigger = true;
-            missile.SetField("weaponTriggerDetected", sensor.AddComponent<MissileTriggerDetected>());
+            Trigger<SphereCollider>(go, 0.3f);
+            T shell = go.AddComponent<T>().SetField("Explosion", fx[explosion]);
+            if (shell is Bomb) shell.SetField("Splash", fx["CFXM_Splash for Bomb"]);
+            else shell.SetField("Splash", fx["CFXM_Splash"]).SetField("Fire", fx["CFXM_Hit"]).SetField("Stones", fx["CFXM2_GroundRockHit"]);
         });
     }
 }
