@@ -201,23 +201,20 @@ public class Spawner : MonoBehaviour
     private UpgradeTypeEnum[] GetRandomUpgrades()
     {
         UpgradeTypeEnum[] upgrades = new UpgradeTypeEnum[Game.GameQuantityUpdate];
-        for (int i = 0; i < upgrades.Length; i++)
+        List<UpgradeTypeEnum> unused = new List<UpgradeTypeEnum>();
+        for (UpgradeTypeEnum upgrade = 0; upgrade < UpgradeTypeEnum.EmptyUpgrade; upgrade++)
         {
-            upgrades[i] = UpgradeTypeEnum.EmptyUpgrade;
+            unused.Add(upgrade);
         }
         for (int i = 0; i < upgrades.Length; i++)
         {
-            if (Random.Range(0, 100) >= Game.ProbabilityUpdate)
+            upgrades[i] = UpgradeTypeEnum.EmptyUpgrade;
+            if (unused.Count > 0 && Random.Range(0, 100) < Game.ProbabilityUpdate)
             {
-                continue;
+                int k = Random.Range(0, unused.Count);
+                upgrades[i] = unused[k];
+                unused.RemoveAt(k);
             }
-            UpgradeTypeEnum upgrade;
-            do
-            {
-                upgrade = (UpgradeTypeEnum)Random.Range(0, (int)UpgradeTypeEnum.EmptyUpgrade);
-            }
-            while (System.Array.IndexOf(upgrades, upgrade) >= 0);
-            upgrades[i] = upgrade;
         }
         return upgrades;
     }
