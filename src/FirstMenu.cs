@@ -121,14 +121,15 @@ public class FirstMenu : MonoBehaviour
     /// </summary>
     private void SoundClicked()
     {
-        bool soundSwitch = SoundSwitchScript.soundBool;
-        if (soundSwitch) { SoundSwitchScript.SoundSwitched(false); SoundOn.SetActive(false); SoundOff.SetActive(true); }
-        else { SoundSwitchScript.SoundSwitched(true); SoundOn.SetActive(true); SoundOff.SetActive(false); }
+        bool soundSwitch = UIControllerScript.instance.isSound;
+        if (soundSwitch) { UIControllerScript.instance.isSound = false; SoundOn.SetActive(false); SoundOff.SetActive(true); }
+        else { UIControllerScript.instance.isSound = true; SoundOn.SetActive(true); SoundOff.SetActive(false); }
         Debug.Log("SoundClicked");
     }
 
     private void MusicClicked()
     {
+        UIControllerScript.instance.isMusic = !UIControllerScript.instance.isMusic;
         Debug.Log("MusicClicked");
     }
 

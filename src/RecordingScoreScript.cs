@@ -54,13 +54,17 @@ public class RecordingScoreScript : MonoBehaviour
         // Survives scene loads so scores persist between scenes.
         DontDestroyOnLoad(gameObject);
         _instance = this;
+        // The scores UIResultScr saved, so the leaderboard shows them also after a restart.
+        campaignScore = PlayerPrefs.GetInt("SaveScoreCampaign");
+        survivalScore = PlayerPrefs.GetInt("SaveScoreSurvival");
+        deathMatchScore = PlayerPrefs.GetInt("SaveScoreDeathMath");
     }
 
     /// <summary>
     /// Copies the latest winning level scores from UIResultScr; it replaces rather than adds to the
     /// stored values.
     /// </summary>
-    private void AddScoreWhenYouWin()
+    public void AddScoreWhenYouWin()
     {
         campaignScore = UIResultScr.levelScoreWinCampaign;
         survivalScore = UIResultScr.levelScoreWinSurvival;

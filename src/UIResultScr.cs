@@ -112,6 +112,7 @@ public class UIResultScr : MonoBehaviour
 		}
 		// Runs on every call, even when no mode branch matched.
 		SavePrefs();
+		RecordingScoreScript.instance.AddScoreWhenYouWin();
 	}
 
 	/// <summary>
