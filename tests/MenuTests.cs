@@ -1,4 +1,5 @@
 using System;
+using System.Collections.Generic;
 using System.IO;
 using com.dataeye.apptutti.supersdk;
 using UnityEngine;
@@ -124,6 +125,7 @@ public class MenuTests : GameTest
         EngineHost.Platform = RuntimePlatform.Android;
         MenuScene menu = null;
         FirstMenu first = null;
+        var panels = new Dictionary<string, GameObject>();
         EngineHost.Build(() =>
         {
             AddSettings();
@@ -131,32 +133,117 @@ public class MenuTests : GameTest
             first = new GameObject("FirstMenu").AddComponent<FirstMenu>();
             foreach (string panel in new[] { "GameMenu", "StartMenuPanel", "BackButton", "BackButtonMain", "OptionsMenu",
                 "ShopMenu", "ControlPC", "ControlAndroid_IOS", "SoundOn", "SoundOff", "NavyLogo", "ItemsInfo", "Money" })
-                first.SetField(panel, new GameObject(panel));
-            first.GetField<GameObject>("ControlPC").SetActive(false);
-            first.GetField<GameObject>("ControlAndroid_IOS").SetActive(false);
-            first.GetField<GameObject>("SoundOff").SetActive(false);
+                first.SetField(panel, panels[panel] = new GameObject(panel));
+            foreach (string hidden in new[] { "ControlPC", "ControlAndroid_IOS", "SoundOff" }) panels[hidden].SetActive(false);
         });
         EngineHost.Step();
         Assert.True(menu.Music.isPlaying);
 
         first.SendMessage("SelectButtonClicked", 1);
-        Assert.True(first.GetField<GameObject>("OptionsMenu").activeSelf);
-        Assert.True(first.GetField<GameObject>("ControlAndroid_IOS").activeSelf);
-        Assert.False(first.GetField<GameObject>("ControlPC").activeSelf);
+        Assert.True(Shown(panels["OptionsMenu"]));
+        Assert.True(Shown(panels["ControlAndroid_IOS"]));
+        Assert.False(Shown(panels["ControlPC"]));
 
         first.gameObject.SendMessage("SoundClicked");
         first.gameObject.SendMessage("MusicClicked");
 
         Assert.False(ButtonSoundPlays());
         Assert.False(menu.Music.isPlaying);
-        Assert.True(first.GetField<GameObject>("SoundOff").activeSelf);
-        Assert.False(first.GetField<GameObject>("SoundOn").activeSelf);
+        Assert.True(Shown(panels["SoundOff"]));
+        Assert.False(Shown(panels["SoundOn"]));
         Assert.False(GameSettingsController.Config.isSound || GameSettingsController.Config.isMusic);
 
         first.gameObject.SendMessage("SoundClicked");
         first.gameObject.SendMessage("MusicClicked");
         Assert.True(ButtonSoundPlays());
         Assert.True(menu.Music.isPlaying);
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    static string[] OpenLeaderBoard(MenuScene menu)
+    {
+        menu.Menu.SendMessage("SelectButtonClicked", 0);
+        menu.Menu.gameObject.SendMessage("LeaderBoardClicked");
+        EngineHost.Step();
+        return Array.ConvertAll(menu.Scores, label => label.text);
+    }
+
+    [Fact]
+    public void TheLeaderBoardShowsTheSavedWinScoresOfTheThreeModesAlsoAfterAWinAndARestart()
+    {
+        PlayerPrefs.SetInt("SaveScoreCampaign", 5);
+        PlayerPrefs.SetInt("SaveScoreSurvival", 2);
+        PlayerPrefs.SetInt("SaveScoreDeathMath", 7);
+        MenuScene menu = BuildMenu();
+        Assert.Equal(new[] { "5", "2", "7" }, OpenLeaderBoard(menu));
+        Assert.True(Shown(menu.LeaderBoard));
+        Assert.False(Shown(menu.LevelMenu));
+        Assert.True(menu.BackFromLevelMenu.GetComponent<Button>().disable);
+        menu.Menu.gameObject.SendMessage("BackFromLeaderBoardClicked");
+        Assert.True(Shown(menu.LevelMenu));
+        EngineHost.Run(0.5f);
+        Assert.False(menu.BackFromLevelMenu.GetComponent<Button>().disable);
+
+        // A won capture-the-flag match, then back to the menu.
+        MatchScene match = null;
+        EngineHost.Levels["Game"] = () => match = Match.Build();
+        EngineHost.Levels["Menu"] = () => menu = new MenuScene();
+        Application.LoadLevel("Game");
+        EngineHost.Run(0.1f);
+        Game.gameMode = 0;
+        Game.RedFlagsCounter = 3;
+        Game.BlueFlagsCounter = 1;
+        match.Result.Show();
+        match.Result.gameObject.SendMessage("ContinueClicked");
+        Application.LoadLevel("Menu");
+        EngineHost.Step();
+        Assert.Equal(new[] { "8", "2", "7" }, OpenLeaderBoard(menu));
+
+        Restart();
+        Assert.Equal(new[] { "8", "2", "7" }, OpenLeaderBoard(BuildMenu()));
+        Assert.Empty(EngineHost.Errors);
+    }
+
+    [Fact]
+    public void PauseStopsTheMatchAndItsButtonsResumeItOrLeaveForTheGameScene()
+    {
+        Game.gameMode = 0;
+        MatchScene m = null;
+        GameObject loading = null;
+        EngineHost.Build(() =>
+        {
+            AddSettings();
+            m = Match.Build();
+            loading = new GameObject("Loading");
+            loading.SetActive(false);
+            m.PauseScreen.AddComponent<PauseScript>().SetField("loadingScr", loading).SetField("hudScr", m.Hud)
+                .SetField("Level", m.Level).SetField("GameController_", m.Controller.gameObject);
+        });
+        m.Hud.SetActive(true);
+        EngineHost.Step();
+
+        m.Controller.gameObject.SendMessage("PauseClicked");
+        Assert.False(m.Hud.activeSelf);
+        Assert.True(m.PauseScreen.activeSelf);
+        Assert.Equal(0f, Time.timeScale);
+        Assert.Equal(0f, AudioListener.volume);
+
+        m.PauseScreen.SendMessage("PauseClicked", 2);
+        Assert.True(m.Hud.activeSelf);
+        Assert.False(m.PauseScreen.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(1f, AudioListener.volume);
+
+        m.Controller.gameObject.SendMessage("PauseClicked");
+        SpentItems.team_ups = 2;
+        m.PauseScreen.SendMessage("PauseClicked", 1);
+        Assert.True(loading.activeSelf);
+        Assert.Equal(1f, Time.timeScale);
+        Assert.Equal(0f, AudioListener.volume);
+        Assert.Equal(0, SpentItems.team_ups);
+        EngineHost.Step();
+        Assert.Equal("Game", EngineHost.LoadedLevel);
+        Assert.True(m.Level == null && m.Controller == null);
         Assert.Empty(EngineHost.Errors);
     }
 
