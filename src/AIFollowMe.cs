@@ -252,10 +252,6 @@ public class AIFollowMe : BaseShipControls
         if (!agent.enabled)
             return;
 
-        // angering is set on every frame, so UpdateAngering runs whenever there is no target or
-        // this ship holds its own flag.
-        angering = true;
-
         if (target && myFlagCarrier != tank)
         {
             // Near the player, with the path almost done, the ship turns toward its flag; right by

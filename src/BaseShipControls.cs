@@ -15,7 +15,7 @@ public class BaseShipControls : MonoBehaviour
     protected float angeringCooldown;
 
     protected Transform baseTransform;
-    protected Vector3 basePosition;
+    protected Vector3 basePosition { get { return baseTransform.position; } }
 
     private int iUp;
 
@@ -24,8 +24,6 @@ public class BaseShipControls : MonoBehaviour
         tank = GetComponent<ShipBehaviour>();
         tank.controls = this;
         baseTransform = transform;
-        // Position captured once here is used as the return point when angering begins.
-        basePosition = baseTransform.position;
     }
 
     private void Start()
@@ -75,7 +73,6 @@ public class BaseShipControls : MonoBehaviour
     protected virtual void StopAngering()
     {
         angeringCooldown = Time.realtimeSinceStartup + 5f;
-        lastPosition = Vector3.zero;
         lastNearShip = null;
         angering = false;
     }
@@ -172,9 +169,6 @@ public class BaseShipControls : MonoBehaviour
                         }
                     }
                 }
-                // The loop always stops at the first enemy ship in the list, so only that one is
-                // tested.
-                break;
             }
             iUp++;
         }

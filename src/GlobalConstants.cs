@@ -108,20 +108,19 @@ public class GameplaySettings : ScriptableObject
 	public int TeamSize = 4;
 
 	/// <summary>
-	/// Returns the engage radius, not the return radius: CaptureEnemy and FollowMe map to their own
-	/// values, every other AI type uses the defense radius. It reads the shared Config rather than
-	/// this instance.
+	/// CaptureEnemy and FollowMe map to their own values, every other AI type uses the defense
+	/// radius. It reads the shared Config rather than this instance.
 	/// </summary>
 	public float GetReturnRadius(AIType t)
 	{
 		switch(t)
 		{
 		case AIType.CaptureEnemy:
-			return GameSettingsController.Config.AIAngeringRadius_Attack;
+			return GameSettingsController.Config.AIAngeringReturnRadius_Attack;
 		case AIType.FollowMe:
-			return GameSettingsController.Config.AIAngeringRadius_FollowMe;
+			return GameSettingsController.Config.AIAngeringReturnRadius_FollowMe;
 		default:
-			return GameSettingsController.Config.AIAngeringRadius_Defense;
+			return GameSettingsController.Config.AIAngeringReturnRadius_Defense;
 		}
 	}
 
