@@ -49,7 +49,7 @@ public class EditablePath : MonoBehaviour
         }
         for (int i = 0; i < objs.Count; i++)
         {
-            Destroy(objs[i]);
+            DestroyImmediate(objs[i]);
         }
 
         for (int i = 0; i < points.Length; i++)

@@ -78,7 +78,10 @@ public class MatchTests : GameTest
         ShipBehaviour big = blue[1];
         Assert.Equal(new object[] { ShipType.Big, WeaponTypeEnum.Missile, 3, 7 }, new object[] { big.type, big.weaponType, big.weaponCount, big.MaxHitPoints });
         Assert.Contains(UpgradeTypeEnum.LightArmor, big.enableUpgrades);
-        Assert.Equal(drawn.point2, big.GetComponent<AIGuardZone>().path.GetField<Vector3[]>("points").Last());
+        // The drawn route's two corners, and only they, are the guard's points.
+        Vector3[] route = big.GetComponent<AIGuardZone>().path.GetField<Vector3[]>("points");
+        Assert.Equal(2, route.Length);
+        Assert.Equal(drawn.point2, route[1]);
         Assert.Equal(UpgradeTypeEnum.EmptyUpgrade, h.Slots[2].upgradesInTheShip[0]);
         Assert.Equal(new[] { 2, 0, 2, 2 }, h.Slots.Select(s => s.lifeCount));
         Assert.True(m.Hud.activeSelf && m.Water.activeSelf && !h.Panels.LoadingPanel.activeSelf);
