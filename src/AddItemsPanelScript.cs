@@ -27,17 +27,16 @@ public class AddItemsPanelScript : MonoBehaviour {
             case 1:
                 SetActiveSelectShipPanel(true);
                 SetActiveSelectItemPanel(false);
-                // The type-item panel is shown for both items and ships and hidden for lives.
+                // The type-item panel is shown for items, ships and upgrades and hidden for lives.
                 SetActiveSelectTypeItemPanel(true);
                 SetActiveSelectLifePanel(false);
                 SetActiveSelectUpgradePanel(false); 
                 EventManager.Instance.PostNotification(EVENT_TYPE.ADD_SHIP_BUTTON_CLICK, currentShip, indexFrom);
             break;
             case 2:
-                // This case never touches SelectTypeItemPanel, so it keeps whatever state the
-                // previous panel left.
                 SetActiveSelectShipPanel(false);
                 SetActiveSelectItemPanel(false);
+                SetActiveSelectTypeItemPanel(true);
                 SetActiveSelectLifePanel(false);
                 SetActiveSelectUpgradePanel(true);
                 EventManager.Instance.PostNotification(EVENT_TYPE.ADD_UPGRADES_BUTTON_CLICK, currentShip, indexFrom);

@@ -494,7 +494,10 @@ public class SelectItem : MonoBehaviour
 
     private void AddOnBagFromBoardAllWeapon()
     {
-        // Moves the whole board load; when nothing is on board nothing changes.
+        // Moves the whole board load into its own type's bag, whatever type is shown; when nothing
+        // is on board nothing changes.
+        OpportunityToShowArrows();
+        SetDefaultValue();
         weaponCountOnBagBasket = weaponCountOnBoard;
         
         if (weaponCountOnBagBasket > 0)
@@ -509,7 +512,7 @@ public class SelectItem : MonoBehaviour
             AddToTheBagFromBoardAllCurrentWeapon();
             OpportunityToShowArrows();
             SetDefaultValue();
-            ShowDefaultValue();
+            ShowCurrentWeapon();
         }
     }
 

@@ -59,8 +59,8 @@ public class SelectShip : MonoBehaviour
 
     private void ChangeShipClick(int index)
     {
-        // The index is ignored; both arrows move to the next available ship.
-        currentShipType = ShipSelector.instance.SelectNextAvailableShip();
+        // Index 0 is the left arrow and goes back; any other index goes to the next available ship.
+        currentShipType = index == 0 ? ShipSelector.instance.SelectPreviousAvailableShip() : ShipSelector.instance.SelectNextAvailableShip();
         ShowCurrentShipByType(currentShipType);
     }
     #endregion

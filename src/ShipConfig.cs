@@ -158,36 +158,35 @@ public class ShipConfig : MonoBehaviour {
     }
 
     /// <summary>
-    /// Reverses an upgrade using fixed amounts instead of the settings values, so a fit then a
-    /// removal returns to the start only while the settings match these numbers.
+    /// Reverses AddConfigParameterByUpgrade with the same settings values.
     /// </summary>
     public void SubConfigParameterByUpgrade(UpgradeTypeEnum upgradeType)
     {
         switch (upgradeType)
         {
             case UpgradeTypeEnum.LightArmor:
-                HitPoints--;
+                HitPoints = HitPoints - GameSettingsController.Config.lightArmorHP;
                 break;
             case UpgradeTypeEnum.GunPump:
                 // Rounding to two decimals on both the add and the remove can leave a small drift
                 // over many fit and remove cycles.
-                FireCooldown = (float)Math.Round(FireCooldown + (shipGameplayData.FireCooldown * 0.3), 2);
+                FireCooldown = (float)Math.Round(FireCooldown + (shipGameplayData.FireCooldown * GameSettingsController.Config.gunPumpPercentages), 2);
                 break;
             case UpgradeTypeEnum.ShellAccelerator:
-                BulletSpeed = (float)Math.Round(BulletSpeed - (shipGameplayData.BulletSpeed * 0.4),2);
+                BulletSpeed = (float)Math.Round(BulletSpeed - (shipGameplayData.BulletSpeed * GameSettingsController.Config.shellAcceleratorPercentages),2);
                 break;
             case UpgradeTypeEnum.LightTurbine:
-                MaxSpeed = (float)Math.Round(MaxSpeed - (shipGameplayData.MaxSpeed * 0.3), 2);
+                MaxSpeed = (float)Math.Round(MaxSpeed - (shipGameplayData.MaxSpeed * GameSettingsController.Config.lightTurbinePercentages), 2);
                 break;
             case UpgradeTypeEnum.StableHeavyArmor:
-                HitPoints = HitPoints - 2;
-                MaxSpeed = (float)Math.Round(MaxSpeed + (shipGameplayData.MaxSpeed * 0.3), 2);
+                HitPoints = HitPoints - GameSettingsController.Config.stableHeavyArmorHP;
+                MaxSpeed = (float)Math.Round(MaxSpeed + (shipGameplayData.MaxSpeed * GameSettingsController.Config.stableHeavyArmorSpeedPercentages), 2);
                 break;
             case UpgradeTypeEnum.StableLightArmor:
-                HitPoints--;
+                HitPoints = HitPoints - GameSettingsController.Config.stableLightArmorHP;
                 break;
             case UpgradeTypeEnum.StableTurbine:
-                MaxSpeed = (float)Math.Round(MaxSpeed - (shipGameplayData.MaxSpeed * 0.2), 2);
+                MaxSpeed = (float)Math.Round(MaxSpeed - (shipGameplayData.MaxSpeed * GameSettingsController.Config.stableTurbinePercentages), 2);
                 break;
         }
         ShowTextView();

@@ -182,12 +182,11 @@ public class ShipContainer : MonoBehaviour
     }
 
     /// <summary>
-    /// The index argument is ignored. The next ship comes from the shared ShipSelector rotation, so
-    /// every slot advances the same cursor.
+    /// The index argument is ignored. The slot moves to the next owned ship after its own.
     /// </summary>
     public void ShipSwitcher(int index)
     {
-        shipType = ShipSelector.instance.SelectNextAvailableShip();
+        shipType = ShipSelector.instance.SelectNextAvailableShip(shipType);
         SelectShipByType(shipType);
     }
 

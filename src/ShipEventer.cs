@@ -32,7 +32,7 @@ public class ShipEventer : MonoBehaviour
         {
             DisableButtonScript.instance.EnableDel(false);
             SetActiveAddItemPanel(true);
-            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, this.shipContainer);
+            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, this.shipContainer, 0);
         }
             
     }

@@ -45,7 +45,32 @@ public class ShipSelector : MonoBehaviour
 
     public ShipType SelectFirst()
     {
+        indexAvailableShip = 0;
         return availableShipCollection[0];
+    }
+
+    /// <summary>
+    /// Puts the cursor on the given ship, then advances it as SelectNextAvailableShip does.
+    /// </summary>
+    public ShipType SelectNextAvailableShip(ShipType current)
+    {
+        foreach (KeyValuePair<int, ShipType> item in availableShipCollection)
+        {
+            if (item.Value == current)
+            {
+                indexAvailableShip = item.Key;
+            }
+        }
+        return SelectNextAvailableShip();
+    }
+
+    /// <summary>
+    /// Moves the cursor one step back and wraps to the last entry before 0.
+    /// </summary>
+    public ShipType SelectPreviousAvailableShip()
+    {
+        indexAvailableShip = indexAvailableShip > 0 ? indexAvailableShip - 1 : availableCollectionLength - 1;
+        return availableShipCollection[indexAvailableShip];
     }
 
     /// <summary>
