@@ -165,7 +165,7 @@ public static class Hangar
 
     /// Gives every empty inspector field that holds a label, a sprite or a plain object a child of
     /// its own, named after the field.
-    static T Fill<T>(T component) where T : Component
+    public static T Fill<T>(T component) where T : Component
     {
         Type[] made = { typeof(exSpriteFont), typeof(exSprite), typeof(Text), typeof(TextMesh) };
         for (Type t = component.GetType(); t != typeof(MonoBehaviour); t = t.BaseType)
