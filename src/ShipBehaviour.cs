@@ -240,10 +240,10 @@ public class ShipBehaviour : MonoBehaviour
                         break;
                     }
             }
-            // The after-fire timestamp sets how long Move applies AfterFireSlowdown. For AI ships
-            // WeaponAfterFireCooldown is 0, so they are never slowed.
+            // Move applies AfterFireSlowdown for WeaponAfterFireCooldown after this timestamp. For
+            // AI ships WeaponAfterFireCooldown is 0, so they are never slowed.
             WeaponFireTimestamp = DT._time;
-            afterWeaponFireTimestamp = DT._time + WeaponAfterFireCooldown;
+            afterWeaponFireTimestamp = DT._time;
             weaponCount--;
             if (team == TeamType.Blue)
                 SpentItems.team_weapons++;
@@ -419,7 +419,7 @@ public class ShipBehaviour : MonoBehaviour
             }
 
             fireTimestamp = DT._time;
-            afterFireTimestamp = DT._time + AfterFireCooldown;
+            afterFireTimestamp = DT._time;
         }
     }
 
@@ -1249,9 +1249,13 @@ public class ShipBehaviour : MonoBehaviour
             is_frozen = true;
         }
 
-        StopCoroutine(IceCubeDeActive());
-        StartCoroutine(IceCubeDeActive());
+        if (thawRoutine != null)
+            StopCoroutine(thawRoutine);
+        thawRoutine = IceCubeDeActive();
+        StartCoroutine(thawRoutine);
     }
+
+    private IEnumerator thawRoutine;
 
     private IEnumerator IceCubeDeActive()
     {

@@ -11,7 +11,7 @@ public class UpgradeActivator : MonoBehaviour
         if(upgrades == null)
             return;
 
-        Material select = (Material)Resources.Load("Up_Materials/" +"M_upgrade_" + (team != TeamType.Red ? "Red" : "Blue"), typeof(Material));
+        Material select = (Material)Resources.Load("Up_Materials/" +"M_upgrade_" + (team == TeamType.Red ? "Red" : "Blue"), typeof(Material));
         for(int i = 0; i < Upgrades.Length; i++)
         {
             bool flag = false;
