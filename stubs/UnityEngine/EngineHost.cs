@@ -384,8 +384,11 @@ namespace UnityEngine
 
         static void DestroyTree(GameObject go)
         {
+            // A parent's scripts get OnDestroy before its children go, and its transform last: a child
+            // it detaches there stays.
+            foreach (Component c in go.m_components.ToArray()) if (!(c is Transform)) DestroyComponent(c);
             foreach (Transform child in go.transform.m_children.ToArray()) DestroyTree(child.gameObject);
-            foreach (Component c in go.m_components.ToArray()) DestroyComponent(c);
+            DestroyComponent(go.transform);
             go.m_destroyed = true;
         }
 

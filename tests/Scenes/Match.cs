@@ -275,7 +275,9 @@ public static class Match
         {
             go.tag = "Ship";
             go.layer = 11;
-            go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            // The hull reaches above the water line, where mines float and a surfaced submarine's
+            // torpedoes run.
+            go.AddComponent<BoxCollider>().size = new Vector3(2, 3, 2);
             go.AddComponent<ShipBehaviour>();
             Child(go, "Mesh", Vector3.zero).AddComponent<MeshRenderer>();
             Child(go, "mneploho", Vector3.zero).SetActive(false);
@@ -291,7 +293,8 @@ public static class Match
             }
             upgrades.AddComponent<UpgradeActivator>().SetField("Upgrades", marks);
             Child(go, "FireHelper", new Vector3(0, 0, 1.5f));
-            if (type == ShipType.Big) Child(go, "FireHelper2", new Vector3(0.5f, 0, 1.5f));
+            // The big ship's second gun, far enough from the first that their shells do not meet.
+            if (type == ShipType.Big) Child(go, "FireHelper2", new Vector3(1f, 0, 1.5f));
             Child(go, "BombHelper", new Vector3(0, 0, -1.5f));
             Child(go, "RocketHelper", new Vector3(0, 0, 1.5f));
             if (type == ShipType.Middle)
