@@ -238,7 +238,9 @@ public static class Match
         {
             go.tag = "Ship";
             go.layer = 11;
-            go.AddComponent<BoxCollider>().size = new Vector3(2, 2, 2);
+            // The hull reaches above the water line, where mines float and a surfaced submarine's
+            // torpedoes run.
+            go.AddComponent<BoxCollider>().size = new Vector3(2, 3, 2);
             go.AddComponent<ShipBehaviour>();
             Go("Mesh", go).AddComponent<MeshRenderer>();
             Go("mneploho", go, Vector3.zero, null, false);
@@ -253,7 +255,8 @@ public static class Match
             }
             upgrades.AddComponent<UpgradeActivator>().SetField("Upgrades", marks);
             Go("FireHelper", go, new Vector3(0, 0, 1.5f));
-            if (type == ShipType.Big) Go("FireHelper2", go, new Vector3(0.5f, 0, 1.5f));
+            // The big ship's second gun, far enough from the first that their shells do not meet.
+            if (type == ShipType.Big) Go("FireHelper2", go, new Vector3(1f, 0, 1.5f));
             Go("BombHelper", go, new Vector3(0, 0, -1.5f));
             Go("RocketHelper", go, new Vector3(0, 0, 1.5f));
             if (type != ShipType.Middle) return;
