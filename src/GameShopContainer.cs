@@ -103,8 +103,8 @@ public class GameShopContainer : MonoBehaviour
 
 	void BuyShipButtonClickHandler(EVENT_TYPE Event_Type, Component Sender, object Param = null)
 	{
-		// The event parameter must be a boxed byte. A boxed int or a ShipType fails the unboxing
-		// cast.
+		// The event parameter is a boxed ShipType, which unboxes to its underlying byte. A boxed int
+		// fails the unboxing cast.
 		ShipType shipType = (ShipType)((byte)Param);
 		TryBuyShipByType(shipType);
 	}
