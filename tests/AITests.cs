@@ -9,7 +9,6 @@ using Xunit;
 public class AITests : GameTest
 {
     MatchScene m;
-    GameplaySettings Config { get { return GameSettingsController.Config; } }
 
     void BuildMatch()
     {

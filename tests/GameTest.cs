@@ -27,6 +27,19 @@ public abstract class GameTest : IDisposable
 
     protected static string SettingsAsset { get { return System.IO.Path.Combine(Application.streamingAssetsPath, "_GameplaySettings.xml"); } }
     protected string SettingsFile { get { return System.IO.Path.Combine(persistent, "_GameplaySettings.xml"); } }
+    protected static GameplaySettings Config { get { return GameSettingsController.Config; } }
+
+    /// <summary>
+    /// A settings file left by an earlier run: the asset past its first start, changed by progress.
+    /// </summary>
+    protected void SaveProgress(Action<GameplaySettings> progress)
+    {
+        GameplaySettings saved = GameplaySettings.Load(SettingsAsset);
+        saved.firstStart = false;
+        progress(saved);
+        Directory.CreateDirectory(persistent);
+        saved.Save(SettingsFile);
+    }
 
     /// <summary>
     /// The settings object of the first scene, given its asset as the inspector did. It wakes

@@ -9,7 +9,6 @@ public class MatchTests : GameTest
 {
     MatchScene m;
     HangarScene h;
-    GameplaySettings Config { get { return GameSettingsController.Config; } }
 
     /// The battlefield with the HUD on, or the whole Game scene before the start with the hangar's
     /// slots, loaded from the settings as fit leaves them.

@@ -11,7 +11,6 @@ public class ShipTests : GameTest
     MatchScene m;
     Camera ui;
     GameObject stick, fire, mine, bonus;
-    GameplaySettings Config { get { return GameSettingsController.Config; } }
 
     /// The battlefield and the player's controls: the stick and the fire, mine and bonus buttons,
     /// seen by a UI camera whose UIManager hands them the touches. Ships are not protected at

@@ -9,7 +9,6 @@ public class ShopTests : GameTest
 {
     HangarScene h;
 
-    GameplaySettings Config { get { return GameSettingsController.Config; } }
 
     void BuildAndOpenShop()
     {
@@ -17,15 +16,6 @@ public class ShopTests : GameTest
         EngineHost.Step();
         h.TopBorder.ShopButtonClick();
         EngineHost.Step();
-    }
-
-    void SaveProgress(Action<GameplaySettings> progress)
-    {
-        GameplaySettings saved = GameplaySettings.Load(SettingsAsset);
-        saved.firstStart = false;
-        progress(saved);
-        System.IO.Directory.CreateDirectory(persistent);
-        saved.Save(SettingsFile);
     }
 
     void Buy(UnityEngine.UI.Button button, int more = 0)

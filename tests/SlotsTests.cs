@@ -11,7 +11,6 @@ public class SlotsTests : GameTest
 {
     HangarScene h;
 
-    GameplaySettings Config { get { return GameSettingsController.Config; } }
 
     public SlotsTests()
     {
@@ -22,14 +21,7 @@ public class SlotsTests : GameTest
 
     void Build(Action<GameplaySettings> progress = null, Action more = null)
     {
-        if (progress != null)
-        {
-            GameplaySettings saved = GameplaySettings.Load(SettingsAsset);
-            saved.firstStart = false;
-            progress(saved);
-            System.IO.Directory.CreateDirectory(persistent);
-            saved.Save(SettingsFile);
-        }
+        if (progress != null) SaveProgress(progress);
         EngineHost.Build(() => { h = Hangar.Add(); if (more != null) more(); });
         EngineHost.Step();
     }

@@ -46,12 +46,11 @@ public class StartTests : GameTest
     [Fact]
     public void ASavedSettingsFileIsLoadedAndItsProgressKept()
     {
-        GameplaySettings progress = GameplaySettings.Load(SettingsAsset);
-        progress.firstStart = false;
-        progress.money = 1234;
-        progress.myLifes = 7;
-        System.IO.Directory.CreateDirectory(persistent);
-        progress.Save(SettingsFile);
+        SaveProgress(s =>
+        {
+            s.money = 1234;
+            s.myLifes = 7;
+        });
 
         BuildSplash();
         EngineHost.Run(3.2f);
