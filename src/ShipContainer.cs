@@ -174,6 +174,7 @@ public class ShipContainer : MonoBehaviour
                 this.upgradesInTheShip[i] == UpgradeTypeEnum.MineSwepper)
                 {
                     this.upgradesInTheShip[i] = UpgradeTypeEnum.EmptyUpgrade;
+                    SpentItems.team_ups++;
                     this.upgradeShipView.ShowCurrentUpgradeSpriteByType(i, this.upgradesInTheShip[i]);
                 }
             }

@@ -149,15 +149,20 @@ public class MatchTests : GameTest
     }
 
     [Fact]
-    public void AFlagCarriedHomeScoresAndTheWinningOneEndsTheMatchWithThePrize()
+    public void AFlagCarriedHomeScoresAndTheWinningOneEndsTheMatchWithThePrizeAndTheSpentUpgrades()
     {
-        Load(0);
-        Config.CTF_ScoreToWin = 1;
-        Config[0].lifeCount = 1;
+        Load(0, c =>
+        {
+            c.CTF_ScoreToWin = 1;
+            c[0].lifeCount = 1;
+            c[0].upgrades = new[] { UpgradeTypeEnum.LightTurbine, UpgradeTypeEnum.GunPump, UpgradeTypeEnum.EmptyUpgrade };
+            for (int i = 1; i < 4; i++) c[i].lifeCount = 0;
+        });
         Game.GameDiff = DifficultyType.Easy;
         SpentItems.GetStartValue();
-        ShipBehaviour ship = Spawn(0, "EditablePath0");
-        EngineHost.Run(0.5f);
+        m.Tactics.gameObject.SendMessage("StartClicked");
+        EngineHost.Run(7.2f);
+        ShipBehaviour ship = Game.ShipsList.Single(s => s.team == TeamType.Blue);
 
         ship.transform.position = Match.RedBasePosition;
         EngineHost.Run(0.1f);
@@ -171,13 +176,15 @@ public class MatchTests : GameTest
         EngineHost.Run(1f);
         Assert.True(m.ResultVisual.activeSelf);
         Assert.Equal(new[] { "蓝方胜利", "1", "0" }, new[] { m.Caption.text, m.LeftScore.text, m.RightScore.text });
-        Assert.Equal(9999 + Config.easyPrize, Config.money);
-        Assert.Equal(2, Config[0].lifeCount);
+        // No weapon was fired: the solatium is the two spent upgrades' 2 * 25.
+        Assert.Equal("你获得了 " + Config.easyPrize + "$ 奖励: 50$", m.AwardText.text);
+        Assert.Equal(9999 + Config.easyPrize + 50, Config.money);
+        Assert.Equal(1, Config[0].lifeCount);
         Assert.Equal(1, PlayerPrefs.GetInt("SaveScoreCampaign"));
         m.Result.gameObject.SendMessage("ContinueClicked");
         EngineHost.Run(1.1f);
         Assert.Equal("Game", EngineHost.LoadedLevel);
-        Assert.Equal(9999 + Config.easyPrize, GameplaySettings.Load(SettingsFile).money);
+        Assert.Equal(9999 + Config.easyPrize + 50, GameplaySettings.Load(SettingsFile).money);
     }
 
     [Fact]
