@@ -142,7 +142,8 @@ public class FirstMenu : MonoBehaviour
     // Use this for initialization
     void Start()
     {
-
+        SoundOn.SetActive(UIControllerScript.instance.isSound);
+        SoundOff.SetActive(!UIControllerScript.instance.isSound);
     }
 
     // Update is called once per frame

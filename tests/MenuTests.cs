@@ -120,12 +120,13 @@ public class MenuTests : GameTest
     }
 
     [Fact]
-    public void FirstMenusSwitchesMuteTheSoundAndTheMusicAndItsOptionsShowTheTouchControlsOnAndroid()
+    public void FirstMenuShowsTheSavedSoundItsSwitchesMuteTheSoundAndTheMusicAndItsOptionsShowTheTouchControlsOnAndroid()
     {
         EngineHost.Platform = RuntimePlatform.Android;
         MenuScene menu = null;
         FirstMenu first = null;
         var panels = new Dictionary<string, GameObject>();
+        SaveProgress(s => s.isSound = false);
         EngineHost.Build(() =>
         {
             AddSettings();
@@ -138,6 +139,9 @@ public class MenuTests : GameTest
         });
         EngineHost.Step();
         Assert.True(menu.Music.isPlaying);
+        Assert.True(Shown(panels["SoundOff"]) && !Shown(panels["SoundOn"]));
+        first.gameObject.SendMessage("SoundClicked");
+        Assert.True(Shown(panels["SoundOn"]) && !Shown(panels["SoundOff"]) && GameSettingsController.Config.isSound);
 
         first.SendMessage("SelectButtonClicked", 1);
         Assert.True(Shown(panels["OptionsMenu"]));
