@@ -221,12 +221,18 @@ public class SlotsTests : GameTest
     }
 
     [Fact]
-    public void InDeathmatchEverySlotAttacksAndTheTacticsPickersAreLocked()
+    public void InDeathmatchTheOtherSlotsAttackWithTheirPickersLockedAndThePlayerSteersHisOwnShip()
     {
         Game.gameMode = GameModeEnum.PvE;
         PlayerPrefs.SetString("uitactics_slot1", "Follow");
         UITacticsSelection picker = null;
-        Build(s => s.TeamsItems[1].controller = AIType.FollowMe, () => picker = AddTacticsPicker(1));
+        MatchScene m = null;
+        Build(s => s.TeamsItems[1].controller = AIType.FollowMe, () =>
+        {
+            m = Match.Build();
+            m.Tactics.SetField("shipsContainers", h.Team);
+            picker = AddTacticsPicker(1);
+        });
 
         Assert.Equal(AIType.CaptureEnemy, h.Slots[1].controllerType);
         Assert.Equal(Game.tacticsViewNames[0], Label(h.Tactics[1], "shipTacticsText"));
@@ -235,6 +241,12 @@ public class SlotsTests : GameTest
         Assert.Equal("Attack", picker.Label.GetComponent<exSpriteFont>().text);
         Assert.False(picker.GetComponent<BoxCollider>().enabled);
         Assert.False(picker.GetComponent<Button>().enabled);
+
+        m.Tactics.gameObject.SendMessage("StartClicked");
+        EngineHost.Run(1.2f);
+        ShipBehaviour[] blue = Game.ShipsList.Where(s => s.team == TeamType.Blue).OrderBy(s => s.indexShip).ToArray();
+        Assert.Equal(new[] { AIType.HumanControls, AIType.CaptureEnemy, AIType.CaptureEnemy, AIType.CaptureEnemy }, blue.Select(s => s.tactics));
+        Assert.NotNull(blue[0].GetComponent<HumanControls>());
         Assert.Empty(EngineHost.Errors);
         Game.gameMode = 0;
     }

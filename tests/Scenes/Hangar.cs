@@ -52,7 +52,8 @@ public static class Hangar
             slot.shipConfig = Fill(slot.gameObject.AddComponent<ShipConfig>());
             slot.SetField("shipView", Fill(slot.gameObject.AddComponent<ShipView>())).SetField("upgradeShipView",
                 slot.gameObject.AddComponent<UpgradeShipView>().SetField("upgradeSprites", Many(3, k => Add<exSprite>("Upgrade" + k, t))));
-            h.Tactics[i] = Fill(slot.gameObject.AddComponent<ShipTacticsSelection>().SetField("shipContainer", slot)
+            // Slot 0 is the player's own ship: it has no tactics picker.
+            if (i > 0) h.Tactics[i] = Fill(slot.gameObject.AddComponent<ShipTacticsSelection>().SetField("shipContainer", slot)
                 .SetField("TacticsSelectButton", ExButton("TacticsSelectButton", t)).SetField("EquipItemsButton", ExButton("EquipItemsButton", t))
                 .SetField("TacticsTypesButton", Many(4, k => ExButton("TacticsType" + k, t)))
                 .SetField("TacticsIcons", Many(4, k => Panel("TacticsIcon" + k, t, k == 0))).SetField("TacticsList", Panel("TacticsList", t, false)));
@@ -130,7 +131,7 @@ public static class Hangar
         p.upgradeInTheBagVievCount = Many(8, k => Add<Text>("UpgradeCount" + k, upgrades));
         Fill(p);
 
-        h.DisableButtons.SetField("exButtons", Array.ConvertAll(h.Tactics, t => t.GetField<Button>("EquipItemsButton")))
+        h.DisableButtons.SetField("exButtons", h.Tactics.Skip(1).Select(t => t.GetField<Button>("EquipItemsButton")).ToArray())
             .SetField("Buttons", h.ItemButtons.Concat(h.EquipWeaponButtons).Concat(h.UpgradeButtons).Concat(h.UpgradeEquipButtons)
                 .Concat(h.ShipBuyButtons).Concat(new[] { h.LifeButton, h.EquipLifeButton }).ToArray());
         return h;
@@ -223,6 +224,7 @@ public class HangarScene
     public SlotSelector SlotSelector;
     public ShipContainer[] Slots = new ShipContainer[4];
     public ShipEventer[] SlotEventers = new ShipEventer[4];
+    /// Slots 1-3's; slot 0, the player's, has none.
     public ShipTacticsSelection[] Tactics = new ShipTacticsSelection[4];
 
     public AddItemsEventer AddItems;
