@@ -378,11 +378,11 @@ public class AICaptureEnemy : BaseShipControls
         }
         else if (myFlagCarrier == null)
         {
-            following = true; target = flag; agent.SetDestination(target.position);
+            following = true; target = flag; lastTarget = target.position; agent.SetDestination(target.position);
         }
         else if (myFlagCarrier.team != tank.team)
         {
-            following = true; target = myFlag; agent.SetDestination(target.position);
+            following = true; target = myFlag; lastTarget = target.position; agent.SetDestination(target.position);
             tank.AIWeaponFire(WeaponTypeEnum.Nitro);
         }
         else

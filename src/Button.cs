@@ -122,7 +122,7 @@ public class Button : MonoBehaviour
 				UnPressed();
 			}
 		
-			if(Joystick ) 
+			if(Joystick && _sprite) 
 		{
 			_sprite.color = (pressed == true) ? fill : transparent;
 			

@@ -27,7 +27,7 @@ public class Destructable : MonoBehaviour
         if (HitPoints <= 0)
         {
             // Objects that started with exactly 3 hit points get the blow at once and are removed
-            // half a second later. Others are destroyed immediately.
+            // half a second later, with no second blow. Others are destroyed immediately.
             if (startHP == 3)
             {
                 PoolManager.instance.ReuseBlow(Explosion, transform.position - DT.destrut, Quaternion.identity);
@@ -46,7 +46,7 @@ public class Destructable : MonoBehaviour
     void OnDestroy()
     {
         // Skipped on quit, so no effect is pooled while the scene tears down.
-        if (isQuitting) return;
+        if (isQuitting || startHP == 3) return;
         PoolManager.instance.ReuseBlow(Explosion, transform.position - DT.destrut, Quaternion.identity);
     }
     

@@ -238,6 +238,7 @@ public class GameplaySettings : ScriptableObject
 		BeforeRespawnDelay = source.BeforeRespawnDelay;
 		InvulnerabilityTime = source.InvulnerabilityTime;
 		ShipsDestroyingSpeed = source.ShipsDestroyingSpeed;
+		BombReloadDelay = source.BombReloadDelay;
 		CTF_ScoreToWin = source.CTF_ScoreToWin;
 		DM_ScoreToWin = source.DM_ScoreToWin;
 		SURV_TimeInSec = source.SURV_TimeInSec;

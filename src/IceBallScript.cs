@@ -31,7 +31,7 @@ public class IceBallScript : Shell
 
     protected override void OnTriggerEnter(Collider c)
     {
-        if (c.CompareTag("Shell"))
+        if (c.CompareTag("Shell") && c.GetComponent<Shell>() && c.GetComponent<Shell>().team != team)
         {
             BlowUp();
         }

@@ -26,9 +26,9 @@ public class MissileTriggerDetected : WeaponTriggerDetected
     protected override void DoExit(Collider col)
     {
         if (col.CompareTag("Ship") && col.GetComponent<ShipBehaviour>()
-            && col.GetComponent<ShipBehaviour>().team == opositTeam)
+            && col.GetComponent<ShipBehaviour>().team == opositTeam && col.transform == current_target)
         {
-            // Any enemy ship leaving clears the lock, even one other than the locked target.
+            // Only the locked target leaving clears the lock.
             current_target = null;
             missile_logic.GetTarget(current_target);
         }

@@ -111,7 +111,7 @@ public class PoolManager : MonoBehaviour
 
     /// <summary>
     /// Round-robin reuse: the front object is taken and put straight back at the rear, so the queue
-    /// never empties and an effect may be restarted while still visible. Unknown prefabs are
+    /// never empties and an effect still visible is restarted at the new spot. Unknown prefabs are
     /// silently ignored.
     /// </summary>
     public void ReuseBlow(GameObject prefab, Vector3 position, Quaternion rotation)
@@ -123,6 +123,7 @@ public class PoolManager : MonoBehaviour
         {
             objectToReuse = poolDictionary_blows[poolKey].Dequeue();
             poolDictionary_blows[poolKey].Enqueue(objectToReuse);
+            objectToReuse.SetActive(false);
             objectToReuse.SetActive(true);
             objectToReuse.transform.position = position;
             objectToReuse.transform.rotation = rotation;
@@ -164,6 +165,7 @@ public class PoolManager : MonoBehaviour
         {
             objectToReuse = poolDictionary_blows[poolKey].Dequeue();
             poolDictionary_blows[poolKey].Enqueue(objectToReuse);
+            objectToReuse.SetActive(false);
             objectToReuse.SetActive(true);
             objectToReuse.transform.position = position;
             objectToReuse.transform.rotation = rotation;

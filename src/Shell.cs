@@ -73,7 +73,7 @@ public class Shell : MonoBehaviour
     /// </summary>
     protected virtual void OnTriggerEnter(Collider c)
     {
-        if (c.CompareTag("Shell"))
+        if (c.CompareTag("Shell") && c.GetComponent<Shell>() && c.GetComponent<Shell>().team != team)
         {
             Destroy(c.gameObject);
             BlowUp();

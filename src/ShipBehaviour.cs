@@ -426,7 +426,7 @@ public class ShipBehaviour : MonoBehaviour
     /// <summary>
     /// Drops a mine with a roll, for example a 30% chance when AIBombProbability is 30. The
     /// cooldown here is a fixed 2 seconds, not BombCooldown. A probability of 0 never drops unless
-    /// useProbability is false, which skips the roll.
+    /// useProbability is false, which skips the roll. With no bombs left nothing drops.
     /// </summary>
     public void AIBomb(bool useProbability = true)
     {
@@ -435,7 +435,7 @@ public class ShipBehaviour : MonoBehaviour
             probability = false;
 
         if (!useProbability)
-            probability = true;
+            probability = Bombs > 0;
 
         if (DT._time - bombTimestamp > 2f && probability)
         {
@@ -562,7 +562,8 @@ public class ShipBehaviour : MonoBehaviour
             UpdateFloating(1);
         }
 
-        transform.position = new Vector3(transform.position.x, -0.7447718f, transform.position.z);
+        if (type != ShipType.Middle)
+            transform.position = new Vector3(transform.position.x, -0.7447718f, transform.position.z);
     }
 
     public void Left()
@@ -722,7 +723,7 @@ public class ShipBehaviour : MonoBehaviour
         {
             if (type == ShipType.Middle)
             {
-                if (!ShouldBeOnwater && !Underwater && !IsInvoking() && !isFloating())
+                if (!ShouldBeOnwater && !Underwater && !isMoving && !IsInvoking() && !isFloating())
                 {
                     fromFloating = 0.7447718f;
                     toFloating = -2.3447719f;
@@ -1337,7 +1338,7 @@ public class ShipBehaviour : MonoBehaviour
         for (int i = 0; i < transform.childCount; i++)
         {
             Transform c = transform.GetChild(i);
-            if (c.name != "Mesh" && c.name != "mneploho" && transform.name != "Trace")
+            if (c.name != "Mesh" && c.name != "mneploho" && c.name != "Trace")
             {
                 Destroy(c.gameObject);
             }
@@ -1679,7 +1680,7 @@ public class ShipBehaviour : MonoBehaviour
 
     private bool isFloating()
     {
-        return !isEquals(transform.position.z, toFloating, 0.05f);
+        return !isEquals(transform.position.y, toFloating, 0.05f);
     }
 
     /// <summary>

@@ -7,7 +7,7 @@ public class StuckTriggerSctipt : MonoBehaviour
 
     protected virtual void OnTriggerEnter(Collider c)
     {
-        if(c.CompareTag("Shell"))
+        if(c.CompareTag("Shell") && c.GetComponent<Shell>() && c.GetComponent<Shell>().team != missileLogic.team)
         {
             Destroy(c.gameObject);
             missileLogic.BlowUp();

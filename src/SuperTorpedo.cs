@@ -30,7 +30,7 @@ public class SuperTorpedo : Shell
 
     protected override void OnTriggerEnter(Collider c)
     {
-        if (c.CompareTag("Shell"))
+        if (c.CompareTag("Shell") && c.GetComponent<Shell>() && c.GetComponent<Shell>().team != team)
         {
             // The other shell is removed here, so it does not run its own hit.
             Destroy(c.gameObject);

@@ -59,7 +59,7 @@ public class UIResultScr : MonoBehaviour
 	
 	void OnDestroy()
 	{
-		I = this;
+		I = null;
 	}
 
 	void Start()

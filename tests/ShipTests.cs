@@ -327,7 +327,7 @@ public class ShipTests : GameTest
     }
 
     [Fact]
-    public void ShellsBreakDestructablesAndTilesWithTheirEffectsAndMeetEnemyShells()
+    public void ShellsBreakDestructablesAndTilesWithTheirEffectsAndMeetEnemyShellsNotFriendlyOnes()
     {
         BuildMatch();
         GameObject smoke = (GameObject)Resources.Load("Prefabs/ExplosionsGen/CFXM_SmokeExplosion");
@@ -341,11 +341,13 @@ public class ShipTests : GameTest
         fx.SetActive(false);
         tile.AddComponent<DestructableTile>();
         GameObject enemyShell = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Projectile_Red"), new Vector3(0, -0.7447718f, 24), Quaternion.identity);
+        GameObject friendlyShell = (GameObject)Object.Instantiate(Resources.Load("Prefabs/Torpedo"), new Vector3(0, -0.7447718f, 3), Quaternion.identity);
+        friendlyShell.GetComponent<Projectile>().SetField("team", TeamType.Blue);
         Player(ShipType.Small);
 
         Press(fire);
         EngineHost.Run(0.6f);
-        Assert.True(crate != null);
+        Assert.True(crate != null && friendlyShell != null);
         Press(fire);
         EngineHost.Run(0.6f);
         Assert.True(crate == null);
