@@ -63,9 +63,9 @@ public class AddItemsEventer : MonoBehaviour
         int index = (int)Param;
         AddItemsPanel.InvokePanelByIndex(index);
 
-        // Only tab 0 is recoloured here. Other indices open their panel and leave the tab colours
-        // as they were.
-        if(index == 0)
+        // The tabs 0 to 2 are recoloured here. The life panel, 3, has no tab and leaves the tab
+        // colours as they were.
+        if(index < AddItemsMenuButtonSprites.Length)
         {
             SelectActiveButtonByIndex(index);
         }

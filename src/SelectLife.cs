@@ -350,6 +350,7 @@ public class SelectLife : MonoBehaviour
     {
         if(index == 0)
         {
+            lifeCountOnBoardBasket = lifeCountOnBoardBasketLimit;
             AddOnBoardFromBagOperations();
         }
 

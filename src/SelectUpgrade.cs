@@ -165,12 +165,12 @@ public class SelectUpgrade : MonoBehaviour {
 	}
 
 	/// <summary>
-	/// UpgradeIsExistOnArray and CheckCurrentUpgradeOnEquip do the same test; both assume
-	/// upgradeStatesInShip is not null.
+	/// UpgradeIsExistOnArray and CheckCurrentUpgradeOnEquip do the same test; only the first
+	/// allows a null upgradeStatesInShip, as the panel shows it.
 	/// </summary>
 	private bool UpgradeIsExistOnArray()
 	{
-		for (int i = 0; i < upgradeStatesInShip.Length; i++)
+		for (int i = 0; upgradeStatesInShip != null && i < upgradeStatesInShip.Length; i++)
 		{
 			if (currentUpgradeType == upgradeStatesInShip[i])
 			{
@@ -473,6 +473,7 @@ public class SelectUpgrade : MonoBehaviour {
 				AddToTheBagFromBoard();
 
 				SetDefaultValue();
+				CheckBuyContentState();
 				ShowDefaultValue();
 			}
 	}

@@ -328,7 +328,8 @@ public class ShipContainer : MonoBehaviour
             this.lifeCount = gro + check;
             check = -check;
         }
- 
+        isAlive = lifeCount > 0 ? true : false;
+        SetActiveNotAvailable(!isAlive);
 
         SaveLifeToData(this.lifeCount);
         ShowLifeQuantity();

@@ -47,9 +47,9 @@ public class ShipTacticsSelection : MonoBehaviour
 
     public void DisableTacticsSelectButton(bool state)
     {
-        // StopCoroutine is given a new enumerator here, so it does not stop the routine that is
-        // already running.
-        StopCoroutine(EnableTacticsInvoke());
+        // The running enable routine is stopped, so it cannot undo a later disable.
+        if (tacticsRoutine != null)
+            StopCoroutine(tacticsRoutine);
         if (TacticsSelectButton != null)
         {
             if (state)
@@ -60,12 +60,15 @@ public class ShipTacticsSelection : MonoBehaviour
             else
             {
 
-                StartCoroutine(EnableTacticsInvoke());
+                tacticsRoutine = EnableTacticsInvoke();
+                StartCoroutine(tacticsRoutine);
             }
         }
 
 
     }
+
+    private IEnumerator tacticsRoutine, tacticsTypeRoutine, equipRoutine;
 
     IEnumerator EnableTacticsInvoke()
     {
@@ -77,7 +80,8 @@ public class ShipTacticsSelection : MonoBehaviour
 
     public void DisableTacticsTypesButton(bool state)
     {
-        StopCoroutine(EnableTacticsTypeInvoke());
+        if (tacticsTypeRoutine != null)
+            StopCoroutine(tacticsTypeRoutine);
         if (state)
         {
             for (int i = 0; i < TacticsTypesButton.Length; i++)
@@ -91,7 +95,8 @@ public class ShipTacticsSelection : MonoBehaviour
         else
         {
 
-            StartCoroutine(EnableTacticsTypeInvoke());
+            tacticsTypeRoutine = EnableTacticsTypeInvoke();
+            StartCoroutine(tacticsTypeRoutine);
         }
 
 
@@ -124,7 +129,8 @@ public class ShipTacticsSelection : MonoBehaviour
 
     public void DisableEquipItemsButton(bool state)
     {
-        StopCoroutine(EnableEquipInvoke());
+        if (equipRoutine != null)
+            StopCoroutine(equipRoutine);
         if (EquipItemsButton != null)
         {
             if (state)
@@ -134,7 +140,8 @@ public class ShipTacticsSelection : MonoBehaviour
             else
             {
 
-                StartCoroutine(EnableEquipInvoke());
+                equipRoutine = EnableEquipInvoke();
+                StartCoroutine(equipRoutine);
             }
         }
     }

@@ -37,10 +37,17 @@ public class UITacticsSelection : MonoBehaviour
 
 	/// <summary>
 	/// Mode 1 forces Attack and locks the picker. Mode 2 disables only the Attack option, and a
-	/// saved Attack is not applied, so the label keeps its current text.
+	/// saved Attack is not applied, so the label keeps its current text. What an earlier mode
+	/// locked is unlocked first.
 	/// </summary>
 	void OnGameModeUpdate()
 	{
+		Transform attack = transform.FindChild("TacticsList").FindChild("Attack");
+		GetComponent<BoxCollider>().enabled = GetComponent<Button>().enabled = true;
+		GetComponent<exSprite>().color = transform.FindChild("Icons").FindChild("Attack").GetComponent<exSprite>().color = Color.white;
+		attack.GetComponent<exSpriteFont>().topColor = attack.GetComponent<exSpriteFont>().botColor = Color.white;
+		attack.GetComponent<Button>().enabled = attack.GetComponent<BoxCollider>().enabled = true;
+
 		if (Game.gameMode == 1)
 		{
 			Label.StartSet("Attack");

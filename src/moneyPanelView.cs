@@ -36,7 +36,7 @@ public class moneyPanelView : MonoBehaviour
 	
 	private void ShowMoneyCount()
 	{
-		int money = MoneyScript.Instance.Money;
+		money = MoneyScript.Instance.Money;
 		
 		moneyCount.text = money.ToString();
 	}

@@ -39,7 +39,7 @@ public class SlotsTests : GameTest
     static string ShipName(ShipType type) { return Game.shipNames[(int)type]; }
 
     /// A tactics picker of the older menu: its label with four icons, its drop list and the life
-    /// button it locks.
+    /// button it locks, and the Attack icon and list entry that the game modes lock.
     static UITacticsSelection AddTacticsPicker(int slot)
     {
         if (UnityEngine.Object.FindObjectOfType<UIControllerScript>() == null) new GameObject("UIController").AddComponent<UIControllerScript>();
@@ -47,6 +47,16 @@ public class SlotsTests : GameTest
         go.AddComponent<BoxCollider>();
         go.AddComponent<Button>();
         go.AddComponent<exSprite>();
+        foreach (string part in new[] { "Icons", "TacticsList" })
+        {
+            var attack = new GameObject("Attack");
+            attack.transform.parent = new GameObject(part).transform;
+            attack.transform.parent.parent = go.transform;
+            attack.AddComponent<exSprite>();
+            attack.AddComponent<exSpriteFont>();
+            attack.AddComponent<Button>();
+            attack.AddComponent<BoxCollider>();
+        }
         var label = new GameObject("Label");
         label.transform.parent = go.transform;
         label.AddComponent<exSpriteFont>();
@@ -248,7 +258,11 @@ public class SlotsTests : GameTest
         Assert.Equal(new[] { AIType.HumanControls, AIType.CaptureEnemy, AIType.CaptureEnemy, AIType.CaptureEnemy }, blue.Select(s => s.tactics));
         Assert.NotNull(blue[0].GetComponent<HumanControls>());
         Assert.Empty(EngineHost.Errors);
+
+        // Back to capture the flag, the picker is unlocked.
         Game.gameMode = 0;
+        UIControllerScript.instance.SaveSlots();
+        Assert.True(picker.GetComponent<BoxCollider>().enabled && picker.GetComponent<Button>().enabled);
     }
 
     [Fact]
@@ -270,7 +284,7 @@ public class SlotsTests : GameTest
     }
 
     [Fact]
-    public void TheLastLifeCannotLeaveTheShip()
+    public void TheLastLifeCannotLeaveTheShipAndTheMainButtonLoadsTheBagBack()
     {
         Build(s => s.TeamsItems[0].lifeCount = 2);
         h.SlotEventers[0].InvokeLifeAddPanel();
@@ -283,6 +297,10 @@ public class SlotsTests : GameTest
         Assert.Equal(1, Config.myLifes);
         Assert.True(h.Slots[0].isAlive);
         Assert.False(h.SelectLife.GetField<GameObject>("unequipContent").activeSelf);
+
+        h.SelectLife.MainButtonsHandler(0);
+        Assert.Equal(2, Config[0].lifeCount);
+        Assert.Equal(0, Config.myLifes);
     }
 
     [Fact]
