@@ -409,10 +409,12 @@ public class SelectUpgrade : MonoBehaviour {
 	{
 		if (index == 0)
 		{
+			upgradeCountOnBoardBasket = upgradeCountOnBoardBasketLimit;
 			AddOnBoardFromBagOperations();
 		}
 		if (index == 1)
 		{
+			upgradeCountOnBagBasket = upgradeCountOnBoard;
 			AddOnBagFromBoardOperations();
 		}
 		if (index == 2)

@@ -1075,17 +1075,18 @@ public class ShipBehaviour : MonoBehaviour
 
     /// <summary>
     /// Flag handling. Nothing happens until FlagParent._cd has passed. Touching an enemy FlagBase
-    /// steals that flag if this team has no carrier, except for Blue when gameMode is 2. Touching a
-    /// dropped flag of one's own team returns it, unless it is on its pedestal or the enemy flag is
-    /// being carried. Touching a dropped enemy flag picks it up.
+    /// steals that flag, while it stands on its pedestal, if this team has no carrier, except for
+    /// Blue when gameMode is 2. Touching a dropped flag of one's own team returns it, unless it is
+    /// on its pedestal or the enemy flag is being carried. Touching a dropped enemy flag picks it
+    /// up. A sunk ship touches nothing, so the flag it drops stays where it fell.
     /// </summary>
     private void OnTriggerEnter(Collider c)
     {
-        if (DT._time < FlagParent._cd)
+        if (DT._time < FlagParent._cd || kostilok)
             return;
         if (c.CompareTag("FlagBase"))
         {
-            if (c.GetComponent<FlagBase>().team != team && myFlagCarrier == null)
+            if (c.GetComponent<FlagBase>().team != team && myFlagCarrier == null && c.GetComponent<FlagBase>().flag.onPedestal)
             {
                 if (Game.gameMode != 2 || team != TeamType.Blue)
                 {

@@ -254,6 +254,8 @@ public class UIResultScr : MonoBehaviour
 		Destroy(Level);
 		PanelWithAward.SetActive(false);
 		GameSettingsController.Config.Save();
+		// A lost match pays nothing, and its spent items do not carry over to the next one.
+		SpentItems.GetStartValue();
 		// Drops any pending LoadGame, so repeated clicks schedule only one load.
 		CancelInvoke();
 		Invoke("LoadGame", 1.0f);

@@ -55,6 +55,26 @@ public class AITests : GameTest
     }
 
     [Fact]
+    public void AFlagShotDownInTheFieldIsNotTakenFromItsEmptyBase()
+    {
+        BuildMatch();
+        ShipBehaviour carrier = Spawn(TeamType.Red, AIType.CaptureEnemy, 0, "RedPath0");
+        ShipBehaviour other = Spawn(TeamType.Red, AIType.CaptureEnemy, 1, "RedPath1");
+        Go();
+        carrier.transform.position = Match.BlueBasePosition;
+        EngineHost.Run(0.2f);
+        Assert.Same(carrier, Game.RedFlagCarrier);
+        carrier.transform.position = new Vector3(20, 0, 20);
+        EngineHost.Run(0.1f);
+        Vector3 fell = carrier.transform.position;
+        carrier.Hit(10);
+        other.transform.position = Match.BlueBasePosition;
+        EngineHost.Run(0.2f);
+        Assert.Null(Game.RedFlagCarrier);
+        Assert.True(Distance(fell, m.BlueFlag.transform.position) < 1);
+    }
+
+    [Fact]
     public void TheEscortKeepsNearThePlayerAndCarriesAFlagItTakesHome()
     {
         BuildMatch();

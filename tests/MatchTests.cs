@@ -230,10 +230,14 @@ public class MatchTests : GameTest
 
         Game.gameMode = 0;
         Game.BlueFlagsCounter = 9;
+        SpentItems.team_ups = 2;
         int before = Config.money;
         m.Result.Show();
         Assert.Equal("红方胜利", m.Caption.text);
         Assert.Equal(before, Config.money);
+        // What the lost match spent is not paid with the next win.
+        m.Result.gameObject.SendMessage("ContinueClicked");
+        Assert.Equal(0, SpentItems.team_ups);
     }
 
     [Fact]

@@ -375,6 +375,13 @@ public class SlotsTests : GameTest
         Assert.DoesNotContain(UpgradeTypeEnum.StableTurbine, Config[0].upgrades);
         Assert.Equal(2, Config.stableTurbineCount);
         Assert.Equal("12", Label(h.Slots[0].shipConfig, "speedCountText"));
+
+        // The main buttons fit it and take it off again.
+        h.SelectUpgrade.MainButtonsHandler(0);
+        Assert.Equal(1, Config.stableTurbineCount);
+        h.SelectUpgrade.MainButtonsHandler(1);
+        Assert.Equal(2, Config.stableTurbineCount);
+        Assert.DoesNotContain(UpgradeTypeEnum.StableTurbine, Config[0].upgrades);
         Assert.Empty(EngineHost.Errors);
     }
 
