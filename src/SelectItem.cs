@@ -478,6 +478,9 @@ public class SelectItem : MonoBehaviour
     {
         if(index == 0)
         {
+            // Like the count button, it loads only onto the same type or an empty ship.
+            if (currentWeaponType == containerWeaponType || containerWeaponType == WeaponTypeEnum.Empty)
+                weaponCountOnBoardBasket = weaponCountOnBoardBasketLimit;
             AddOnBoardFromBagOperations();
         }
 

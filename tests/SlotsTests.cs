@@ -328,6 +328,7 @@ public class SlotsTests : GameTest
         h.SelectItem.SendMessage("ChangeWeaponClick", 0);
         Assert.Equal(WeaponTypeEnum.SuperTorpedo, h.SelectItem.currentWeaponType);
         h.SelectItem.CountControllerButtonsHandler(0);
+        h.SelectItem.MainButtonsHandler(0);
         h.SelectItem.CountControllerButtonsHandler(1);
         Assert.Equal(WeaponTypeEnum.Missile, Config[0].weaponType);
         Assert.Equal(2, Config[0].weaponCount);
@@ -341,6 +342,10 @@ public class SlotsTests : GameTest
         h.SelectItem.SendMessage("ChangeWeaponClick", 0);
         h.SelectItem.CountControllerButtonsHandler(0);
         Assert.Equal(WeaponTypeEnum.SuperTorpedo, Config[0].weaponType);
+        addUp();
+        // The main load button loads the rest of the bag.
+        h.SelectItem.MainButtonsHandler(0);
+        Assert.Equal(3, Config[0].weaponCount);
         addUp();
 
         h.AddItems.ExitButtonClick();
