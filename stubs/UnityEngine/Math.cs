@@ -24,9 +24,7 @@ namespace UnityEngine
         public static Vector3 forward { get { return new Vector3(0f, 0f, 1f); } }
         public static Vector3 back { get { return new Vector3(0f, 0f, -1f); } }
         internal static Vector3 up { get { return new Vector3(0f, 1f, 0f); } }
-        internal static Vector3 down { get { return new Vector3(0f, -1f, 0f); } }
         internal static Vector3 right { get { return new Vector3(1f, 0f, 0f); } }
-        internal static Vector3 left { get { return new Vector3(-1f, 0f, 0f); } }
 
         public float magnitude { get { return (float)Math.Sqrt((double)x * x + (double)y * y + (double)z * z); } }
         public float sqrMagnitude { get { return x * x + y * y + z * z; } }
@@ -66,32 +64,6 @@ namespace UnityEngine
         internal static float Dot(Vector3 a, Vector3 b)
         {
             return a.x * b.x + a.y * b.y + a.z * b.z;
-        }
-
-        internal static Vector3 Cross(Vector3 a, Vector3 b)
-        {
-            return new Vector3(a.y * b.z - a.z * b.y, a.z * b.x - a.x * b.z, a.x * b.y - a.y * b.x);
-        }
-
-        internal static float Distance(Vector3 a, Vector3 b)
-        {
-            return (a - b).magnitude;
-        }
-
-        internal static float Angle(Vector3 from, Vector3 to)
-        {
-            // atan2(|a x b|, a . b) stays accurate for small and near-180 angles.
-            double cx = (double)from.y * to.z - (double)from.z * to.y;
-            double cy = (double)from.z * to.x - (double)from.x * to.z;
-            double cz = (double)from.x * to.y - (double)from.y * to.x;
-            double dot = (double)from.x * to.x + (double)from.y * to.y + (double)from.z * to.z;
-            return (float)(Math.Atan2(Math.Sqrt(cx * cx + cy * cy + cz * cz), dot) * (180.0 / Math.PI));
-        }
-
-        internal static Vector3 Project(Vector3 vector, Vector3 onNormal)
-        {
-            float d = Dot(onNormal, onNormal);
-            return d < 1e-15f ? zero : onNormal * (Dot(vector, onNormal) / d);
         }
 
         public static Vector3 operator +(Vector3 a, Vector3 b)
@@ -740,11 +712,6 @@ namespace UnityEngine
         {
             get { return m_Direction; }
             set { m_Direction = value.normalized; }
-        }
-
-        internal Vector3 GetPoint(float distance)
-        {
-            return m_Origin + m_Direction * distance;
         }
     }
 }
