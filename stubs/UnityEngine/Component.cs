@@ -103,7 +103,7 @@ namespace UnityEngine
 
         public Coroutine StartCoroutine(string methodName)
         {
-            return StartCoroutine((IEnumerator)EngineHost.CallMethod(this, methodName, null));
+            return StartCoroutine((IEnumerator)EngineHost.CallMethod(this, methodName));
         }
 
         public void StopCoroutine(IEnumerator routine) { EngineHost.StopCoroutine(this, routine); }

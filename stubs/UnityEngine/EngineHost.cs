@@ -638,7 +638,7 @@ namespace UnityEngine
 
         /// Calls a method by name on one behaviour, as Invoke and StartCoroutine(string) do; what it
         /// throws reaches the caller.
-        internal static object CallMethod(MonoBehaviour mb, string name, object arg)
+        internal static object CallMethod(MonoBehaviour mb, string name)
         {
             MethodInfo m = FindMethod(mb.GetType(), name, null);
             if (m == null)
@@ -740,7 +740,7 @@ namespace UnityEngine
                 else e.Due = Math.Max(e.Due + e.Rate, Time.s_time - 1e-6);
                 try
                 {
-                    CallMethod(e.Owner, e.Method, null);
+                    CallMethod(e.Owner, e.Method);
                 }
                 catch (Exception ex)
                 {
