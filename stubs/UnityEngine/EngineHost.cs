@@ -474,7 +474,7 @@ namespace UnityEngine
                     }
                 }
             }
-            return go != null ? (Object)clone : (Object)map[comp];
+            return go != null ? clone : (Object)map[comp];
         }
 
         static GameObject CloneTree(GameObject source, Dictionary<object, object> map, List<Component[]> pairs)
