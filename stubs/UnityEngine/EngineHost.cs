@@ -91,7 +91,7 @@ namespace UnityEngine
                 if (!mb.m_awoken && !mb.m_destroyed && mb.gameObject.activeInHierarchy) Wake(mb);
             foreach (GameObject go in s_objects.GetRange(first, s_objects.Count - first))
                 if (go.activeInHierarchy)
-                    foreach (Component c in go.m_components) Played(c);
+                    foreach (Component c in go.m_components) PlayOnAwake(c);
         }
 
         /// Builds a prefab: an asset outside the scene that is never woken and only cloned.
@@ -245,7 +245,7 @@ namespace UnityEngine
             if (s_buildDepth == 0 && !go.m_isAsset && go.activeInHierarchy)
             {
                 if (mb != null) Wake(mb);
-                else Played(c);
+                else PlayOnAwake(c);
             }
             return c;
         }
@@ -289,7 +289,7 @@ namespace UnityEngine
         }
 
         /// A sound or particle system that plays when its object comes on.
-        static void Played(Component c)
+        static void PlayOnAwake(Component c)
         {
             var source = c as AudioSource;
             if (source != null) source.Activated();
@@ -310,7 +310,7 @@ namespace UnityEngine
             foreach (Component c in go.m_components.ToArray())
             {
                 var mb = c as MonoBehaviour;
-                if (active && s_buildDepth == 0 && go.activeInHierarchy) Played(c);
+                if (active && s_buildDepth == 0 && go.activeInHierarchy) PlayOnAwake(c);
                 if (mb == null || mb.m_destroyed) continue;
                 if (!active)
                 {
@@ -470,7 +470,7 @@ namespace UnityEngine
                         var mb = pair[1] as MonoBehaviour;
                         if (pair[1].m_destroyed || !pair[1].gameObject.activeInHierarchy) continue;
                         if (mb != null) Wake(mb);
-                        else Played(pair[1]);
+                        else PlayOnAwake(pair[1]);
                     }
                 }
             }
