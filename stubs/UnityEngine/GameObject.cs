@@ -19,18 +19,14 @@ namespace UnityEngine
         {
         }
 
-        public GameObject(string name) : this(name, true)
-        {
-        }
-
-        internal GameObject(string name, bool register)
+        public GameObject(string name)
         {
             this.name = name;
             m_isAsset = EngineHost.BuildingAsset;
             m_transform = new Transform();
             m_transform.m_gameObject = this;
             m_components.Add(m_transform);
-            if (register) EngineHost.Register(this);
+            EngineHost.Register(this);
         }
 
         public Transform transform { get { return m_transform; } }
