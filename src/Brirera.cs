@@ -5,10 +5,10 @@ public class Brirera : MonoBehaviour
     private void Start()
     {
         // Waits one second before sending Prestart and starting the fade.
-        Invoke("t", 1f);
+        Invoke("SendPrestart", 1f);
     }
 
-    private void t()
+    private void SendPrestart()
     {
         Camera.main.SendMessage("Prestart", false);
     }

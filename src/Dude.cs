@@ -7,10 +7,10 @@ public class Dude : MonoBehaviour
 	{
 		animation["MovementAnimation"].speed = 0.5f;
 		animation.Stop();
-		Invoke("Pl", Random.Range(0f, 3f));
+		Invoke("PlayAnimation", Random.Range(0f, 3f));
 	}
 
-	void Pl()
+	void PlayAnimation()
 	{
 		animation.Play();
 	}

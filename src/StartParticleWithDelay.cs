@@ -9,10 +9,10 @@ public class StartParticleWithDelay : MonoBehaviour {
     void Start()
     {
         // Starts at a random moment within the first second, so copies don't play in step.
-        Invoke("S", Random.Range(0f, 1f));
+        Invoke("PlayParticles", Random.Range(0f, 1f));
     }
 	
-	private void S() {
+	private void PlayParticles() {
         GetComponent<ParticleSystem>().Play();
     }
 }
