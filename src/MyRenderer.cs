@@ -33,16 +33,16 @@ public class MyRenderer : MonoBehaviour
     {
         // Alpha moves by DT.dt * 10 per frame and can overshoot 0 or 1 by one step. When pingPong
         // is set and the fade is off, alpha cycles 0 to 1 and back once per real second.
-        var _t = DT.dt * 10f;
+        var step = DT.dt * 10f;
         if(pingPong && !dir)
         {
             a = Mathf.PingPong(Time.realtimeSinceStartup * 2, 1);
         }
         else
         if (dir)
-            a += ((a < 1f) ? _t : 0f);
+            a += ((a < 1f) ? step : 0f);
         else
-            a -= ((a > 0f) ? _t : 0f);
+            a -= ((a > 0f) ? step : 0f);
         
         _sprite.color = new Color(1, 1, 1, a);
     }
