@@ -4,8 +4,8 @@ public class RainEffect : MonoBehaviour
 {
     private Transform cam;
     private Vector3 rain_90;
-    private int iUp;
-    private Transform t;
+    private int childIndex;
+    private Transform child;
 
     private void Awake()
     {
@@ -22,12 +22,12 @@ public class RainEffect : MonoBehaviour
     /// </summary>
     private void Update()
     {
-        iUp = 0;
-        while (iUp < transform.childCount)
+        childIndex = 0;
+        while (childIndex < transform.childCount)
         {
-            t = transform.GetChild(iUp);
-            t.localEulerAngles = rain_90;
-            iUp++;
+            child = transform.GetChild(childIndex);
+            child.localEulerAngles = rain_90;
+            childIndex++;
         }
         // The rain follows the camera horizontally at height zero.
         transform.position = new Vector3(cam.position.x, 0, cam.position.z);
