@@ -17,7 +17,7 @@ public static class Sound
     /// isEnabled and Shutuping write the same flag with opposite meanings.
     /// </summary>
     public static bool isEnabled { 
-        get { return SHUTUP ? false : true; }
+        get { return !SHUTUP; }
         set { SHUTUP = !value; }
     }
     
