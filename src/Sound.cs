@@ -28,33 +28,31 @@ public static class Sound
     {
         if (!isEnabled) return;
         
-        GameObject Sound = (GameObject) Resources.Load("Sounds/" + name, 
+        GameObject prefab = (GameObject) Resources.Load("Sounds/" + name, 
                                                        typeof(GameObject));
         
-        if (!Sound) 
+        if (!prefab) 
         {
             Debug.LogError("Can't find sound: " + name);
             return;
         }
         
-        Object.Instantiate(Sound);
-        Sound = null;
+        Object.Instantiate(prefab);
     }
     
     public static void Play(string name, Vector3 pos)
     {
         if (!isEnabled) return;
         
-        GameObject Sound = (GameObject) Resources.Load("Sounds/" + name, 
+        GameObject prefab = (GameObject) Resources.Load("Sounds/" + name, 
                                                        typeof(GameObject));
         
-        if (!Sound) 
+        if (!prefab) 
         {
             Debug.LogError("Can't find 3D sound: " + name);
             return;
         }
         
-        Object.Instantiate(Sound, pos, Quaternion.identity);
-        Sound = null;
+        Object.Instantiate(prefab, pos, Quaternion.identity);
     }
 }
