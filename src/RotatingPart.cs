@@ -9,7 +9,7 @@ public class RotatingPart : MonoBehaviour
     /// Degrees per second about the chosen axis, default 7.5.
     /// </summary>
     [SerializeField]
-    private float Speed = 10 - 2.5f;
+    private float Speed = 7.5f;
 
     private Transform _tm;
     private bool playing;
