@@ -11,8 +11,7 @@ public class TileOfDestructableTile : MonoBehaviour
         float z = UnityEngine.Random.Range(0f, 150f);
 
         // The body is added at runtime, so the prefab must not already have one.
-        Rigidbody Component = gameObject.AddComponent<Rigidbody>();
-        Component.AddForce(new Vector3(x, y, z));
+        gameObject.AddComponent<Rigidbody>().AddForce(new Vector3(x, y, z));
     }
 
     private void OnBecameInvisible()
