@@ -45,7 +45,7 @@ public class BatchingTest : MonoBehaviour {
             }
         }
         
-        ship.gameObject.SetActive(true);
+        ship.SetActive(true);
         offset += step;
     }
 }
