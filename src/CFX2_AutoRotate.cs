@@ -1,6 +1,6 @@
 using UnityEngine;
 
-//Auto rotate the this_object at a constant speed.
+//Auto rotate the object at a constant speed.
 public class CFX2_AutoRotate : MonoBehaviour
 {
     /// <summary>
