@@ -9,7 +9,7 @@ public class Bomb : Shell
     public void SetBomb(Vector3 pos)
     {
         // Mines sit at the fixed water height that GameController also uses for the ship grids.
-        transform.position = new Vector3(pos.x, 0.7447718f, pos.z);
+        transform.position = new Vector3(pos.x, Constants.OnWater, pos.z);
         PoolManager.instance.ReuseBlow(ExplosionsAndEffects.SplashMineEffect, transform.position, Quaternion.identity);
         renderer.material = (Material)Resources.Load("Materials/" + (team == TeamType.Red ? "Red" : "Blue") + "/Bomb_diffuse", typeof(Material));
         

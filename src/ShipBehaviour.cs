@@ -177,11 +177,10 @@ public class ShipBehaviour : MonoBehaviour
     /// </summary>
     public void WeaponFire()
     {
-        // 0.7447718 is the surface height and -2.3447719 the dive depth used throughout this
-        // class. These gates compare toFloating against them exactly, so any change to those
-        // literals must be made everywhere at once.
+        // Constants.OnWater is the surface height and Constants.UnderWater the dive depth used
+        // throughout this class. These gates compare toFloating against them exactly.
         if (type == ShipType.Middle && !ShootUnderwater)
-            if (ShouldBeOnwater || Underwater || toFloating != 0.7447718f)
+            if (ShouldBeOnwater || Underwater || toFloating != Constants.OnWater)
                 return;
 
         if (weaponCount <= 0)
@@ -272,7 +271,7 @@ public class ShipBehaviour : MonoBehaviour
             return;
 
         if (type == ShipType.Middle && !ShootUnderwater)
-            if (ShouldBeOnwater || Underwater || toFloating != 0.7447718f)
+            if (ShouldBeOnwater || Underwater || toFloating != Constants.OnWater)
                 return;
 
         if (weaponType == WeaponTypeEnum.Nitro && isNitroSpeed)
@@ -384,7 +383,7 @@ public class ShipBehaviour : MonoBehaviour
     public void Fire()
     {
         if (type == ShipType.Middle && !ShootUnderwater)
-            if (ShouldBeOnwater || Underwater || toFloating != 0.7447718f)
+            if (ShouldBeOnwater || Underwater || toFloating != Constants.OnWater)
                 return;
 
         if (DT._time - fireTimestamp > FireCooldown)
@@ -558,7 +557,7 @@ public class ShipBehaviour : MonoBehaviour
 
         if (type == ShipType.Middle)
         {
-            fromFloating = -2.3447719f;
+            fromFloating = Constants.UnderWater;
             UpdateFloating(1);
         }
 
@@ -643,17 +642,17 @@ public class ShipBehaviour : MonoBehaviour
             {
                 diveTime -= DT.dt;
                 ShouldBeOnwater = false;
-                if (!Underwater && toFloating == 0.7447718f)
+                if (!Underwater && toFloating == Constants.OnWater)
                 {
-                    fromFloating = 0.7447718f;
-                    toFloating = -2.3447719f;
+                    fromFloating = Constants.OnWater;
+                    toFloating = Constants.UnderWater;
                     FloatingStartedTime = DT._time;
                     Underwater = true;
                 }
                 if (Underwater)
                 {
                     Underwater = true;
-                    toFloating = -2.3447719f;
+                    toFloating = Constants.UnderWater;
                 }
                 isMoving = false;
             }
@@ -661,7 +660,7 @@ public class ShipBehaviour : MonoBehaviour
             {
                 bulletIsClose = false;
                 Underwater = false;
-                toFloating = 0.7447718f;
+                toFloating = Constants.OnWater;
                 isMoving = true;
                 diveTime = 5;
                 CanDive = false;
@@ -725,8 +724,8 @@ public class ShipBehaviour : MonoBehaviour
             {
                 if (!ShouldBeOnwater && !Underwater && !isMoving && !IsInvoking() && !isFloating())
                 {
-                    fromFloating = 0.7447718f;
-                    toFloating = -2.3447719f;
+                    fromFloating = Constants.OnWater;
+                    toFloating = Constants.UnderWater;
                     FloatingStartedTime = DT._time;
                     Underwater = true;
                     ShouldBeOnwater = false;
@@ -734,13 +733,13 @@ public class ShipBehaviour : MonoBehaviour
 
                 UpdateFloating(DT._time - FloatingStartedTime);
 
-                if (!ShouldBeOnwater && !Underwater && toFloating == -2.3447719f && !UnderwaterSound)
+                if (!ShouldBeOnwater && !Underwater && toFloating == Constants.UnderWater && !UnderwaterSound)
                 {
                     Sound.Play("SubmarineDownSound");
                     UnderwaterSound = true;
                 }
 
-                if (Underwater && toFloating == -2.3447719f)
+                if (Underwater && toFloating == Constants.UnderWater)
                 {
                     gameObject.layer = underwaterLayer;
                 }
@@ -1367,7 +1366,7 @@ public class ShipBehaviour : MonoBehaviour
 
         if (type == ShipType.Middle)
         {
-            toFloating = -2.3447719f;
+            toFloating = Constants.UnderWater;
             UpdateFloating(1);
         }
         startDir = currentDirection;
@@ -1485,7 +1484,7 @@ public class ShipBehaviour : MonoBehaviour
         if (type == ShipType.Middle && Underwater && !ShouldBeOnwater)
         {
             fromFloating = transform.position.y;
-            toFloating = 0.7447718f;
+            toFloating = Constants.OnWater;
             FloatingStartedTime = DT._time;
             ShouldBeOnwater = true;
         }
@@ -1592,10 +1591,10 @@ public class ShipBehaviour : MonoBehaviour
         {
             ShouldBeOnwater = false;
 
-            if (!Underwater && toFloating == 0.7447718f)
+            if (!Underwater && toFloating == Constants.OnWater)
             {
-                fromFloating = 0.7447718f;
-                toFloating = -2.3447719f;
+                fromFloating = Constants.OnWater;
+                toFloating = Constants.UnderWater;
                 FloatingStartedTime = DT._time;
             }
         }
@@ -1672,7 +1671,7 @@ public class ShipBehaviour : MonoBehaviour
         transform.position = new Vector3(transform.position.x, Mathf.Lerp(fromFloating, toFloating, x), transform.position.z);
         if (x >= 1)
         {
-            Underwater = toFloating == -2.3447719f;
+            Underwater = toFloating == Constants.UnderWater;
         }
     }
 
@@ -1724,7 +1723,7 @@ public class ShipBehaviour : MonoBehaviour
         if (type == ShipType.Middle)
         {
             fromFloating = transform.position.y;
-            toFloating = 0.7447718f;
+            toFloating = Constants.OnWater;
             FloatingStartedTime = DT._time;
         }
         halfFactor = 1;
