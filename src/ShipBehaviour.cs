@@ -957,7 +957,7 @@ public class ShipBehaviour : MonoBehaviour
             agent.autoRepath = true;
 
             // walkableMask is given the raw values 16 and 8.
-            agent.walkableMask = underwaterLayer;
+            agent.walkableMask = 16;
             if (type == ShipType.Big)
             {
                 agent.walkableMask = 8;
