@@ -997,37 +997,37 @@ public class ShipBehaviour : MonoBehaviour
         yield return new WaitForSeconds(3f);
         upgradeActivator.SetActiveUpgrades(team, enableUpgrades);
     }
-    private MonoBehaviour _c;
+    private MonoBehaviour aiBehaviour;
 
     /// <summary>
     /// Enables the agent and announces it through an "AgentInit" message. The AI behaviour found
     /// (capture, follow or guard, in that order) is held disabled for one more second. If an AI
-    /// ship has none of the three, _c is null here.
+    /// ship has none of the three, aiBehaviour is null here.
     /// </summary>
     private void DelayedAgentStart()
     {
         if (tactics != AIType.HumanControls)
         {
 
-            _c = GetComponent<AICaptureEnemy>();
-            if (_c == null)
+            aiBehaviour = GetComponent<AICaptureEnemy>();
+            if (aiBehaviour == null)
             {
-                _c = GetComponent<AIFollowMe>();
-                if (_c == null)
+                aiBehaviour = GetComponent<AIFollowMe>();
+                if (aiBehaviour == null)
                 {
-                    _c = GetComponent<AIGuardZone>();
+                    aiBehaviour = GetComponent<AIGuardZone>();
                 }
             }
-            _c.enabled = false;
-            Invoke("EnableC", 1f);
+            aiBehaviour.enabled = false;
+            Invoke("EnableAIBehaviour", 1f);
         }
         GetComponent<NavMeshAgent>().enabled = true;
         gameObject.SendMessage("AgentInit", SendMessageOptions.DontRequireReceiver);
     }
 
-    private void EnableC()
+    private void EnableAIBehaviour()
     {
-        (_c).enabled = true;
+        aiBehaviour.enabled = true;
     }
 
     private void OnDestroy()
