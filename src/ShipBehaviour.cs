@@ -403,7 +403,7 @@ public class ShipBehaviour : MonoBehaviour
             }
             // Prefab path example: a Red Small ship loads "Prefabs/Projectile_Red", and a
             // submarine loads "Prefabs/Torpedo".
-            var _projectile = Instantiate(Resources.Load("Prefabs/" + (type != ShipType.Middle ? "Projectile_" + team.ToString() : "Torpedo").ToString()), FireHelper, transform.rotation) as GameObject;
+            var _projectile = Instantiate(Resources.Load("Prefabs/" + (type != ShipType.Middle ? "Projectile_" + team.ToString() : "Torpedo")), FireHelper, transform.rotation) as GameObject;
             Projectile pr = _projectile.GetComponent<Projectile>();
             pr.Set(team, FireHelper, transform);
 
@@ -488,8 +488,7 @@ public class ShipBehaviour : MonoBehaviour
             // The ray is cast upward from just below the cell. The cell counts as occupied if it
             // hits another collider tagged Mine or on layer 12, 13 or 14, and then the drop is
             // refused without spending a bomb.
-            RaycastHit[] rch3 = Physics.RaycastAll(t - DT.v_ray, DT.up, Mathf.Infinity);
-            foreach (RaycastHit rh in rch3)
+            foreach (RaycastHit rh in Physics.RaycastAll(t - DT.v_ray, DT.up, Mathf.Infinity))
             {
                 if (rh.collider != collider)
                     if (rh.collider.CompareTag("Mine") || rh.collider.gameObject.layer == 12 || rh.collider.gameObject.layer == 13 || rh.collider.gameObject.layer == 14)
@@ -822,7 +821,7 @@ public class ShipBehaviour : MonoBehaviour
         WeaponSpeed = data.WeaponSpeed;
         WeaponFireCooldown = data.WeaponFireCooldown;
 
-        if ((controls).GetType() == typeof(HumanControls))
+        if (controls.GetType() == typeof(HumanControls))
         {
             AfterFireCooldown = data.AfterFireCooldown;
             WeaponAfterFireCooldown = data.WeaponAfterFireCooldown;
