@@ -135,7 +135,7 @@ public class MissileLogic : MonoBehaviour
         PoolManager.instance.ReuseBlow(Fire.gameObject, transform.position, Quaternion.identity);
     }
 
-    public void GetTarget(Transform target)
+    public void SetTarget(Transform target)
     {
         current_target = target;
     }

@@ -19,7 +19,7 @@ public class MissileTriggerDetected : WeaponTriggerDetected
             && col.GetComponent<ShipBehaviour>().team == opositTeam)
         {
             current_target = col.transform;
-            missile_logic.GetTarget(current_target);
+            missile_logic.SetTarget(current_target);
         }  
     }
 
@@ -30,7 +30,7 @@ public class MissileTriggerDetected : WeaponTriggerDetected
         {
             // Only the locked target leaving clears the lock.
             current_target = null;
-            missile_logic.GetTarget(current_target);
+            missile_logic.SetTarget(current_target);
         }
     }
 
