@@ -1328,7 +1328,7 @@ public class ShipBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes everything except the "Mesh" and "mneploho" children, plus the rotating parts,
+    /// Removes everything except the "Mesh", "mneploho" and "Trace" children, plus the rotating parts,
     /// collider, controls and agent. The mesh is swapped to the destroyed material for the sinking
     /// effect.
     /// </summary>

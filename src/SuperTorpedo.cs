@@ -76,8 +76,8 @@ public class SuperTorpedo : Shell
         }
         else if (StonesFlag)
         {
-            // The stones case shows the explosion effect; the Stones field is only read for
-            // nothing here.
+            // The stones case shows the explosion effect; the Stones field is not used for
+            // anything here.
             PoolManager.instance.ReuseBlow(Explosion.gameObject, transform.position, Quaternion.identity);
             StonesFlag = false;
         }
