@@ -612,7 +612,7 @@ public class ShipBehaviour : MonoBehaviour
         // The straight-line length of this step in the XZ plane. Update stops the ship once its
         // distance to endPosition grows past this value, which means it is moving away from the
         // target.
-        nextPointMagnitude = (MyOwnUnity.To2D(endPosition) - MyOwnUnity.To2D(startPosition)).magnitude;
+        nextPointMagnitude = (endPosition.To2D() - startPosition.To2D()).magnitude;
         isMoving = true;
         foreach (RotatingPart part in RotatingParts)
         {
@@ -710,7 +710,7 @@ public class ShipBehaviour : MonoBehaviour
 
         if (nextPointMagnitude > 0)
         {
-            if ((MyOwnUnity.To2D(endPosition) - MyOwnUnity.To2D(transform.position)).magnitude > nextPointMagnitude)
+            if ((endPosition.To2D() - transform.position.To2D()).magnitude > nextPointMagnitude)
                 isMoving = false;
         }
 
