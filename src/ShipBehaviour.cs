@@ -177,11 +177,10 @@ public class ShipBehaviour : MonoBehaviour
     /// </summary>
     public void WeaponFire()
     {
-        // 0.7447718 is the surface height and -2.3447719 the dive depth used throughout this
-        // class. These gates compare toFloating against them exactly, so any change to those
-        // literals must be made everywhere at once.
+        // Constants.OnWater is the surface height and Constants.UnderWater the dive depth used
+        // throughout this class. These gates compare toFloating against them exactly.
         if (type == ShipType.Middle && !ShootUnderwater)
-            if (ShouldBeOnwater || Underwater || toFloating != 0.7447718f)
+            if (ShouldBeOnwater || Underwater || toFloating != Constants.OnWater)
                 return;
 
         if (weaponCount <= 0)
@@ -272,7 +271,7 @@ public class ShipBehaviour : MonoBehaviour
             return;
 
         if (type == ShipType.Middle && !ShootUnderwater)
-            if (ShouldBeOnwater || Underwater || toFloating != 0.7447718f)
+            if (ShouldBeOnwater || Underwater || toFloating != Constants.OnWater)
                 return;
 
         if (weaponType == WeaponTypeEnum.Nitro && isNitroSpeed)
@@ -384,7 +383,7 @@ public class ShipBehaviour : MonoBehaviour
     public void Fire()
     {
         if (type == ShipType.Middle && !ShootUnderwater)
-            if (ShouldBeOnwater || Underwater || toFloating != 0.7447718f)
+            if (ShouldBeOnwater || Underwater || toFloating != Constants.OnWater)
                 return;
 
         if (DT._time - fireTimestamp > FireCooldown)
@@ -404,7 +403,7 @@ public class ShipBehaviour : MonoBehaviour
             }
             // Prefab path example: a Red Small ship loads "Prefabs/Projectile_Red", and a
             // submarine loads "Prefabs/Torpedo".
-            var _projectile = Instantiate(Resources.Load("Prefabs/" + (type != ShipType.Middle ? "Projectile_" + team.ToString() : "Torpedo").ToString()), FireHelper, transform.rotation) as GameObject;
+            var _projectile = Instantiate(Resources.Load("Prefabs/" + (type != ShipType.Middle ? "Projectile_" + team.ToString() : "Torpedo")), FireHelper, transform.rotation) as GameObject;
             Projectile pr = _projectile.GetComponent<Projectile>();
             pr.Set(team, FireHelper, transform);
 
@@ -489,8 +488,7 @@ public class ShipBehaviour : MonoBehaviour
             // The ray is cast upward from just below the cell. The cell counts as occupied if it
             // hits another collider tagged Mine or on layer 12, 13 or 14, and then the drop is
             // refused without spending a bomb.
-            RaycastHit[] rch3 = Physics.RaycastAll(t - DT.v_ray, DT.up, Mathf.Infinity);
-            foreach (RaycastHit rh in rch3)
+            foreach (RaycastHit rh in Physics.RaycastAll(t - DT.v_ray, DT.up, Mathf.Infinity))
             {
                 if (rh.collider != collider)
                     if (rh.collider.CompareTag("Mine") || rh.collider.gameObject.layer == 12 || rh.collider.gameObject.layer == 13 || rh.collider.gameObject.layer == 14)
@@ -558,7 +556,7 @@ public class ShipBehaviour : MonoBehaviour
 
         if (type == ShipType.Middle)
         {
-            fromFloating = -2.3447719f;
+            fromFloating = Constants.UnderWater;
             UpdateFloating(1);
         }
 
@@ -614,7 +612,7 @@ public class ShipBehaviour : MonoBehaviour
         // The straight-line length of this step in the XZ plane. Update stops the ship once its
         // distance to endPosition grows past this value, which means it is moving away from the
         // target.
-        nextPointMagnitude = (MyOwnUnity.To2D(endPosition) - MyOwnUnity.To2D(startPosition)).magnitude;
+        nextPointMagnitude = (endPosition.To2D() - startPosition.To2D()).magnitude;
         isMoving = true;
         foreach (RotatingPart part in RotatingParts)
         {
@@ -643,17 +641,17 @@ public class ShipBehaviour : MonoBehaviour
             {
                 diveTime -= DT.dt;
                 ShouldBeOnwater = false;
-                if (!Underwater && toFloating == 0.7447718f)
+                if (!Underwater && toFloating == Constants.OnWater)
                 {
-                    fromFloating = 0.7447718f;
-                    toFloating = -2.3447719f;
+                    fromFloating = Constants.OnWater;
+                    toFloating = Constants.UnderWater;
                     FloatingStartedTime = DT._time;
                     Underwater = true;
                 }
                 if (Underwater)
                 {
                     Underwater = true;
-                    toFloating = -2.3447719f;
+                    toFloating = Constants.UnderWater;
                 }
                 isMoving = false;
             }
@@ -661,7 +659,7 @@ public class ShipBehaviour : MonoBehaviour
             {
                 bulletIsClose = false;
                 Underwater = false;
-                toFloating = 0.7447718f;
+                toFloating = Constants.OnWater;
                 isMoving = true;
                 diveTime = 5;
                 CanDive = false;
@@ -712,7 +710,7 @@ public class ShipBehaviour : MonoBehaviour
 
         if (nextPointMagnitude > 0)
         {
-            if ((MyOwnUnity.To2D(endPosition) - MyOwnUnity.To2D(transform.position)).magnitude > nextPointMagnitude)
+            if ((endPosition.To2D() - transform.position.To2D()).magnitude > nextPointMagnitude)
                 isMoving = false;
         }
 
@@ -725,8 +723,8 @@ public class ShipBehaviour : MonoBehaviour
             {
                 if (!ShouldBeOnwater && !Underwater && !isMoving && !IsInvoking() && !isFloating())
                 {
-                    fromFloating = 0.7447718f;
-                    toFloating = -2.3447719f;
+                    fromFloating = Constants.OnWater;
+                    toFloating = Constants.UnderWater;
                     FloatingStartedTime = DT._time;
                     Underwater = true;
                     ShouldBeOnwater = false;
@@ -734,13 +732,13 @@ public class ShipBehaviour : MonoBehaviour
 
                 UpdateFloating(DT._time - FloatingStartedTime);
 
-                if (!ShouldBeOnwater && !Underwater && toFloating == -2.3447719f && !UnderwaterSound)
+                if (!ShouldBeOnwater && !Underwater && toFloating == Constants.UnderWater && !UnderwaterSound)
                 {
                     Sound.Play("SubmarineDownSound");
                     UnderwaterSound = true;
                 }
 
-                if (Underwater && toFloating == -2.3447719f)
+                if (Underwater && toFloating == Constants.UnderWater)
                 {
                     gameObject.layer = underwaterLayer;
                 }
@@ -823,7 +821,7 @@ public class ShipBehaviour : MonoBehaviour
         WeaponSpeed = data.WeaponSpeed;
         WeaponFireCooldown = data.WeaponFireCooldown;
 
-        if ((controls).GetType() == typeof(HumanControls))
+        if (controls.GetType() == typeof(HumanControls))
         {
             AfterFireCooldown = data.AfterFireCooldown;
             WeaponAfterFireCooldown = data.WeaponAfterFireCooldown;
@@ -958,7 +956,7 @@ public class ShipBehaviour : MonoBehaviour
             agent.autoRepath = true;
 
             // walkableMask is given the raw values 16 and 8.
-            agent.walkableMask = underwaterLayer;
+            agent.walkableMask = 16;
             if (type == ShipType.Big)
             {
                 agent.walkableMask = 8;
@@ -998,37 +996,37 @@ public class ShipBehaviour : MonoBehaviour
         yield return new WaitForSeconds(3f);
         upgradeActivator.SetActiveUpgrades(team, enableUpgrades);
     }
-    private MonoBehaviour _c;
+    private MonoBehaviour aiBehaviour;
 
     /// <summary>
     /// Enables the agent and announces it through an "AgentInit" message. The AI behaviour found
     /// (capture, follow or guard, in that order) is held disabled for one more second. If an AI
-    /// ship has none of the three, _c is null here.
+    /// ship has none of the three, aiBehaviour is null here.
     /// </summary>
     private void DelayedAgentStart()
     {
         if (tactics != AIType.HumanControls)
         {
 
-            _c = GetComponent<AICaptureEnemy>();
-            if (_c == null)
+            aiBehaviour = GetComponent<AICaptureEnemy>();
+            if (aiBehaviour == null)
             {
-                _c = GetComponent<AIFollowMe>();
-                if (_c == null)
+                aiBehaviour = GetComponent<AIFollowMe>();
+                if (aiBehaviour == null)
                 {
-                    _c = GetComponent<AIGuardZone>();
+                    aiBehaviour = GetComponent<AIGuardZone>();
                 }
             }
-            _c.enabled = false;
-            Invoke("EnableC", 1f);
+            aiBehaviour.enabled = false;
+            Invoke("EnableAIBehaviour", 1f);
         }
         GetComponent<NavMeshAgent>().enabled = true;
         gameObject.SendMessage("AgentInit", SendMessageOptions.DontRequireReceiver);
     }
 
-    private void EnableC()
+    private void EnableAIBehaviour()
     {
-        (_c).enabled = true;
+        aiBehaviour.enabled = true;
     }
 
     private void OnDestroy()
@@ -1330,7 +1328,7 @@ public class ShipBehaviour : MonoBehaviour
     }
 
     /// <summary>
-    /// Removes everything except the "Mesh" and "mneploho" children, plus the rotating parts,
+    /// Removes everything except the "Mesh", "mneploho" and "Trace" children, plus the rotating parts,
     /// collider, controls and agent. The mesh is swapped to the destroyed material for the sinking
     /// effect.
     /// </summary>
@@ -1367,7 +1365,7 @@ public class ShipBehaviour : MonoBehaviour
 
         if (type == ShipType.Middle)
         {
-            toFloating = -2.3447719f;
+            toFloating = Constants.UnderWater;
             UpdateFloating(1);
         }
         startDir = currentDirection;
@@ -1485,7 +1483,7 @@ public class ShipBehaviour : MonoBehaviour
         if (type == ShipType.Middle && Underwater && !ShouldBeOnwater)
         {
             fromFloating = transform.position.y;
-            toFloating = 0.7447718f;
+            toFloating = Constants.OnWater;
             FloatingStartedTime = DT._time;
             ShouldBeOnwater = true;
         }
@@ -1592,10 +1590,10 @@ public class ShipBehaviour : MonoBehaviour
         {
             ShouldBeOnwater = false;
 
-            if (!Underwater && toFloating == 0.7447718f)
+            if (!Underwater && toFloating == Constants.OnWater)
             {
-                fromFloating = 0.7447718f;
-                toFloating = -2.3447719f;
+                fromFloating = Constants.OnWater;
+                toFloating = Constants.UnderWater;
                 FloatingStartedTime = DT._time;
             }
         }
@@ -1672,7 +1670,7 @@ public class ShipBehaviour : MonoBehaviour
         transform.position = new Vector3(transform.position.x, Mathf.Lerp(fromFloating, toFloating, x), transform.position.z);
         if (x >= 1)
         {
-            Underwater = toFloating == -2.3447719f;
+            Underwater = toFloating == Constants.UnderWater;
         }
     }
 
@@ -1724,7 +1722,7 @@ public class ShipBehaviour : MonoBehaviour
         if (type == ShipType.Middle)
         {
             fromFloating = transform.position.y;
-            toFloating = 0.7447718f;
+            toFloating = Constants.OnWater;
             FloatingStartedTime = DT._time;
         }
         halfFactor = 1;
