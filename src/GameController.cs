@@ -31,8 +31,8 @@ public class GameController : MonoBehaviour
         ResetValues();
 
         // Both ship grids are set to the same water height as mines.
-        MyOwnUnity.SetPos(GameObject.Find("ShipsGrid").transform, null, 0.7447718f, null);
-        MyOwnUnity.SetPos(GameObject.Find("LinkorGrid").transform, null, 0.7447718f, null);
+        GameObject.Find("ShipsGrid").transform.SetPos(y: Constants.OnWater);
+        GameObject.Find("LinkorGrid").transform.SetPos(y: Constants.OnWater);
     }
 
     void Start()
