@@ -56,8 +56,8 @@ public class GameController : MonoBehaviour
 
         for (int i = 0; i < GameObject.FindGameObjectsWithTag("Ship").Length; i++)
         {
-            GameObject contrl = GameObject.FindGameObjectsWithTag("Ship")[i];
-            contrl.GetComponent<ShipBehaviour>().enabled = isRunning;
+            GameObject ship = GameObject.FindGameObjectsWithTag("Ship")[i];
+            ship.GetComponent<ShipBehaviour>().enabled = isRunning;
         }
 
         if (UIprestart.Length > 0 && UIgame.Length > 0)
@@ -113,23 +113,23 @@ public class GameController : MonoBehaviour
         Camera.main.SendMessage("Prestart", !enabled);
         if(Game.gameMode == 2)
         {
-            t = GameSettingsController.Config.SURV_TimeInSec;
+            secondsLeft = GameSettingsController.Config.SURV_TimeInSec;
             // Survival mode counts down once a second, starting 0.5 seconds in.
             InvokeRepeating("Timer", 0.5f, 1);
         }
     }
 
-    int t = -1;
+    int secondsLeft = -1;
     void Timer()
     {
         if (HUDFlags.Instance == null) return;
-        t--;
-        // Seconds are zero-padded: t=75 shows "1:15" and 65 shows "1:05".
-        int tmp = t / 60;
-        int tmp2 = t % 60;
-        string s = string.Format("{0}:{1}", tmp, ((tmp2 > 9) ? tmp2.ToString() : "0" + tmp2));
+        secondsLeft--;
+        // Seconds are zero-padded: 75 shows "1:15" and 65 shows "1:05".
+        int minutes = secondsLeft / 60;
+        int seconds = secondsLeft % 60;
+        string s = string.Format("{0}:{1}", minutes, ((seconds > 9) ? seconds.ToString() : "0" + seconds));
         HUDFlags.Instance.UpdateCounter(s);
-        if (t <= 0)
+        if (secondsLeft <= 0)
         {
             InvokeDelayedEnd();
         }
@@ -156,8 +156,7 @@ public class GameController : MonoBehaviour
     {
         for (int i = 0; i < GOs.Length; i++)
         {
-            GameObject GO = GOs[i];
-            GO.SetActive(flag);
+            GOs[i].SetActive(flag);
         }
     }
 }
