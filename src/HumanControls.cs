@@ -40,9 +40,9 @@ public class HumanControls : BaseShipControls
     private void Update()
     {
         // The camera stops following only when turning in place and resumes once the ship moves.
-        if (tank.isRotated() && tank.isMoving == false)
+        if (tank.isRotated() && !tank.isMoving)
             cam.isMoving = false;
-        else if (tank.isMoving == true)
+        else if (tank.isMoving)
             cam.isMoving = true;
     }
 
@@ -52,7 +52,7 @@ public class HumanControls : BaseShipControls
         {
             // Joystick input is ignored while the camera is busy or when it is zero or the
             // no-input marker.
-            if (!joystick || joystick.input == Vector2.zero || joystick.input == Vector2.zero || joystick.input == Constants.Vector2Exception)
+            if (!joystick || joystick.input == Vector2.zero || joystick.input == Constants.Vector2Exception)
             {
                 return;
             }
