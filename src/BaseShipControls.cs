@@ -47,8 +47,7 @@ public class BaseShipControls : MonoBehaviour
 
     private void MakePakost()
     {
-        var t = isTankInDirection();
-        if (t)
+        if (isTankInDirection())
         {
             // Bombs an enemy nearby that is not in front.
             tank.AIBomb(true);
@@ -107,7 +106,7 @@ public class BaseShipControls : MonoBehaviour
     protected bool isTankInDirection(bool inFront = false, ShipBehaviour t = null)
     {
         bool result = false;
-        bool isMetallizated = false;
+        bool anyDirection = false;
         // Radii are compared with sqrMagnitude, so config values are squared distances.
         float radius = GameSettingsController.Config.AIBombRadius;
         float dangeringRadius = -1;
@@ -115,7 +114,7 @@ public class BaseShipControls : MonoBehaviour
         if (t != null)
         {
             // GuardZone ships react to any enemy in range regardless of direction.
-            isMetallizated = t.tactics == AIType.GuardZone;
+            anyDirection = t.tactics == AIType.GuardZone;
 
             switch (t.tactics)
             {
@@ -155,7 +154,7 @@ public class BaseShipControls : MonoBehaviour
                 {
                     if ((current.transform.position - transform.position).sqrMagnitude < dangeringRadius)
                     {
-                        if (isMetallizated)
+                        if (anyDirection)
                         {
                             lastNearShip = current;
                             result = true;
