@@ -5,19 +5,19 @@ public class FlagBase : MonoBehaviour {
     public TeamType team;
     public FlagParent flag;
     
-    private SphereCollider c;
+    private SphereCollider baseCollider;
     
     void Awake()
     {
-        c = GetComponent<SphereCollider>();
+        baseCollider = GetComponent<SphereCollider>();
     }
     
     void FixedUpdate()
     {
         // The base trigger is off in game mode 1. It is re-evaluated every physics step.
         if (Game.gameMode == 1)
-            c.enabled = false;
+            baseCollider.enabled = false;
         else
-            c.enabled = true;
+            baseCollider.enabled = true;
     }
 }
