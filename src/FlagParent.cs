@@ -10,8 +10,8 @@ public class FlagParent : MonoBehaviour
     private HUDFlags hudFlags;
     
     private GameObject _flagEffect, _flag;
-    private MeshRenderer _v;
-    private SphereCollider _c;
+    private MeshRenderer _renderer;
+    private SphereCollider _collider;
     
     internal Vector3 position { get { return _tm.position; } }
     
@@ -53,8 +53,8 @@ public class FlagParent : MonoBehaviour
         _flag = _tm.GetChild(0).gameObject;
         _flagEffect = _flag.transform.GetChild(0).gameObject;
         
-        _v = GetComponent<MeshRenderer>();
-        _c = GetComponent<SphereCollider>();
+        _renderer = GetComponent<MeshRenderer>();
+        _collider = GetComponent<SphereCollider>();
         
         // Places the flag on its own pedestal and registers it with that base's collider.
         Return();
@@ -73,20 +73,20 @@ public class FlagParent : MonoBehaviour
         // Mode 1 hides every flag. Mode 2 hides only the red one.
         if (Game.gameMode == 1)
         {
-            _v.enabled = false;
-            _c.enabled = false;
+            _renderer.enabled = false;
+            _collider.enabled = false;
             _flag.SetActive(false);
         } 
         else if (Game.gameMode == 2 && team == TeamType.Red)
         {
-            _v.enabled = false;
-            _c.enabled = false;
+            _renderer.enabled = false;
+            _collider.enabled = false;
             _flag.SetActive(false);
         }
         else
         {
-            _v.enabled = true;
-            _c.enabled = true;
+            _renderer.enabled = true;
+            _collider.enabled = true;
             _flag.SetActive(true);
         }
     }
@@ -133,14 +133,14 @@ public class FlagParent : MonoBehaviour
     /// <summary>
     /// The counter starts at 1, so this returns true once the list holds three ships of the team.
     /// </summary>
-    private bool AllShips(TeamType steam)
+    private bool AllShips(TeamType shipTeam)
     {
         int i = 1;
         
         for (int j = 0; j < Game.ShipsList.Count; j++)
         {
             var ship = Game.ShipsList[j]; 
-            if(ship.team != steam) continue;
+            if(ship.team != shipTeam) continue;
             if (++i >= 4)
                 return true;
         }
@@ -150,19 +150,19 @@ public class FlagParent : MonoBehaviour
     /// <summary>
     /// Hands out roles in list order, numbering the team's ships from 1.
     /// </summary>
-    private void ChangeTactics(TeamType steam)
+    private void ChangeTactics(TeamType shipTeam)
     {
-        if (!AllShips(steam)) return;
+        if (!AllShips(shipTeam)) return;
         
-        AITactics t = Game.GetRandomTactics();
+        AITactics tactics = Game.GetRandomTactics();
         int i = 1;
         
         for (int j = 0; j < Game.ShipsList.Count; j++)
         {
             ShipBehaviour ship = Game.ShipsList[j];
-            if(ship.team != steam) continue;
+            if(ship.team != shipTeam) continue;
                 
-            ship.OnTacticsChanged(GetAIType(t, i));
+            ship.OnTacticsChanged(GetAIType(tactics, i));
             i++;
         }
     }
