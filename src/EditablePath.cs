@@ -44,8 +44,7 @@ public class EditablePath : MonoBehaviour
         List<GameObject> objs = new List<GameObject>();
         for (int i = 0; i < transform.childCount; i++)
         {
-            Transform t = transform.GetChild(i);
-            objs.Add(t.gameObject);
+            objs.Add(transform.GetChild(i).gameObject);
         }
         for (int i = 0; i < objs.Count; i++)
         {
@@ -55,7 +54,7 @@ public class EditablePath : MonoBehaviour
         for (int i = 0; i < points.Length; i++)
         {
             GameObject newObject = new GameObject();
-            newObject.name = (i).ToString();
+            newObject.name = i.ToString();
             newObject.transform.position = points[i];
             newObject.transform.parent = transform;
         }
