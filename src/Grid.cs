@@ -62,8 +62,6 @@ public class Grid : MonoBehaviour {
             }
         }
         
-        var returnP = points[index] - def;
-        
         if (currentPos != default(Vector3))
         {
             if ((currentPos - points[index]).sqrMagnitude <= 0.1f)
