@@ -72,9 +72,9 @@ public class AICaptureEnemy : BaseShipControls
         // just read.
         myFlagCarrier = GetMyFlag(tank.team);
 
-        // Succ keeps returning until the agent has a path, and it is only rescheduled once Update
+        // FacePath keeps returning until the agent has a path, and it is only rescheduled once Update
         // has fetched the agent.
-        Invoke("Succ", 0.5f);
+        Invoke("FacePath", 0.5f);
     }
 
     void StuckTimer()
@@ -340,10 +340,10 @@ public class AICaptureEnemy : BaseShipControls
         //If agent is not connected then we can't do anything
         if (!agent)
         {
-            // The agent is fetched on the first frame that finds it missing, and Succ then retries
+            // The agent is fetched on the first frame that finds it missing, and FacePath then retries
             // every half second until it aims the ship once.
             agent = GetComponent<NavMeshAgent>();
-            InvokeRepeating("Succ", 0.5f, 0.5f);
+            InvokeRepeating("FacePath", 0.5f, 0.5f);
             return;
         }
         if (!agent.enabled)
@@ -432,13 +432,13 @@ public class AICaptureEnemy : BaseShipControls
     }
 
 
-    void Succ()
+    void FacePath()
     {
         if (!agent || !agent.hasPath)
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
         if (!target)
         {
             Debug.LogWarning("I've lost target");
@@ -504,7 +504,7 @@ public class AICaptureEnemy : BaseShipControls
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
         if (!target)
         {
             return;

@@ -64,7 +64,7 @@ public class AIFollowMe : BaseShipControls
         // Base, myFlag and the first target are all the object tagged with this team's flag.
         Base = GameObject.FindGameObjectWithTag(tank.team.ToString() + "Flag").transform;
         target = Base;
-        Invoke("Succ", 0.5f);
+        Invoke("FacePath", 0.5f);
     }
 
     void StuckTimer()
@@ -245,8 +245,8 @@ public class AIFollowMe : BaseShipControls
         {
 
             agent = GetComponent<NavMeshAgent>();
-            // Unlike the capture ship, Succ retries here every five seconds.
-            InvokeRepeating("Succ", 0.5f, 5f);
+            // Unlike the capture ship, FacePath retries here every five seconds.
+            InvokeRepeating("FacePath", 0.5f, 5f);
             return;
         }
         if (!agent.enabled)
@@ -355,13 +355,13 @@ public class AIFollowMe : BaseShipControls
         }
     }
 
-    void Succ()
+    void FacePath()
     {
         if (!agent || !agent.hasPath)
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 
         // Needs a path with at least two corners.
         nextDir = tank.VectorToDir(basePosition - agent.path.corners[1]);
@@ -428,7 +428,7 @@ public class AIFollowMe : BaseShipControls
             return;
         }
 
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 
         if (!target)
         {

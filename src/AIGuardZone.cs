@@ -88,9 +88,9 @@ public class AIGuardZone : BaseShipControls
         myFlagScript = myFlag.GetComponent<FlagParent>();
         Base = GameObject.FindGameObjectWithTag(tank.team + "Flag").transform;
         myFlagCarrier = GetMyFlag(tank.team);
-        // Succ does nothing until the agent has a path, so it is retried from Update when the
+        // FacePath does nothing until the agent has a path, so it is retried from Update when the
         // agent was missing at start.
-        Invoke("Succ", 0.5f);
+        Invoke("FacePath", 0.5f);
     }
 
     private void StuckTimer()
@@ -238,12 +238,12 @@ public class AIGuardZone : BaseShipControls
 
     private void Update()
     {
-        // The first frame without an agent only fetches it and starts retrying Succ; nothing else
+        // The first frame without an agent only fetches it and starts retrying FacePath; nothing else
         // runs that frame.
         if (!agent)
         {
             agent = GetComponent<UnityEngine.NavMeshAgent>();
-            InvokeRepeating("Succ", 0.5f, 0.5f);
+            InvokeRepeating("FacePath", 0.5f, 0.5f);
             return;
         }
         if (!agent.enabled)
@@ -339,14 +339,14 @@ public class AIGuardZone : BaseShipControls
         agent.SetDestination(target);
     }
 
-    void Succ()
+    void FacePath()
     {
         if (!(agent && agent.hasPath))
         {
             return;
         }
 
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 
         // corners[1] is the first turn after the current position, so this needs a path with at
         // least two corners.
@@ -436,7 +436,7 @@ public class AIGuardZone : BaseShipControls
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 		
 		// The grid move target is recomputed at most every 0.1 game seconds; in between, the
 		// cached point is reused.
