@@ -70,7 +70,7 @@ public class AICaptureEnemy : BaseShipControls
         flag = GameObject.FindGameObjectWithTag(Console.ToOpposite(tank.team).ToString() + "Flag").transform;
         // The setter writes the shared Game carrier slot, so this line stores back the value it
         // just read.
-        myFlagCarrier = GetMyFlag(tank.team);
+        myFlagCarrier = GetFlagCarrier(tank.team);
 
         // FacePath keeps returning until the agent has a path, and it is only rescheduled once Update
         // has fetched the agent.
@@ -106,7 +106,7 @@ public class AICaptureEnemy : BaseShipControls
 
 
 
-    private ShipBehaviour GetMyFlag(TeamType team)
+    private ShipBehaviour GetFlagCarrier(TeamType team)
     {
         return team == TeamType.Red ? Game.RedFlagCarrier : Game.BlueFlagCarrier;
     }
@@ -119,7 +119,7 @@ public class AICaptureEnemy : BaseShipControls
     {
         get
         {
-            return GetMyFlag(tank.team);
+            return GetFlagCarrier(tank.team);
         }
         set
         {

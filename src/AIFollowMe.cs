@@ -94,7 +94,7 @@ public class AIFollowMe : BaseShipControls
         agent.SetDestination(target.position);
     }
 
-    private ShipBehaviour GetMyFlag(TeamType team)
+    private ShipBehaviour GetFlagCarrier(TeamType team)
     {
         return team == TeamType.Red ? Game.RedFlagCarrier : Game.BlueFlagCarrier;
     }
@@ -103,7 +103,7 @@ public class AIFollowMe : BaseShipControls
     {
         get
         {
-            return GetMyFlag(tank.team);
+            return GetFlagCarrier(tank.team);
         }
         set
         {

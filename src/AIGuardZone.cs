@@ -27,7 +27,7 @@ public class AIGuardZone : BaseShipControls
     /// </summary>
     private ShipBehaviour myFlagCarrier
     {
-        get { return GetMyFlag(tank.team); }
+        get { return GetFlagCarrier(tank.team); }
         set
         {
             if (tank.team == TeamType.Red)
@@ -87,7 +87,7 @@ public class AIGuardZone : BaseShipControls
         myFlag = GameObject.FindGameObjectWithTag(tank.team + "Flag").transform;
         myFlagScript = myFlag.GetComponent<FlagParent>();
         Base = GameObject.FindGameObjectWithTag(tank.team + "Flag").transform;
-        myFlagCarrier = GetMyFlag(tank.team);
+        myFlagCarrier = GetFlagCarrier(tank.team);
         // FacePath does nothing until the agent has a path, so it is retried from Update when the
         // agent was missing at start.
         Invoke("FacePath", 0.5f);
@@ -119,7 +119,7 @@ public class AIGuardZone : BaseShipControls
         agent.SetDestination(target);
     }
 
-    private ShipBehaviour GetMyFlag(TeamType team)
+    private ShipBehaviour GetFlagCarrier(TeamType team)
     {
         return team == TeamType.Red ? Game.RedFlagCarrier : Game.BlueFlagCarrier;
     }
