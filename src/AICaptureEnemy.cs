@@ -57,7 +57,7 @@ public class AICaptureEnemy : BaseShipControls
         v_dniwe = new Vector3(0, -1, 0);
 
         RandomShoot();
-        randomColor = new Color(r(), r(), r());
+        randomColor = new Color(RandomValue(), RandomValue(), RandomValue());
         TurnDeltaTime = UnityEngine.Random.Range(0.5f, 1.1f);
         turnTimestamp = 0;
         // Base and myFlag both resolve to the object tagged with this team's flag, so heading home
@@ -236,14 +236,14 @@ public class AICaptureEnemy : BaseShipControls
 
         if(lastNearShip.team != tank.team)
         {
-            // b is 0 to 3, so a missile goes out on half of the frames spent within 50 to 400
+            // roll is 0 to 3, so a missile goes out on half of the frames spent within 50 to 400
             // remaining path units of an enemy.
-            int b = UnityEngine.Random.Range(0, 4);
+            int roll = UnityEngine.Random.Range(0, 4);
             if (lastNearShip.type == ShipType.Big || lastNearShip.type == ShipType.Middle || lastNearShip.type == ShipType.Small)
             {
                 if (agent.remainingDistance < 400 && agent.remainingDistance > 50)
                 {
-                    if (b > 1)
+                    if (roll > 1)
                     {
                         tank.AIWeaponFire(WeaponTypeEnum.Missile);
                     }
@@ -278,10 +278,10 @@ public class AICaptureEnemy : BaseShipControls
 
     void DeathmatchLogic()
     {
-        // shipsList and nearBases line up by index, with each entry's squared distance from this
+        // shipsList and distances line up by index, with each entry's squared distance from this
         // ship.
         List<ShipBehaviour> shipsList = new List<ShipBehaviour>();
-        List<float> nearBases = new List<float>();
+        List<float> distances = new List<float>();
 
         for (int i = 0; i < Game.ShipsList.Count; i++)
         {
@@ -289,7 +289,7 @@ public class AICaptureEnemy : BaseShipControls
             if (current != tank && current.team != tank.team)
             {
                 shipsList.Add(current);
-                nearBases.Add((current.transform.position - basePosition).sqrMagnitude);
+                distances.Add((current.transform.position - basePosition).sqrMagnitude);
             }
         }
 
@@ -299,15 +299,15 @@ public class AICaptureEnemy : BaseShipControls
             return;
         }
         int nearId = -1;
-        float minTime = float.PositiveInfinity;
+        float minDistance = float.PositiveInfinity;
 
         // Keeps the index of the first strict minimum; when shipsList is not empty, nearId is
         // never left at -1 because every distance is finite.
         for (int i = 0; i < shipsList.Count; i++)
         {
-            float prev = minTime;
-            minTime = Mathf.Min(minTime, nearBases[i]);
-            if (prev != minTime)
+            float prev = minDistance;
+            minDistance = Mathf.Min(minDistance, distances[i]);
+            if (prev != minDistance)
             {
                 nearId = i;
             }
@@ -387,7 +387,7 @@ public class AICaptureEnemy : BaseShipControls
         }
         else
         {
-            bool r = false;
+            bool enemyNear = false;
             for (int i = 0; i < Game.ShipsList.Count; i++)
             {
                 current = Game.ShipsList[i];
@@ -398,7 +398,7 @@ public class AICaptureEnemy : BaseShipControls
                     // destination.
                     if ((current.transform.position - basePosition).sqrMagnitude < 1000f)
                     {
-                        r = true;
+                        enemyNear = true;
                         if (!following) { lastTarget = target.position; following = true; }
                         agent.SetDestination(current.transform.position);
                         if (current.type == ShipType.Middle)
@@ -417,7 +417,7 @@ public class AICaptureEnemy : BaseShipControls
 
             // When no enemy is near, the ship goes back to the remembered point once; otherwise it
             // wanders as it arrives.
-            if (r == false && following) { agent.SetDestination(lastTarget); following = false; }
+            if (!enemyNear && following) { agent.SetDestination(lastTarget); following = false; }
             else
             {
                 if (agent.remainingDistance < 5)
@@ -587,7 +587,7 @@ public class AICaptureEnemy : BaseShipControls
     }
 
 
-    float r()
+    float RandomValue()
     {
         return UnityEngine.Random.Range(0f, 1f);
     }

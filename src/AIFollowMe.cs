@@ -202,13 +202,13 @@ public class AIFollowMe : BaseShipControls
 
         if (lastNearShip.team != tank.team)
         {
-            // b is 1 or 2, so the missile goes out on half of the frames in range.
-            int b = UnityEngine.Random.Range(1, 3);
+            // roll is 1 or 2, so the missile goes out on half of the frames in range.
+            int roll = UnityEngine.Random.Range(1, 3);
             if (lastNearShip.type == ShipType.Big || lastNearShip.type == ShipType.Middle || lastNearShip.type == ShipType.Small)
             {
                 if (agent.remainingDistance < 400 && agent.remainingDistance > 50)
                 {
-                    if (b > 1)
+                    if (roll > 1)
                     {
                         tank.AIWeaponFire(WeaponTypeEnum.Missile);
                     }
@@ -312,7 +312,7 @@ public class AIFollowMe : BaseShipControls
         else if (attacker)
         {
 
-            bool r = false;
+            bool enemyNear = false;
             for (int i = 0; i < Game.ShipsList.Count; i++)
             {
                 current = Game.ShipsList[i];
@@ -320,7 +320,7 @@ public class AIFollowMe : BaseShipControls
                 {
                     if ((current.transform.position - basePosition).sqrMagnitude < 1000f)
                     {
-                        r = true;
+                        enemyNear = true;
                         if (!following) { lastTarget = target; following = true; }
                         agent.SetDestination(current.transform.position);
                         if (current.type == ShipType.Middle)
@@ -338,7 +338,7 @@ public class AIFollowMe : BaseShipControls
             }
 
             // lastTarget is a Transform, so the return point follows it if it moves.
-            if (r == false && following) { agent.SetDestination(lastTarget.position); following = false; }
+            if (!enemyNear && following) { agent.SetDestination(lastTarget.position); following = false; }
             else
             {
                 if (agent.remainingDistance < 4)

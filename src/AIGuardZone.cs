@@ -74,7 +74,7 @@ public class AIGuardZone : BaseShipControls
         v_dniwe = new Vector3(0, -1, 0);
 
         RandomShoot();
-        randomColor = new Color(r(), r(), r());
+        randomColor = new Color(RandomValue(), RandomValue(), RandomValue());
         TurnDeltaTime = UnityEngine.Random.Range(0.5f, 1.1f);
 
         // Patrol points are snapped to grid nodes once here, so the distance check in Act compares
@@ -107,7 +107,7 @@ public class AIGuardZone : BaseShipControls
 
     private void StuckAvoidance2()
     {
-        if(agent != null && agent.isActiveAndEnabled == true)
+        if(agent != null && agent.isActiveAndEnabled)
         {
             agent.SetDestination(this_grid.GetRandomPoint());
         }
@@ -152,8 +152,8 @@ public class AIGuardZone : BaseShipControls
             {
                 // The drop point lies 1.7 times the distance to the stopped target, measured from
                 // this ship, so the run carries past it.
-                var tmp_v = (lastNearShip.transform.position - this_transform.position) * 1.7f;
-                submarineOffset = this_transform.position + tmp_v;
+                var difference = (lastNearShip.transform.position - this_transform.position) * 1.7f;
+                submarineOffset = this_transform.position + difference;
                 submarineAttackingType = 1;
             }
             else
@@ -198,12 +198,12 @@ public class AIGuardZone : BaseShipControls
             {
                 // Random.Range with ints excludes the max, so this is 1 or 2 and the missile fires
                 // half the time.
-                int criticalHit = UnityEngine.Random.Range(1, 3);
+                int roll = UnityEngine.Random.Range(1, 3);
                 if (lastNearShip.type == ShipType.Big || lastNearShip.type == ShipType.Middle || lastNearShip.type == ShipType.Small)
                 {
                     if (agent.remainingDistance < 400 && agent.remainingDistance > 50)
                     {
-                        if (criticalHit > 1)
+                        if (roll > 1)
                         {
                             tank.AIWeaponFire(WeaponTypeEnum.Missile);
                         }
@@ -279,7 +279,7 @@ public class AIGuardZone : BaseShipControls
         }
         else if (attacker)
         {
-            bool p = false;
+            bool enemyNear = false;
             for (iUp = 0; iUp < Game.ShipsList.Count; iUp++)
             {
                 current = Game.ShipsList[iUp];
@@ -287,7 +287,7 @@ public class AIGuardZone : BaseShipControls
                 // overrides the destination, so the last one in the list wins.
                 if ((current != tank) && (current.team != tank.team) && ((current.transform.position - basePosition).sqrMagnitude < 1000))
                 {
-                    p = true;
+                    enemyNear = true;
                     if (!following)
                     {
                         // The patrol target is saved only when the chase begins, so it is not
@@ -302,7 +302,7 @@ public class AIGuardZone : BaseShipControls
                     }
                 }
             }
-            if (!p && following)
+            if (!enemyNear && following)
             {
                 agent.SetDestination(lastTarget);
                 following = false;
@@ -484,11 +484,11 @@ public class AIGuardZone : BaseShipControls
     
     bool isObstacleInDirection(Direction dir)
     {
-        Vector3 forWardVector = baseTransform.forward;
+        Vector3 direction = baseTransform.forward;
         // Big ships sample a wider sideways offset, matching their hull width.
         float spreadRange = tank.type != ShipType.Big ? 1.5f : 3.2f;
 				Vector3 randPosition = basePosition + (baseTransform.right * UnityEngine.Random.Range(-spreadRange, spreadRange));
-        RaycastHit[] hits = Physics.RaycastAll(randPosition, forWardVector, 12f);
+        RaycastHit[] hits = Physics.RaycastAll(randPosition, direction, 12f);
         foreach (RaycastHit hit in hits)
         {
             // Middle ships also treat enemy mines ahead as obstacles to shoot. Any Mine hit in the
@@ -517,7 +517,7 @@ public class AIGuardZone : BaseShipControls
         return !(this_grid.GetNearestPoint(nearestPos, basePosition) == Constants.Vector3Exception);
     }
 
-    private float r()
+    private float RandomValue()
     {
         return UnityEngine.Random.Range(0.0f, 1.0f);
     }
