@@ -57,7 +57,7 @@ public class AICaptureEnemy : BaseShipControls
         v_dniwe = new Vector3(0, -1, 0);
 
         RandomShoot();
-        randomColor = new Color(r(), r(), r());
+        randomColor = new Color(RandomValue(), RandomValue(), RandomValue());
         TurnDeltaTime = UnityEngine.Random.Range(0.5f, 1.1f);
         turnTimestamp = 0;
         // Base and myFlag both resolve to the object tagged with this team's flag, so heading home
@@ -70,11 +70,11 @@ public class AICaptureEnemy : BaseShipControls
         flag = GameObject.FindGameObjectWithTag(Console.ToOpposite(tank.team).ToString() + "Flag").transform;
         // The setter writes the shared Game carrier slot, so this line stores back the value it
         // just read.
-        myFlagCarrier = GetMyFlag(tank.team);
+        myFlagCarrier = GetFlagCarrier(tank.team);
 
-        // Succ keeps returning until the agent has a path, and it is only rescheduled once Update
+        // FacePath keeps returning until the agent has a path, and it is only rescheduled once Update
         // has fetched the agent.
-        Invoke("Succ", 0.5f);
+        Invoke("FacePath", 0.5f);
     }
 
     void StuckTimer()
@@ -106,7 +106,7 @@ public class AICaptureEnemy : BaseShipControls
 
 
 
-    private ShipBehaviour GetMyFlag(TeamType team)
+    private ShipBehaviour GetFlagCarrier(TeamType team)
     {
         return team == TeamType.Red ? Game.RedFlagCarrier : Game.BlueFlagCarrier;
     }
@@ -119,7 +119,7 @@ public class AICaptureEnemy : BaseShipControls
     {
         get
         {
-            return GetMyFlag(tank.team);
+            return GetFlagCarrier(tank.team);
         }
         set
         {
@@ -236,14 +236,14 @@ public class AICaptureEnemy : BaseShipControls
 
         if(lastNearShip.team != tank.team)
         {
-            // b is 0 to 3, so a missile goes out on half of the frames spent within 50 to 400
+            // roll is 0 to 3, so a missile goes out on half of the frames spent within 50 to 400
             // remaining path units of an enemy.
-            int b = UnityEngine.Random.Range(0, 4);
+            int roll = UnityEngine.Random.Range(0, 4);
             if (lastNearShip.type == ShipType.Big || lastNearShip.type == ShipType.Middle || lastNearShip.type == ShipType.Small)
             {
                 if (agent.remainingDistance < 400 && agent.remainingDistance > 50)
                 {
-                    if (b > 1)
+                    if (roll > 1)
                     {
                         tank.AIWeaponFire(WeaponTypeEnum.Missile);
                     }
@@ -278,10 +278,10 @@ public class AICaptureEnemy : BaseShipControls
 
     void DeathmatchLogic()
     {
-        // shipsList and nearBases line up by index, with each entry's squared distance from this
+        // shipsList and distances line up by index, with each entry's squared distance from this
         // ship.
         List<ShipBehaviour> shipsList = new List<ShipBehaviour>();
-        List<float> nearBases = new List<float>();
+        List<float> distances = new List<float>();
 
         for (int i = 0; i < Game.ShipsList.Count; i++)
         {
@@ -289,7 +289,7 @@ public class AICaptureEnemy : BaseShipControls
             if (current != tank && current.team != tank.team)
             {
                 shipsList.Add(current);
-                nearBases.Add((current.transform.position - basePosition).sqrMagnitude);
+                distances.Add((current.transform.position - basePosition).sqrMagnitude);
             }
         }
 
@@ -299,15 +299,15 @@ public class AICaptureEnemy : BaseShipControls
             return;
         }
         int nearId = -1;
-        float minTime = float.PositiveInfinity;
+        float minDistance = float.PositiveInfinity;
 
         // Keeps the index of the first strict minimum; when shipsList is not empty, nearId is
         // never left at -1 because every distance is finite.
         for (int i = 0; i < shipsList.Count; i++)
         {
-            float prev = minTime;
-            minTime = Mathf.Min(minTime, nearBases[i]);
-            if (prev != minTime)
+            float prev = minDistance;
+            minDistance = Mathf.Min(minDistance, distances[i]);
+            if (prev != minDistance)
             {
                 nearId = i;
             }
@@ -340,10 +340,10 @@ public class AICaptureEnemy : BaseShipControls
         //If agent is not connected then we can't do anything
         if (!agent)
         {
-            // The agent is fetched on the first frame that finds it missing, and Succ then retries
+            // The agent is fetched on the first frame that finds it missing, and FacePath then retries
             // every half second until it aims the ship once.
             agent = GetComponent<NavMeshAgent>();
-            InvokeRepeating("Succ", 0.5f, 0.5f);
+            InvokeRepeating("FacePath", 0.5f, 0.5f);
             return;
         }
         if (!agent.enabled)
@@ -387,7 +387,7 @@ public class AICaptureEnemy : BaseShipControls
         }
         else
         {
-            bool r = false;
+            bool enemyNear = false;
             for (int i = 0; i < Game.ShipsList.Count; i++)
             {
                 current = Game.ShipsList[i];
@@ -398,7 +398,7 @@ public class AICaptureEnemy : BaseShipControls
                     // destination.
                     if ((current.transform.position - basePosition).sqrMagnitude < 1000f)
                     {
-                        r = true;
+                        enemyNear = true;
                         if (!following) { lastTarget = target.position; following = true; }
                         agent.SetDestination(current.transform.position);
                         if (current.type == ShipType.Middle)
@@ -417,7 +417,7 @@ public class AICaptureEnemy : BaseShipControls
 
             // When no enemy is near, the ship goes back to the remembered point once; otherwise it
             // wanders as it arrives.
-            if (r == false && following) { agent.SetDestination(lastTarget); following = false; }
+            if (!enemyNear && following) { agent.SetDestination(lastTarget); following = false; }
             else
             {
                 if (agent.remainingDistance < 5)
@@ -432,13 +432,13 @@ public class AICaptureEnemy : BaseShipControls
     }
 
 
-    void Succ()
+    void FacePath()
     {
         if (!agent || !agent.hasPath)
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
         if (!target)
         {
             Debug.LogWarning("I've lost target");
@@ -504,7 +504,7 @@ public class AICaptureEnemy : BaseShipControls
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
         if (!target)
         {
             return;
@@ -587,7 +587,7 @@ public class AICaptureEnemy : BaseShipControls
     }
 
 
-    float r()
+    float RandomValue()
     {
         return UnityEngine.Random.Range(0f, 1f);
     }

@@ -64,7 +64,7 @@ public class AIFollowMe : BaseShipControls
         // Base, myFlag and the first target are all the object tagged with this team's flag.
         Base = GameObject.FindGameObjectWithTag(tank.team.ToString() + "Flag").transform;
         target = Base;
-        Invoke("Succ", 0.5f);
+        Invoke("FacePath", 0.5f);
     }
 
     void StuckTimer()
@@ -94,7 +94,7 @@ public class AIFollowMe : BaseShipControls
         agent.SetDestination(target.position);
     }
 
-    private ShipBehaviour GetMyFlag(TeamType team)
+    private ShipBehaviour GetFlagCarrier(TeamType team)
     {
         return team == TeamType.Red ? Game.RedFlagCarrier : Game.BlueFlagCarrier;
     }
@@ -103,7 +103,7 @@ public class AIFollowMe : BaseShipControls
     {
         get
         {
-            return GetMyFlag(tank.team);
+            return GetFlagCarrier(tank.team);
         }
         set
         {
@@ -202,13 +202,13 @@ public class AIFollowMe : BaseShipControls
 
         if (lastNearShip.team != tank.team)
         {
-            // b is 1 or 2, so the missile goes out on half of the frames in range.
-            int b = UnityEngine.Random.Range(1, 3);
+            // roll is 1 or 2, so the missile goes out on half of the frames in range.
+            int roll = UnityEngine.Random.Range(1, 3);
             if (lastNearShip.type == ShipType.Big || lastNearShip.type == ShipType.Middle || lastNearShip.type == ShipType.Small)
             {
                 if (agent.remainingDistance < 400 && agent.remainingDistance > 50)
                 {
-                    if (b > 1)
+                    if (roll > 1)
                     {
                         tank.AIWeaponFire(WeaponTypeEnum.Missile);
                     }
@@ -245,8 +245,8 @@ public class AIFollowMe : BaseShipControls
         {
 
             agent = GetComponent<NavMeshAgent>();
-            // Unlike the capture ship, Succ retries here every five seconds.
-            InvokeRepeating("Succ", 0.5f, 5f);
+            // Unlike the capture ship, FacePath retries here every five seconds.
+            InvokeRepeating("FacePath", 0.5f, 5f);
             return;
         }
         if (!agent.enabled)
@@ -312,7 +312,7 @@ public class AIFollowMe : BaseShipControls
         else if (attacker)
         {
 
-            bool r = false;
+            bool enemyNear = false;
             for (int i = 0; i < Game.ShipsList.Count; i++)
             {
                 current = Game.ShipsList[i];
@@ -320,7 +320,7 @@ public class AIFollowMe : BaseShipControls
                 {
                     if ((current.transform.position - basePosition).sqrMagnitude < 1000f)
                     {
-                        r = true;
+                        enemyNear = true;
                         if (!following) { lastTarget = target; following = true; }
                         agent.SetDestination(current.transform.position);
                         if (current.type == ShipType.Middle)
@@ -338,7 +338,7 @@ public class AIFollowMe : BaseShipControls
             }
 
             // lastTarget is a Transform, so the return point follows it if it moves.
-            if (r == false && following) { agent.SetDestination(lastTarget.position); following = false; }
+            if (!enemyNear && following) { agent.SetDestination(lastTarget.position); following = false; }
             else
             {
                 if (agent.remainingDistance < 4)
@@ -355,13 +355,13 @@ public class AIFollowMe : BaseShipControls
         }
     }
 
-    void Succ()
+    void FacePath()
     {
         if (!agent || !agent.hasPath)
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 
         // Needs a path with at least two corners.
         nextDir = tank.VectorToDir(basePosition - agent.path.corners[1]);
@@ -428,7 +428,7 @@ public class AIFollowMe : BaseShipControls
             return;
         }
 
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 
         if (!target)
         {

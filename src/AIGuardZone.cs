@@ -27,7 +27,7 @@ public class AIGuardZone : BaseShipControls
     /// </summary>
     private ShipBehaviour myFlagCarrier
     {
-        get { return GetMyFlag(tank.team); }
+        get { return GetFlagCarrier(tank.team); }
         set
         {
             if (tank.team == TeamType.Red)
@@ -74,7 +74,7 @@ public class AIGuardZone : BaseShipControls
         v_dniwe = new Vector3(0, -1, 0);
 
         RandomShoot();
-        randomColor = new Color(r(), r(), r());
+        randomColor = new Color(RandomValue(), RandomValue(), RandomValue());
         TurnDeltaTime = UnityEngine.Random.Range(0.5f, 1.1f);
 
         // Patrol points are snapped to grid nodes once here, so the distance check in Act compares
@@ -87,10 +87,10 @@ public class AIGuardZone : BaseShipControls
         myFlag = GameObject.FindGameObjectWithTag(tank.team + "Flag").transform;
         myFlagScript = myFlag.GetComponent<FlagParent>();
         Base = GameObject.FindGameObjectWithTag(tank.team + "Flag").transform;
-        myFlagCarrier = GetMyFlag(tank.team);
-        // Succ does nothing until the agent has a path, so it is retried from Update when the
+        myFlagCarrier = GetFlagCarrier(tank.team);
+        // FacePath does nothing until the agent has a path, so it is retried from Update when the
         // agent was missing at start.
-        Invoke("Succ", 0.5f);
+        Invoke("FacePath", 0.5f);
     }
 
     private void StuckTimer()
@@ -107,7 +107,7 @@ public class AIGuardZone : BaseShipControls
 
     private void StuckAvoidance2()
     {
-        if(agent != null && agent.isActiveAndEnabled == true)
+        if(agent != null && agent.isActiveAndEnabled)
         {
             agent.SetDestination(this_grid.GetRandomPoint());
         }
@@ -119,7 +119,7 @@ public class AIGuardZone : BaseShipControls
         agent.SetDestination(target);
     }
 
-    private ShipBehaviour GetMyFlag(TeamType team)
+    private ShipBehaviour GetFlagCarrier(TeamType team)
     {
         return team == TeamType.Red ? Game.RedFlagCarrier : Game.BlueFlagCarrier;
     }
@@ -152,8 +152,8 @@ public class AIGuardZone : BaseShipControls
             {
                 // The drop point lies 1.7 times the distance to the stopped target, measured from
                 // this ship, so the run carries past it.
-                var tmp_v = (lastNearShip.transform.position - this_transform.position) * 1.7f;
-                submarineOffset = this_transform.position + tmp_v;
+                var difference = (lastNearShip.transform.position - this_transform.position) * 1.7f;
+                submarineOffset = this_transform.position + difference;
                 submarineAttackingType = 1;
             }
             else
@@ -198,12 +198,12 @@ public class AIGuardZone : BaseShipControls
             {
                 // Random.Range with ints excludes the max, so this is 1 or 2 and the missile fires
                 // half the time.
-                int criticalHit = UnityEngine.Random.Range(1, 3);
+                int roll = UnityEngine.Random.Range(1, 3);
                 if (lastNearShip.type == ShipType.Big || lastNearShip.type == ShipType.Middle || lastNearShip.type == ShipType.Small)
                 {
                     if (agent.remainingDistance < 400 && agent.remainingDistance > 50)
                     {
-                        if (criticalHit > 1)
+                        if (roll > 1)
                         {
                             tank.AIWeaponFire(WeaponTypeEnum.Missile);
                         }
@@ -238,12 +238,12 @@ public class AIGuardZone : BaseShipControls
 
     private void Update()
     {
-        // The first frame without an agent only fetches it and starts retrying Succ; nothing else
+        // The first frame without an agent only fetches it and starts retrying FacePath; nothing else
         // runs that frame.
         if (!agent)
         {
             agent = GetComponent<UnityEngine.NavMeshAgent>();
-            InvokeRepeating("Succ", 0.5f, 0.5f);
+            InvokeRepeating("FacePath", 0.5f, 0.5f);
             return;
         }
         if (!agent.enabled)
@@ -279,7 +279,7 @@ public class AIGuardZone : BaseShipControls
         }
         else if (attacker)
         {
-            bool p = false;
+            bool enemyNear = false;
             for (iUp = 0; iUp < Game.ShipsList.Count; iUp++)
             {
                 current = Game.ShipsList[iUp];
@@ -287,7 +287,7 @@ public class AIGuardZone : BaseShipControls
                 // overrides the destination, so the last one in the list wins.
                 if ((current != tank) && (current.team != tank.team) && ((current.transform.position - basePosition).sqrMagnitude < 1000))
                 {
-                    p = true;
+                    enemyNear = true;
                     if (!following)
                     {
                         // The patrol target is saved only when the chase begins, so it is not
@@ -302,7 +302,7 @@ public class AIGuardZone : BaseShipControls
                     }
                 }
             }
-            if (!p && following)
+            if (!enemyNear && following)
             {
                 agent.SetDestination(lastTarget);
                 following = false;
@@ -339,14 +339,14 @@ public class AIGuardZone : BaseShipControls
         agent.SetDestination(target);
     }
 
-    void Succ()
+    void FacePath()
     {
         if (!(agent && agent.hasPath))
         {
             return;
         }
 
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 
         // corners[1] is the first turn after the current position, so this needs a path with at
         // least two corners.
@@ -436,7 +436,7 @@ public class AIGuardZone : BaseShipControls
         {
             return;
         }
-        CancelInvoke("Succ");
+        CancelInvoke("FacePath");
 		
 		// The grid move target is recomputed at most every 0.1 game seconds; in between, the
 		// cached point is reused.
@@ -484,11 +484,11 @@ public class AIGuardZone : BaseShipControls
     
     bool isObstacleInDirection(Direction dir)
     {
-        Vector3 forWardVector = baseTransform.forward;
+        Vector3 direction = baseTransform.forward;
         // Big ships sample a wider sideways offset, matching their hull width.
         float spreadRange = tank.type != ShipType.Big ? 1.5f : 3.2f;
 				Vector3 randPosition = basePosition + (baseTransform.right * UnityEngine.Random.Range(-spreadRange, spreadRange));
-        RaycastHit[] hits = Physics.RaycastAll(randPosition, forWardVector, 12f);
+        RaycastHit[] hits = Physics.RaycastAll(randPosition, direction, 12f);
         foreach (RaycastHit hit in hits)
         {
             // Middle ships also treat enemy mines ahead as obstacles to shoot. Any Mine hit in the
@@ -517,7 +517,7 @@ public class AIGuardZone : BaseShipControls
         return !(this_grid.GetNearestPoint(nearestPos, basePosition) == Constants.Vector3Exception);
     }
 
-    private float r()
+    private float RandomValue()
     {
         return UnityEngine.Random.Range(0.0f, 1.0f);
     }
