@@ -74,8 +74,8 @@ public class Button : MonoBehaviour
 			{
 				if (MessageReceiver)
 					MessageReceiver.SendMessage(FunctionName);
-				else	this
-					.gameObject.SendMessage(	FunctionName);
+				else
+					gameObject.SendMessage(FunctionName);
 			} 
 		
 			else 
@@ -83,8 +83,8 @@ public class Button : MonoBehaviour
 			{
 				if (MessageReceiver)
 					MessageReceiver.SendMessage(FunctionName, FunctionParameter);
-				else	this
-					.gameObject.SendMessage(	FunctionName, FunctionParameter);
+				else
+					gameObject.SendMessage(FunctionName, FunctionParameter);
 			}
 			
 			// Grows the button by 2.5% and polls UnScale every 0.09 s until the finger lifts. If a
@@ -414,7 +414,7 @@ public class HUDFlagsIco : MonoBehaviour
 	private void OnUpdate()
 	{
 		iUp = 0;
-		while(iUp < transform.transform.childCount) 
+		while(iUp < transform.childCount) 
 		{
 			t = transform.GetChild(iUp);
 			t.gameObject.SetActive(false);
@@ -440,14 +440,14 @@ public class TutorialScr : MonoBehaviour
 	
 	public void Init()
 	{
-		Destroy(this.gameObject);
+		Destroy(gameObject);
 	}
 	
 	private void OkBtn () 
 	{
 		PlayerPrefs.SetInt("navytutor",1);
 		Time.timeScale = 1;
-		Destroy(this.gameObject);
+		Destroy(gameObject);
 	}
 	
 	/// <summary>
@@ -460,7 +460,7 @@ public class TutorialScr : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("navytutor",1);
 			Time.timeScale = 1;
-			Destroy(this.gameObject);
+			Destroy(gameObject);
 		}
 	}
 	

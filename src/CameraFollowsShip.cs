@@ -80,7 +80,7 @@ public class CameraFollowsShip : MonoBehaviour
         if(!t)return;
 
         targetShip = t;
-        offset = targetShip.transform.position - transform.position;
+        offset = targetShip.position - transform.position;
         startScreenPos = Camera.main.WorldToScreenPoint(targetShip.position);
         target = transform.position;
     }
@@ -89,7 +89,7 @@ public class CameraFollowsShip : MonoBehaviour
     {
         if(!transition && targetShip)
         {
-            target = targetShip.transform.position - offset;
+            target = targetShip.position - offset;
             target = new Vector3(target.x, transform.position.y, target.z);
 
             transform.position = target;

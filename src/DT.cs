@@ -28,7 +28,7 @@ public class DT : MonoBehaviour
     void Awake()
     {
         // Kept across scene loads so the statics keep updating each frame in later scenes.
-        DontDestroyOnLoad(this.gameObject);
+        DontDestroyOnLoad(gameObject);
 
         dt = Time.deltaTime;
         fdt = Time.fixedDeltaTime;

@@ -17,7 +17,7 @@ public class GameSettingsController : MonoBehaviour
 
 		// The settings file sits in the persistent data folder so it survives restarts. If the
 		// file is absent, the inspector-assigned GSettings is used as the defaults.
-		string path = Application.persistentDataPath + "/" + "_GameplaySettings.xml";
+		string path = Application.persistentDataPath + "/_GameplaySettings.xml";
 		if (File.Exists(path))
 		{
 			GSettings = GameplaySettings.LoadFromText(File.ReadAllText(path));

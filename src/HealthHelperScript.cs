@@ -27,8 +27,8 @@ public class HealthHelperScript : MonoBehaviour
 	{
 		bars = new List<GameObject>();
 		//   Получаем компоненты       //
-		gridLayout_ = gameObject.GetComponent<GridLayoutGroup>(); 
-		health_transform = gameObject.GetComponent<RectTransform>(); 
+		gridLayout_ = GetComponent<GridLayoutGroup>(); 
+		health_transform = GetComponent<RectTransform>(); 
 	}
 
 	/// <summary>
@@ -44,7 +44,7 @@ public class HealthHelperScript : MonoBehaviour
 		for (int i = 0; i < HitPoint; i++) 
 		{
 			var g = Instantiate(prefab) as GameObject;
-			g.transform.SetParent(gameObject.transform);
+			g.transform.SetParent(transform);
 			bars.Add(g);
 		}
 		

@@ -27,9 +27,9 @@ public class JoystickMain : MonoBehaviour
 
     private void CancelAll()
     {
-        this.Joystick.localPosition = Vector3.zero;
-        this.Background.Enabled = false;
-        this.flag = false;
+        Joystick.localPosition = Vector3.zero;
+        Background.Enabled = false;
+        flag = false;
     }
 
 	private void Touching(Vector3 pos)

@@ -4,7 +4,7 @@ public class JoystickMainButton : Button
 {
     public override void onClicked(Vector3 TouchCoordinates)
     {
-        base.CancelInvoke();
+        CancelInvoke();
         // Restarts the release timer so holding keeps it pressed.
         Invoke("UnPressed", 0.025f);
 
