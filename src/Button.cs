@@ -33,7 +33,7 @@ public class Button : MonoBehaviour
 	/// </summary>
 	public virtual void onClicked(Vector3 TouchCoordinates) 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		
 		
@@ -43,10 +43,10 @@ public class Button : MonoBehaviour
 			CancelInvoke();
 			
 			Invoke("UnPressed", 0.3F);
-			if (DownOnly && pressed == true) 
+			if (DownOnly && pressed) 
 		{
 				
-				if(scale && IsInvoking("UnScale") == false) 
+				if(scale && !IsInvoking("UnScale")) 
 				{
 					transform.localScale = startScale * 1.025F;
 					InvokeRepeating("UnScale", 0.01F, 0.09F);
@@ -89,7 +89,7 @@ public class Button : MonoBehaviour
 			
 			// Grows the button by 2.5% and polls UnScale every 0.09 s until the finger lifts. If a
 			// pulse is already running, the scale is reset and a fast poll is started.
-			if(scale && IsInvoking("UnScale") == false ) 
+			if(scale && !IsInvoking("UnScale")) 
 			{
 				transform.localScale = startScale * 1.025F;
 				InvokeRepeating("UnScale", 0.01F, 0.09F);
@@ -104,7 +104,7 @@ public class Button : MonoBehaviour
 
 	private void UnPressed() 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 			pressed = false;
 		}
@@ -112,7 +112,7 @@ public class Button : MonoBehaviour
 
 	private void Update () 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		
 			// When no touch is active the button is released at once instead of waiting for the
@@ -124,7 +124,7 @@ public class Button : MonoBehaviour
 		
 			if(Joystick && _sprite) 
 		{
-			_sprite.color = (pressed == true) ? fill : transparent;
+			_sprite.color = pressed ? fill : transparent;
 			
 		}
 	 }
@@ -133,7 +133,7 @@ public class Button : MonoBehaviour
 	private void Start()
 	{
 		
-		if (disable ==false)
+		if (!disable)
 		{
 		
 		_sprite = GetComponent<exSprite>();
@@ -156,7 +156,7 @@ public class Button : MonoBehaviour
 
 	private void UnScale() 
 	{
-	if (disable ==false)
+	if (!disable)
 		{
 		
 		// Keeps the enlarged scale while any touch is down. CancelInvoke stops the repeat and also
@@ -174,7 +174,7 @@ public class Button : MonoBehaviour
 	
 	private void OnMouseEnter() 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		
 		if(scale) 
@@ -190,7 +190,7 @@ public class Button : MonoBehaviour
 
 	private void OnMouseExit () 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		// Resets to unit scale, not startScale, so a button whose authored scale is not one
 		// changes size after hover.
@@ -379,7 +379,7 @@ public class HUDFlags : MonoBehaviour
                               ? GameSettingsController.Config.CTF_ScoreToWin
                               : GameSettingsController.Config.DM_ScoreToWin);
 			if(((Game.BlueFlagsCounter >= ScoreToWin) || (Game.RedFlagsCounter >= ScoreToWin))
-			&& (IsInvoking("DelayedEnd") == false)) 
+			&& !IsInvoking("DelayedEnd")) 
 			{
 				Sound.Play("Fanfare");
 				Invoke("DelayedEnd", 1F);

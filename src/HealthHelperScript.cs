@@ -86,7 +86,7 @@ public class HealthHelperScript : MonoBehaviour
 			}
 		}
 
-		if(im_dead == true){bars_count =0;}
+		if(im_dead){bars_count =0;}
 
 		if(bars_count <= 0)
 		{
