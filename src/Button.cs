@@ -12,10 +12,9 @@ public class Button : MonoBehaviour
 	
 	internal bool pressed = false;
 	/// <summary>
-	/// Despite the name this is fully opaque white. It is the idle tint, and fill (alpha 0.6) marks
-	/// a pressed joystick button.
+	/// The idle tint, fully opaque white; fill (alpha 0.6) marks a pressed joystick button.
 	/// </summary>
-	private readonly Color transparent = new Color(1f, 1f, 1f, 1f);
+	private readonly Color idleTint = new Color(1f, 1f, 1f, 1f);
 	private readonly Color fill = new Color(1f, 1f, 1f, 0.6f);
 	
 	[SerializeField] protected GameObject MessageReceiver;
@@ -124,7 +123,7 @@ public class Button : MonoBehaviour
 		
 			if(Joystick && _sprite) 
 		{
-			_sprite.color = pressed ? fill : transparent;
+			_sprite.color = pressed ? fill : idleTint;
 			
 		}
 	 }

@@ -61,8 +61,8 @@ public static class Console
         // Finds the lowest y among live trace labels; with none present the new label goes at -19.
         for (int i = 0; i < GameObject.FindGameObjectsWithTag("UITrace").Length; i++)
         {
-            GameObject ForEachLol = GameObject.FindGameObjectsWithTag("UITrace")[i];
-            CancelIndent = Mathf.Min(CancelIndent, ForEachLol.GetComponent<UITrace>().y);
+            GameObject traceLabel = GameObject.FindGameObjectsWithTag("UITrace")[i];
+            CancelIndent = Mathf.Min(CancelIndent, traceLabel.GetComponent<UITrace>().y);
         }
         // Example: labels at 0 and -19 give a minimum of -19, so the new one lands at -38.
         CancelIndent -= offset;

@@ -22,7 +22,7 @@ public class UIResultScr : MonoBehaviour
 	[SerializeField]
 	GameObject PanelWithAward;
 
-	GameObject _v;
+	GameObject _visual;
 
 	[SerializeField]
 	exSpriteFont _caption,
@@ -64,7 +64,7 @@ public class UIResultScr : MonoBehaviour
 
 	void Start()
 	{
-		_v = transform.FindChild("visual").gameObject;
+		_visual = transform.FindChild("visual").gameObject;
 		PanelWithAward.SetActive(false);
 	}
 
@@ -195,7 +195,7 @@ public class UIResultScr : MonoBehaviour
 			// Pauses the match until ContinueClicked restores the time scale.
 			Time.timeScale = 0.0f;
 			_hud.SetActive(false);
-			_v.SetActive(true);
+			_visual.SetActive(true);
 			if (Game.gameMode == 0) _gameMode.text = "夺旗模式";
 			if (Game.gameMode == 2) _gameMode.text = "生存模式";
 		}
@@ -225,7 +225,7 @@ public class UIResultScr : MonoBehaviour
 			CameraFollowsShip.Instance.ResultScr();
 			Time.timeScale = 0.0f;
 			_hud.SetActive(false);
-			_v.SetActive(true);
+			_visual.SetActive(true);
 			_gameMode.text = "歼敌模式";
 		}
 	}
