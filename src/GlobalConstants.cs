@@ -444,7 +444,7 @@ public static  class Constants
 	/// <summary>
 	/// Clears team upgrade and weapon counters; call before each match so totals do not carry over.
 	/// </summary>
-	public static void GetStartValue ()
+	public static void ResetValues ()
 	{
 		team_weapons = 0; 
 		team_ups=0;

@@ -47,7 +47,7 @@ public class PauseScript : MonoBehaviour {
 			CancelInvoke();
 			// The spent items are reset and the level objects destroyed before the Game scene is
 			// reloaded.
-			SpentItems.GetStartValue();
+			SpentItems.ResetValues();
 			Destroy(Level);
 			Destroy(GameController_);			
 		Application.LoadLevel("Game");

@@ -149,7 +149,7 @@ public class UIResultScr : MonoBehaviour
 		
 		// Spent counters are reset only after paying, so the next match's solatium starts from the
 		// start values.
-		SpentItems.GetStartValue();
+		SpentItems.ResetValues();
 
 	}
 
@@ -255,7 +255,7 @@ public class UIResultScr : MonoBehaviour
 		PanelWithAward.SetActive(false);
 		GameSettingsController.Config.Save();
 		// A lost match pays nothing, and its spent items do not carry over to the next one.
-		SpentItems.GetStartValue();
+		SpentItems.ResetValues();
 		// Drops any pending LoadGame, so repeated clicks schedule only one load.
 		CancelInvoke();
 		Invoke("LoadGame", 1.0f);

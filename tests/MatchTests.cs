@@ -159,7 +159,7 @@ public class MatchTests : GameTest
             for (int i = 1; i < 4; i++) c[i].lifeCount = 0;
         });
         Game.GameDiff = DifficultyType.Easy;
-        SpentItems.GetStartValue();
+        SpentItems.ResetValues();
         m.Tactics.gameObject.SendMessage("StartClicked");
         EngineHost.Run(7.2f);
         ShipBehaviour ship = Game.ShipsList.Single(s => s.team == TeamType.Blue);
