@@ -75,7 +75,7 @@ public class CameraFollowsShip : MonoBehaviour
     /// A null transform is ignored and the previous target is kept. The offset captured here is
     /// what LateUpdate keeps in x and z, while the camera's height stays fixed.
     /// </summary>
-    public void SetParent(Transform t)
+    public void SetTarget(Transform t)
     {
         if(!t)return;
 
@@ -111,7 +111,7 @@ public class CameraFollowsShip : MonoBehaviour
 
             if(t > 0.45f)
             {
-                SetParent(targetShip);
+                SetTarget(targetShip);
                 transition = false;
             }
         }

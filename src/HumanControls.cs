@@ -26,7 +26,7 @@ public class HumanControls : BaseShipControls
 
 
         cam = Camera.main.GetComponent<CameraFollowsShip>();
-        cam.SetParent(transform);
+        cam.SetTarget(transform);
         // A disabled controller sends true.
         Camera.main.SendMessage("Prestart", !enabled);
     }
