@@ -546,7 +546,7 @@ public static class Game
 	public static AITactics GetRandomTactics()
 	{
 		// The int overload of Random.Range excludes the upper bound, so only the first three
-		// tactics (0..2) are returned. The fourth name in tacticsViewNames is never picked here.
+		// tactics (0..2) are returned. AITactics.TEST is never picked here.
 		return((AITactics)Random.Range(0, 3));
 	}
 	
