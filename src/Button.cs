@@ -522,19 +522,19 @@ public class UIGameMode : MonoBehaviour {
 public class UILabel : MonoBehaviour
 {
 	
-	private exSpriteFont _this;
+	private exSpriteFont _font;
 	private string text_=" ";
 
 	
 	private void Awake()
 	{
-		_this = GetComponent<exSpriteFont>();	
+		_font = GetComponent<exSpriteFont>();	
 	}
 	
 	public void Set(float val)
 	{
 	 text_ = val.ToString();
-	 _this.text = text_;	
+	 _font.text = text_;	
 	}
 }
 

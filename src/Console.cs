@@ -35,13 +35,13 @@ public static class Console
         // either method suppresses a repeat of the other.
         if (_lastStr == msg) return;
 
-        float CancelIndent = 0;
+        float indent = 0;
 
         if (StartTimerTracePlace != null)
         {
-            Vector3 defPos = StartTimerTracePlace.position + new Vector3(0, CancelIndent, 0);
+            Vector3 defPos = StartTimerTracePlace.position + new Vector3(0, indent, 0);
             exSpriteFont t = ((GameObject)GameObject.Instantiate(TimerLabel, defPos, Quaternion.identity)).GetComponent<exSpriteFont>();
-            t.GetComponent<UITrace>().y = CancelIndent;
+            t.GetComponent<UITrace>().y = indent;
             // Labels render with the camera at the anchor's root, so the anchor must sit under a
             // camera object.
             t.renderCamera = StartTimerTracePlace.root.camera;
@@ -57,23 +57,23 @@ public static class Console
             return;
 
         Debug.Log("Console: " + msg);
-        float CancelIndent = 0;
+        float indent = 0;
         // Finds the lowest y among live trace labels; with none present the new label goes at -19.
         for (int i = 0; i < GameObject.FindGameObjectsWithTag("UITrace").Length; i++)
         {
             GameObject traceLabel = GameObject.FindGameObjectsWithTag("UITrace")[i];
-            CancelIndent = Mathf.Min(CancelIndent, traceLabel.GetComponent<UITrace>().y);
+            indent = Mathf.Min(indent, traceLabel.GetComponent<UITrace>().y);
         }
         // Example: labels at 0 and -19 give a minimum of -19, so the new one lands at -38.
-        CancelIndent -= offset;
+        indent -= offset;
 
         // Without an anchor nothing is shown and _lastStr stays unchanged, so the same message is
         // retried next time.
         if (TracePlace != null)
         {
-            Vector3 defPos = TracePlace.position + new Vector3(0, CancelIndent, 0);
+            Vector3 defPos = TracePlace.position + new Vector3(0, indent, 0);
             exSpriteFont t = ((GameObject)GameObject.Instantiate(Label, defPos, Quaternion.identity)).GetComponent<exSpriteFont>();
-            t.GetComponent<UITrace>().y = CancelIndent;
+            t.GetComponent<UITrace>().y = indent;
             t.renderCamera = TracePlace.root.camera;
             t.text = msg;
             t.UpdateMesh(t.meshFilter.mesh);
