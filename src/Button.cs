@@ -12,10 +12,9 @@ public class Button : MonoBehaviour
 	
 	internal bool pressed = false;
 	/// <summary>
-	/// Despite the name this is fully opaque white. It is the idle tint, and fill (alpha 0.6) marks
-	/// a pressed joystick button.
+	/// The idle tint, fully opaque white; fill (alpha 0.6) marks a pressed joystick button.
 	/// </summary>
-	private readonly Color transparent = new Color(1f, 1f, 1f, 1f);
+	private readonly Color idleTint = new Color(1f, 1f, 1f, 1f);
 	private readonly Color fill = new Color(1f, 1f, 1f, 0.6f);
 	
 	[SerializeField] protected GameObject MessageReceiver;
@@ -33,7 +32,7 @@ public class Button : MonoBehaviour
 	/// </summary>
 	public virtual void onClicked(Vector3 TouchCoordinates) 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		
 		
@@ -43,10 +42,10 @@ public class Button : MonoBehaviour
 			CancelInvoke();
 			
 			Invoke("UnPressed", 0.3F);
-			if (DownOnly && pressed == true) 
+			if (DownOnly && pressed) 
 		{
 				
-				if(scale && IsInvoking("UnScale") == false) 
+				if(scale && !IsInvoking("UnScale")) 
 				{
 					transform.localScale = startScale * 1.025F;
 					InvokeRepeating("UnScale", 0.01F, 0.09F);
@@ -74,8 +73,8 @@ public class Button : MonoBehaviour
 			{
 				if (MessageReceiver)
 					MessageReceiver.SendMessage(FunctionName);
-				else	this
-					.gameObject.SendMessage(	FunctionName);
+				else
+					gameObject.SendMessage(FunctionName);
 			} 
 		
 			else 
@@ -83,13 +82,13 @@ public class Button : MonoBehaviour
 			{
 				if (MessageReceiver)
 					MessageReceiver.SendMessage(FunctionName, FunctionParameter);
-				else	this
-					.gameObject.SendMessage(	FunctionName, FunctionParameter);
+				else
+					gameObject.SendMessage(FunctionName, FunctionParameter);
 			}
 			
 			// Grows the button by 2.5% and polls UnScale every 0.09 s until the finger lifts. If a
 			// pulse is already running, the scale is reset and a fast poll is started.
-			if(scale && IsInvoking("UnScale") == false ) 
+			if(scale && !IsInvoking("UnScale")) 
 			{
 				transform.localScale = startScale * 1.025F;
 				InvokeRepeating("UnScale", 0.01F, 0.09F);
@@ -104,7 +103,7 @@ public class Button : MonoBehaviour
 
 	private void UnPressed() 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 			pressed = false;
 		}
@@ -112,7 +111,7 @@ public class Button : MonoBehaviour
 
 	private void Update () 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		
 			// When no touch is active the button is released at once instead of waiting for the
@@ -124,7 +123,7 @@ public class Button : MonoBehaviour
 		
 			if(Joystick && _sprite) 
 		{
-			_sprite.color = (pressed == true) ? fill : transparent;
+			_sprite.color = pressed ? fill : idleTint;
 			
 		}
 	 }
@@ -133,7 +132,7 @@ public class Button : MonoBehaviour
 	private void Start()
 	{
 		
-		if (disable ==false)
+		if (!disable)
 		{
 		
 		_sprite = GetComponent<exSprite>();
@@ -156,7 +155,7 @@ public class Button : MonoBehaviour
 
 	private void UnScale() 
 	{
-	if (disable ==false)
+	if (!disable)
 		{
 		
 		// Keeps the enlarged scale while any touch is down. CancelInvoke stops the repeat and also
@@ -174,7 +173,7 @@ public class Button : MonoBehaviour
 	
 	private void OnMouseEnter() 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		
 		if(scale) 
@@ -190,7 +189,7 @@ public class Button : MonoBehaviour
 
 	private void OnMouseExit () 
 	{
-		if (disable ==false)
+		if (!disable)
 		{
 		// Resets to unit scale, not startScale, so a button whose authored scale is not one
 		// changes size after hover.
@@ -379,7 +378,7 @@ public class HUDFlags : MonoBehaviour
                               ? GameSettingsController.Config.CTF_ScoreToWin
                               : GameSettingsController.Config.DM_ScoreToWin);
 			if(((Game.BlueFlagsCounter >= ScoreToWin) || (Game.RedFlagsCounter >= ScoreToWin))
-			&& (IsInvoking("DelayedEnd") == false)) 
+			&& !IsInvoking("DelayedEnd")) 
 			{
 				Sound.Play("Fanfare");
 				Invoke("DelayedEnd", 1F);
@@ -414,7 +413,7 @@ public class HUDFlagsIco : MonoBehaviour
 	private void OnUpdate()
 	{
 		iUp = 0;
-		while(iUp < transform.transform.childCount) 
+		while(iUp < transform.childCount) 
 		{
 			t = transform.GetChild(iUp);
 			t.gameObject.SetActive(false);
@@ -440,14 +439,14 @@ public class TutorialScr : MonoBehaviour
 	
 	public void Init()
 	{
-		Destroy(this.gameObject);
+		Destroy(gameObject);
 	}
 	
 	private void OkBtn () 
 	{
 		PlayerPrefs.SetInt("navytutor",1);
 		Time.timeScale = 1;
-		Destroy(this.gameObject);
+		Destroy(gameObject);
 	}
 	
 	/// <summary>
@@ -460,7 +459,7 @@ public class TutorialScr : MonoBehaviour
 		{
 			PlayerPrefs.SetInt("navytutor",1);
 			Time.timeScale = 1;
-			Destroy(this.gameObject);
+			Destroy(gameObject);
 		}
 	}
 	
@@ -523,19 +522,19 @@ public class UIGameMode : MonoBehaviour {
 public class UILabel : MonoBehaviour
 {
 	
-	private exSpriteFont _this;
+	private exSpriteFont _font;
 	private string text_=" ";
 
 	
 	private void Awake()
 	{
-		_this = GetComponent<exSpriteFont>();	
+		_font = GetComponent<exSpriteFont>();	
 	}
 	
 	public void Set(float val)
 	{
 	 text_ = val.ToString();
-	 _this.text = text_;	
+	 _font.text = text_;	
 	}
 }
 

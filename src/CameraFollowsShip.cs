@@ -75,12 +75,12 @@ public class CameraFollowsShip : MonoBehaviour
     /// A null transform is ignored and the previous target is kept. The offset captured here is
     /// what LateUpdate keeps in x and z, while the camera's height stays fixed.
     /// </summary>
-    public void SetParent(Transform t)
+    public void SetTarget(Transform t)
     {
         if(!t)return;
 
         targetShip = t;
-        offset = targetShip.transform.position - transform.position;
+        offset = targetShip.position - transform.position;
         startScreenPos = Camera.main.WorldToScreenPoint(targetShip.position);
         target = transform.position;
     }
@@ -89,7 +89,7 @@ public class CameraFollowsShip : MonoBehaviour
     {
         if(!transition && targetShip)
         {
-            target = targetShip.transform.position - offset;
+            target = targetShip.position - offset;
             target = new Vector3(target.x, transform.position.y, target.z);
 
             transform.position = target;
@@ -111,7 +111,7 @@ public class CameraFollowsShip : MonoBehaviour
 
             if(t > 0.45f)
             {
-                SetParent(targetShip);
+                SetTarget(targetShip);
                 transition = false;
             }
         }

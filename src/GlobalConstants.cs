@@ -444,7 +444,7 @@ public static  class Constants
 	/// <summary>
 	/// Clears team upgrade and weapon counters; call before each match so totals do not carry over.
 	/// </summary>
-	public static void GetStartValue ()
+	public static void ResetValues ()
 	{
 		team_weapons = 0; 
 		team_ups=0;
@@ -546,7 +546,7 @@ public static class Game
 	public static AITactics GetRandomTactics()
 	{
 		// The int overload of Random.Range excludes the upper bound, so only the first three
-		// tactics (0..2) are returned. The fourth name in tacticsViewNames is never picked here.
+		// tactics (0..2) are returned. AITactics.TEST is never picked here.
 		return((AITactics)Random.Range(0, 3));
 	}
 	

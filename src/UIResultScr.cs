@@ -22,7 +22,7 @@ public class UIResultScr : MonoBehaviour
 	[SerializeField]
 	GameObject PanelWithAward;
 
-	GameObject _v;
+	GameObject _visual;
 
 	[SerializeField]
 	exSpriteFont _caption,
@@ -64,7 +64,7 @@ public class UIResultScr : MonoBehaviour
 
 	void Start()
 	{
-		_v = transform.FindChild("visual").gameObject;
+		_visual = transform.FindChild("visual").gameObject;
 		PanelWithAward.SetActive(false);
 	}
 
@@ -149,7 +149,7 @@ public class UIResultScr : MonoBehaviour
 		
 		// Spent counters are reset only after paying, so the next match's solatium starts from the
 		// start values.
-		SpentItems.GetStartValue();
+		SpentItems.ResetValues();
 
 	}
 
@@ -195,7 +195,7 @@ public class UIResultScr : MonoBehaviour
 			// Pauses the match until ContinueClicked restores the time scale.
 			Time.timeScale = 0.0f;
 			_hud.SetActive(false);
-			_v.SetActive(true);
+			_visual.SetActive(true);
 			if (Game.gameMode == 0) _gameMode.text = "夺旗模式";
 			if (Game.gameMode == 2) _gameMode.text = "生存模式";
 		}
@@ -225,7 +225,7 @@ public class UIResultScr : MonoBehaviour
 			CameraFollowsShip.Instance.ResultScr();
 			Time.timeScale = 0.0f;
 			_hud.SetActive(false);
-			_v.SetActive(true);
+			_visual.SetActive(true);
 			_gameMode.text = "歼敌模式";
 		}
 	}
@@ -255,7 +255,7 @@ public class UIResultScr : MonoBehaviour
 		PanelWithAward.SetActive(false);
 		GameSettingsController.Config.Save();
 		// A lost match pays nothing, and its spent items do not carry over to the next one.
-		SpentItems.GetStartValue();
+		SpentItems.ResetValues();
 		// Drops any pending LoadGame, so repeated clicks schedule only one load.
 		CancelInvoke();
 		Invoke("LoadGame", 1.0f);
