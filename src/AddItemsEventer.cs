@@ -72,21 +72,20 @@ public class AddItemsEventer : MonoBehaviour
     }
 
     /// <summary>
-    /// One handler serves three events. Weapon and upgrade events need Param boxed as a byte,
-    /// because a boxed int fails the unbox cast. The life event ignores Param and leaves the tab
-    /// colours unchanged.
+    /// One handler serves three events. Weapon and upgrade events need Param boxed as their enum
+    /// or a byte, because a boxed int fails the unbox cast. The life event ignores Param and leaves
+    /// the tab colours unchanged.
     /// </summary>
     private void AddItemPanelClickFromShop(EVENT_TYPE Event_Type, Component Sender, object Param = null)
     {
-        ShipContainer shipSender = Sender as ShipContainer;
-        AddItemsPanel.currentShip = shipSender;
+        AddItemsPanel.currentShip = Sender as ShipContainer;
 
         switch(Event_Type)
         {
             case EVENT_TYPE.ADD_WEAPON_PANEL_CLICK_FROM_SHOP:
                 // The temp choice is stored before the panel is invoked, so listeners of the
                 // posted event see it. A null currentShip throws here.
-                AddItemsPanel.currentShip.tempWeaponType = (WeaponTypeEnum)(byte)Param;
+                AddItemsPanel.currentShip.tempWeaponType = (WeaponTypeEnum)Param;
                 SelectActiveButtonByIndex(0);
                 // indexFrom 0 marks a shop entry. The menu tabs use the default of -1.
                 AddItemsPanel.InvokePanelByIndex(0, 0);
@@ -95,7 +94,7 @@ public class AddItemsEventer : MonoBehaviour
                 AddItemsPanel.InvokePanelByIndex(3);
             break;
             case EVENT_TYPE.ADD_UPGRADE_PANEL_CLICK_FROM_SHOP:
-                AddItemsPanel.currentShip.tempUpgradeInTheShip = (UpgradeTypeEnum)(byte)Param;
+                AddItemsPanel.currentShip.tempUpgradeInTheShip = (UpgradeTypeEnum)Param;
                 SelectActiveButtonByIndex(2);
                 AddItemsPanel.InvokePanelByIndex(2, 0);
             break;
