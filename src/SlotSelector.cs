@@ -92,10 +92,9 @@ public class SlotSelector : MonoBehaviour
             {
                 case EVENT_TYPE.TRY_EQUIP_LIFE:
                     {
-                        // Param must be a string tier name here, a WeaponTypeEnum for weapons and
+                        // Param must be a string item name here, a WeaponTypeEnum for weapons and
                         // an UpgradeTypeEnum for upgrades, or the cast throws.
-                        string tierName = (string)Param;
-                        EventManager.Instance.PostNotification(EVENT_TYPE.ADD_LIFE_PANEL_CLICK_FROM_SHOP, this.currentShipContainer, tierName);
+                        EventManager.Instance.PostNotification(EVENT_TYPE.ADD_LIFE_PANEL_CLICK_FROM_SHOP, currentShipContainer, (string)Param);
                     }
                     break;
                 case EVENT_TYPE.TRY_EQUIP_SELECT_WEAPON:
@@ -109,23 +108,22 @@ public class SlotSelector : MonoBehaviour
                         {
                             if (currentShipContainer.weaponType == WeaponTypeEnum.Empty)
                             {
-                                EventManager.Instance.PostNotification(EVENT_TYPE.ADD_WEAPON_PANEL_CLICK_FROM_SHOP, this.currentShipContainer, type);
+                                EventManager.Instance.PostNotification(EVENT_TYPE.ADD_WEAPON_PANEL_CLICK_FROM_SHOP, currentShipContainer, type);
                             }
                             else
                             {
-                                EventManager.Instance.PostNotification(EVENT_TYPE.ADD_WEAPON_PANEL_CLICK_FROM_SHOP, this.currentShipContainer, this.currentShipContainer.weaponType);
+                                EventManager.Instance.PostNotification(EVENT_TYPE.ADD_WEAPON_PANEL_CLICK_FROM_SHOP, currentShipContainer, currentShipContainer.weaponType);
                             }
                         }
                         if (type == currentShipContainer.weaponType)
                         {
-                            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_WEAPON_PANEL_CLICK_FROM_SHOP, this.currentShipContainer, type);
+                            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_WEAPON_PANEL_CLICK_FROM_SHOP, currentShipContainer, type);
                         }
                     }
                     break;
                 case EVENT_TYPE.TRY_EQUIP_SELECT_UPGRADE:
                     {
-                        UpgradeTypeEnum type = (UpgradeTypeEnum)Param;
-                        EventManager.Instance.PostNotification(EVENT_TYPE.ADD_UPGRADE_PANEL_CLICK_FROM_SHOP, this.currentShipContainer, type);
+                        EventManager.Instance.PostNotification(EVENT_TYPE.ADD_UPGRADE_PANEL_CLICK_FROM_SHOP, currentShipContainer, (UpgradeTypeEnum)Param);
                     }
                     break;
             }
