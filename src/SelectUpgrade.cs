@@ -313,7 +313,7 @@ public class SelectUpgrade : MonoBehaviour {
 	/// </summary>
 	private void CheckBuyContentState()
 	{
-		if(bagIsEnpty == true)
+		if(bagIsEnpty)
 		{
 			SetActiveBuyContent(true);
 		}
@@ -464,7 +464,7 @@ public class SelectUpgrade : MonoBehaviour {
 
 	private void AddOnBagFromBoardOperations()
 	{
-			if (upgradeCountOnBagBasket > 0 && CheckCurrentUpgradeOnEquip() == true)
+			if (upgradeCountOnBagBasket > 0 && CheckCurrentUpgradeOnEquip())
 			{
 				// Clamped so the on-board count never goes negative.
 				if (upgradeCountOnBagBasket > upgradeCountOnBoard)
