@@ -107,7 +107,7 @@ public class SelectUpgrade : MonoBehaviour {
 	{
 		upgradeStatesInShip = currentShip.upgradesInTheShip;
 
-		bool firstRun = true;
+		bool noUpgradeFitted = true;
 		if (upgradeStatesInShip != null)
 		{
 			for (int i = 0; i < upgradeStatesInShip.Length; i++)
@@ -116,12 +116,12 @@ public class SelectUpgrade : MonoBehaviour {
 				if (upgradeStatesInShip[i] != UpgradeTypeEnum.EmptyUpgrade)
 				{
 					currentUpgradeType = upgradeStatesInShip[i];
-					firstRun = false;
+					noUpgradeFitted = false;
 				}
 			}
 
 		}
-		if (firstRun)
+		if (noUpgradeFitted)
 		{
 			currentUpgradeType = UpgradeTypeEnum.LightArmor;
 		}
