@@ -53,8 +53,8 @@ public class UITacticsScreen : MonoBehaviour
 	void SpawnShipsInGame() // Обязательно вызывать SpawnShipsInGame до активации пути и грида, иначе пути некоректно пропишутся..
 	{
 		// Each alive slot is spawned by its own index.
-		int _teamSize = ColculateTeamSize();
-		if (_teamSize > 0)
+		int aliveCount = CountAliveShips();
+		if (aliveCount > 0)
 		{
 			for (int j = 0; j < shipsContainers.teamSize; j++)
 			{
@@ -80,26 +80,26 @@ public class UITacticsScreen : MonoBehaviour
 	/// <summary>
 	/// Counts alive ships only among the first teamSize containers.
 	/// </summary>
-	int ColculateTeamSize()
+	int CountAliveShips()
 	{
-		int _teamSize = 0;
+		int aliveCount = 0;
 
 		for (int i = 0, m = shipsContainers.teamSize; i < m; i++)
 		{
 			if (shipsContainers.GetShipByIndex(i).isAlive)
 			{
-				_teamSize += 1;
+				aliveCount += 1;
 			}
 		}
 
-		return _teamSize;
+		return aliveCount;
 	}
 
 	void ToSpendLife()
 	{
-		int _teamSize = ColculateTeamSize();
+		int aliveCount = CountAliveShips();
 		
-		if (_teamSize > 0)
+		if (aliveCount > 0)
 		{	
 			for (int j = 0; j < shipsContainers.teamSize; j++)
 			{
@@ -112,9 +112,9 @@ public class UITacticsScreen : MonoBehaviour
 
 	void ToSpendSingleUpgrades()
 	{
-		int _teamSize = ColculateTeamSize ();
+		int aliveCount = CountAliveShips();
 
-		if (_teamSize > 0)
+		if (aliveCount > 0)
 		{
 			for (int j = 0; j < shipsContainers.teamSize; j++)
 			{
