@@ -40,14 +40,12 @@ public class ShipConfig : MonoBehaviour {
     #region GetConfig
     public void GetShipConfigurationsByShipTypeForSpawn(ShipType shipType)
     {
-        ShipGameplayData incomingShipGameplayData = GameSettingsController.Config.GetShipData(shipType);
-        InitShipConfigForSpawn(incomingShipGameplayData);
+        InitShipConfigForSpawn(GameSettingsController.Config.GetShipData(shipType));
     }
 
     public void GetShipConfigurationsByShipType(ShipType shipType)
     {
-        ShipGameplayData incomingShipGameplayData = GameSettingsController.Config.GetShipData(shipType);
-        InitShipConfig(incomingShipGameplayData);
+        InitShipConfig(GameSettingsController.Config.GetShipData(shipType));
     }
     #endregion
 

@@ -26,8 +26,6 @@ public class UITactics : MonoBehaviour
 	/// </summary>
 	public void Set(string tactics)
 	{
-		string soundName = "TacticsSelectedSound";
-
 		Custom.SetActive(false);
 		Attack.SetActive(false);
 		FollowMe.SetActive(false);
@@ -43,7 +41,7 @@ public class UITactics : MonoBehaviour
 
 		_this.text = tactics;
 
-		Sound.Play(soundName);
+		Sound.Play("TacticsSelectedSound");
 	}
 
 	/// <summary>

@@ -45,8 +45,7 @@ public class UITacticsScreen : MonoBehaviour
 		 
 		for (int i = 0; i < slots_Path.Length; i++)
 		{
-			EditablePath _ep = slots_Path[i];
-			_ep.grid = grid;
+			slots_Path[i].grid = grid;
 		}
 	}
 
@@ -137,7 +136,7 @@ public class UITacticsScreen : MonoBehaviour
 			if (blackScr.FadeStarted > 0 || IsInvoking()) return;
 			for (int i = 0; i < slots_Path.Length; i++)
 			{
-				(slots_Path[i]).gameObject.SetActive(true);
+				slots_Path[i].gameObject.SetActive(true);
 			}
 			
 			GameObject.FindGameObjectWithTag("GameController").SendMessage("OnStart");
