@@ -6,7 +6,7 @@ using UnityEngine;
 /// </summary>
 public class UITacticsSelection : MonoBehaviour
 {
-	const float t = 0.25f;
+	const float colliderDelay = 0.25f;
 
 	[SerializeField]
 	GameObject FakeList;
@@ -126,15 +126,15 @@ public class UITacticsSelection : MonoBehaviour
 
 	void ShowFakeList()
 	{
-		// Option colliders turn on after t seconds, so the opening click cannot land on an option.
-		Invoke("EnableColliders", t);
+		// Option colliders turn on after colliderDelay seconds, so the opening click cannot land on an option.
+		Invoke("EnableColliders", colliderDelay);
 
 		FakeList.SetActive(true);
 		Debug.Log("Open");
 		life_button.disable = true;
 	}
 
-	void ForInvoke()
+	void EnableLifeButton()
 	{
 		life_button.disable = false;
 	}
@@ -143,15 +143,15 @@ public class UITacticsSelection : MonoBehaviour
 		SetColliders(false);
 
 		FakeList.SetActive(false);
-		// The picker's own collider returns after t seconds, and the life button unlocks after 0.4
+		// The picker's own collider returns after colliderDelay seconds, and the life button unlocks after 0.4
 		// seconds.
-		Invoke("EnableCollider", t);
+		Invoke("EnableCollider", colliderDelay);
 
 		Debug.Log("Close");
 		
 		Sound.Play("TacticsSelectedSound");
 
-		Invoke("ForInvoke", 0.4f);
+		Invoke("EnableLifeButton", 0.4f);
 	}
 
 	void EnableCollider()
