@@ -231,17 +231,16 @@ public class ShipContainer : MonoBehaviour
     /// </summary>
     public int TryAddWeapon(int count)
     {
-        int gro = weaponCount + count;
-        int check = 0;
-        check = maxWeaponCount - gro;
+        int total = weaponCount + count;
+        int check = maxWeaponCount - total;
         if (check >= 0)
         {
-            this.weaponCount = gro;
+            weaponCount = total;
             check = 0;
         }
         else
         {
-            this.weaponCount = gro + check;
+            weaponCount = total + check;
             check = -check;
         }
 
@@ -315,17 +314,16 @@ public class ShipContainer : MonoBehaviour
     /// </summary>
     public int TryAddLife(int count)
     {
-        int gro = lifeCount + count;
-        int check = 0;
-        check = maxLifeCount - gro;
+        int total = lifeCount + count;
+        int check = maxLifeCount - total;
         if (check >= 0)
         {
-            this.lifeCount = gro;
+            lifeCount = total;
             check = 0;
         }
         else
         {
-            this.lifeCount = gro + check;
+            lifeCount = total + check;
             check = -check;
         }
         isAlive = lifeCount > 0 ? true : false;
