@@ -81,7 +81,7 @@ public class ShipContainer : MonoBehaviour
 
         shipType = currentDataShip.shipType;
         // A slot with zero or negative lives counts as dead.
-        isAlive = lifeCount > 0 ? true : false;
+        isAlive = lifeCount > 0;
         controllerType = currentDataShip.controller;
 
         upgradesInTheShip = currentDataShip.upgrades;
@@ -291,7 +291,7 @@ public class ShipContainer : MonoBehaviour
     public void ChangeLifeValue(int LifeCount)
     {
         lifeCount = LifeCount;
-        isAlive = lifeCount > 0 ? true : false;
+        isAlive = lifeCount > 0;
         SetActiveNotAvailable(!isAlive);
         SaveLifeToData(this.lifeCount);
         ShowLifeQuantity();
@@ -326,7 +326,7 @@ public class ShipContainer : MonoBehaviour
             lifeCount = total + check;
             check = -check;
         }
-        isAlive = lifeCount > 0 ? true : false;
+        isAlive = lifeCount > 0;
         SetActiveNotAvailable(!isAlive);
 
         SaveLifeToData(this.lifeCount);

@@ -130,7 +130,7 @@ public class UITacticsScreen : MonoBehaviour
 	/// </summary>
 	void StartClicked()
 	{
-		startGame = shipsContainers.teamSize > 0 && shipsContainers.GetShipByIndex(0).isAlive ? true : false;
+		startGame = shipsContainers.teamSize > 0 && shipsContainers.GetShipByIndex(0).isAlive;
 		if (startGame)
 		{
 			if (blackScr.FadeStarted > 0 || IsInvoking()) return;
