@@ -506,7 +506,7 @@ public class ConfigLevelScript : MonoBehaviour
 		// Mutes all audio before the scene switch. Nothing in this class restores the volume.
 		AudioListener.volume = 0;
 		LoadingBoard.SetActive(true);
-        this.gameObject.SetActive(false);
+        gameObject.SetActive(false);
 		// Drops any pending call so only one load is queued. The load runs one second later, after
 		// the loading board is shown.
 		CancelInvoke();

@@ -56,7 +56,7 @@ public class ShipContainer : MonoBehaviour
 
     public void SaveControllerType()
     {
-        this.currentDataShip.controller = this.controllerType;
+        currentDataShip.controller = controllerType;
     }
 
     /// <summary>
@@ -122,9 +122,9 @@ public class ShipContainer : MonoBehaviour
         tempUpgradeInTheShip = UpgradeTypeEnum.EmptyUpgrade;
         if (upgradeShipView != null)
         {
-            for (int i = 0; i < this.upgradesInTheShip.Length; i++)
+            for (int i = 0; i < upgradesInTheShip.Length; i++)
             {
-                this.upgradeShipView.ShowCurrentUpgradeSpriteByType(i, this.upgradesInTheShip[i]);
+                upgradeShipView.ShowCurrentUpgradeSpriteByType(i, upgradesInTheShip[i]);
             }
             SaveUpgradeStates();
         }
@@ -143,11 +143,11 @@ public class ShipContainer : MonoBehaviour
         if (upgradeShipView != null)
         {
 
-            for (int i = 0; i < this.upgradesInTheShip.Length; i++)
+            for (int i = 0; i < upgradesInTheShip.Length; i++)
             {
-                if (this.upgradesInTheShip[i] != UpgradeTypeEnum.EmptyUpgrade)
+                if (upgradesInTheShip[i] != UpgradeTypeEnum.EmptyUpgrade)
                 {
-                    this.shipConfig.AddConfigParameterByUpgrade(this.upgradesInTheShip[i]);
+                    shipConfig.AddConfigParameterByUpgrade(upgradesInTheShip[i]);
                 }
             }
             SaveUpgradeStates();
@@ -163,19 +163,19 @@ public class ShipContainer : MonoBehaviour
     /// </summary>
     public void SubSingleUpdates()
     {
-        if (this.upgradesInTheShip != null)
+        if (upgradesInTheShip != null)
         {
-            for (int i = 0; i < this.upgradesInTheShip.Length; i++)
+            for (int i = 0; i < upgradesInTheShip.Length; i++)
             {
-                if (this.upgradesInTheShip[i] == UpgradeTypeEnum.LightArmor ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.GunPump ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.ShellAccelerator ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.LightTurbine ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.MineSwepper)
+                if (upgradesInTheShip[i] == UpgradeTypeEnum.LightArmor ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.GunPump ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.ShellAccelerator ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.LightTurbine ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.MineSwepper)
                 {
-                    this.upgradesInTheShip[i] = UpgradeTypeEnum.EmptyUpgrade;
+                    upgradesInTheShip[i] = UpgradeTypeEnum.EmptyUpgrade;
                     SpentItems.team_ups++;
-                    this.upgradeShipView.ShowCurrentUpgradeSpriteByType(i, this.upgradesInTheShip[i]);
+                    upgradeShipView.ShowCurrentUpgradeSpriteByType(i, upgradesInTheShip[i]);
                 }
             }
             SaveUpgradeStates();
@@ -244,7 +244,7 @@ public class ShipContainer : MonoBehaviour
             check = -check;
         }
 
-        SaveCurrentWeaponToData(this.weaponType, this.weaponCount);
+        SaveCurrentWeaponToData(weaponType, weaponCount);
         ShowWeaponInfo();
 
         return check;
@@ -257,7 +257,7 @@ public class ShipContainer : MonoBehaviour
     {
         weaponCount = 0;
         weaponType = WeaponTypeEnum.Empty;
-        SaveCurrentWeaponToData(this.weaponType, this.weaponCount);
+        SaveCurrentWeaponToData(weaponType, weaponCount);
         ShowWeaponInfo();
     }
 
@@ -278,7 +278,7 @@ public class ShipContainer : MonoBehaviour
 
     private void SaveUpgradeStates()
     {
-        currentDataShip.upgrades = this.upgradesInTheShip;
+        currentDataShip.upgrades = upgradesInTheShip;
     }
     #endregion
 
@@ -293,7 +293,7 @@ public class ShipContainer : MonoBehaviour
         lifeCount = LifeCount;
         isAlive = lifeCount > 0;
         SetActiveNotAvailable(!isAlive);
-        SaveLifeToData(this.lifeCount);
+        SaveLifeToData(lifeCount);
         ShowLifeQuantity();
     }
 
@@ -302,7 +302,7 @@ public class ShipContainer : MonoBehaviour
         weaponCount = WeaponCount;
         weaponType = WeaponType;
         tempWeaponType = WeaponTypeEnum.Empty;
-        SaveCurrentWeaponToData(this.weaponType, this.weaponCount);
+        SaveCurrentWeaponToData(weaponType, weaponCount);
         ShowWeaponInfo();
     }
     #endregion
@@ -329,7 +329,7 @@ public class ShipContainer : MonoBehaviour
         isAlive = lifeCount > 0;
         SetActiveNotAvailable(!isAlive);
 
-        SaveLifeToData(this.lifeCount);
+        SaveLifeToData(lifeCount);
         ShowLifeQuantity();
 
        return check;
@@ -350,7 +350,7 @@ public class ShipContainer : MonoBehaviour
 
     private void ShowWeaponSprite()
     {
-        weaponSprite.SetSprite(SpriteSelector.instance.GetWeaponAtlas(), SpriteSelector.instance.GetWeaponSpriteIndexByType(this.weaponType), false);
+        weaponSprite.SetSprite(SpriteSelector.instance.GetWeaponAtlas(), SpriteSelector.instance.GetWeaponSpriteIndexByType(weaponType), false);
     }
 
     private void ShowWeaponQuantity()

@@ -15,7 +15,7 @@ public class ShipEventer : MonoBehaviour
         DisableButtonScript.instance.EnableDel(false);
         SetActiveAddItemPanel(true);
 
-        EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, this.shipContainer, 0);
+        EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, shipContainer, 0);
     }
 
     public void EquipLifeButtonHandler()
@@ -32,7 +32,7 @@ public class ShipEventer : MonoBehaviour
         {
             DisableButtonScript.instance.EnableDel(false);
             SetActiveAddItemPanel(true);
-            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, this.shipContainer, 0);
+            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, shipContainer, 0);
         }
             
     }
@@ -43,7 +43,7 @@ public class ShipEventer : MonoBehaviour
         {
             DisableButtonScript.instance.EnableDel(false);
             SetActiveAddItemPanel(true);
-            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, this.shipContainer, 3);
+            EventManager.Instance.PostNotification(EVENT_TYPE.ADD_ITEM_PANEL_CLICK, shipContainer, 3);
         }
 
     }

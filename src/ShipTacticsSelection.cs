@@ -192,7 +192,7 @@ public class ShipTacticsSelection : MonoBehaviour
         {
             // PvE forces CaptureEnemy in the container, but it is not saved through
             // SaveControllerType here.
-            this.shipContainer.controllerType = AIType.CaptureEnemy;
+            shipContainer.controllerType = AIType.CaptureEnemy;
             shipTacticsName = GetTacticsNameByType(shipContainer.controllerType);
         }
         else

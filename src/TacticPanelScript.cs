@@ -13,7 +13,7 @@ public class TacticPanelScript : MonoBehaviour {
 
 	private void BackButtonClicked()
 	{
-		this.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		SelectionGame.SetActive(true);
 		Invoke("EnableButton", 0.4f);
 	}
@@ -25,7 +25,7 @@ public class TacticPanelScript : MonoBehaviour {
 	
 	private void ShopButtonClicked()
     {
-		this.gameObject.SetActive(false);
+		gameObject.SetActive(false);
 		Shop.SetActive(true);
     }
 
