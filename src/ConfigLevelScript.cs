@@ -54,7 +54,7 @@ public class ConfigLevelScript : MonoBehaviour
 
     /// <summary>
     /// Order matters: InitLevelOptions sets diffType and Game.GameDiff before initNames and
-    /// SHowPrize read them. InitMoney needs MoneyScript.Instance to exist already.
+    /// ShowPrize read them. InitMoney needs MoneyScript.Instance to exist already.
     /// </summary>
     void Awake()
     {
@@ -63,7 +63,7 @@ public class ConfigLevelScript : MonoBehaviour
         InitLevelOptions();
         initNames();
 		LoadingBoard.SetActive(false);
-		SHowPrize();
+		ShowPrize();
     }
 
     private void InitCollections()
@@ -190,9 +190,9 @@ public class ConfigLevelScript : MonoBehaviour
                 break;
         }
         SaveDifficulty(diffType);
-        // Game.GameDiff must be updated before SHowPrize, which reads it instead of diffType.
+        // Game.GameDiff must be updated before ShowPrize, which reads it instead of diffType.
         Game.GameDiff = diffType;
-		SHowPrize();
+		ShowPrize();
     }
 
     /// <summary>
@@ -420,7 +420,7 @@ public class ConfigLevelScript : MonoBehaviour
 	/// Reads Game.GameDiff, so callers must set it first. If no branch matches, the previous
 	/// prizeCount is shown. For example, a prize of 500 displays as "奖励: 500$".
 	/// </summary>
-	private void SHowPrize()
+	private void ShowPrize()
 	{
 		if(Game.GameDiff == DifficultyType.Easy)
 			prizeCount = GameSettingsController.Config.easyPrize;
