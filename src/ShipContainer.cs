@@ -56,7 +56,7 @@ public class ShipContainer : MonoBehaviour
 
     public void SaveControllerType()
     {
-        this.currentDataShip.controller = this.controllerType;
+        currentDataShip.controller = controllerType;
     }
 
     /// <summary>
@@ -81,7 +81,7 @@ public class ShipContainer : MonoBehaviour
 
         shipType = currentDataShip.shipType;
         // A slot with zero or negative lives counts as dead.
-        isAlive = lifeCount > 0 ? true : false;
+        isAlive = lifeCount > 0;
         controllerType = currentDataShip.controller;
 
         upgradesInTheShip = currentDataShip.upgrades;
@@ -122,9 +122,9 @@ public class ShipContainer : MonoBehaviour
         tempUpgradeInTheShip = UpgradeTypeEnum.EmptyUpgrade;
         if (upgradeShipView != null)
         {
-            for (int i = 0; i < this.upgradesInTheShip.Length; i++)
+            for (int i = 0; i < upgradesInTheShip.Length; i++)
             {
-                this.upgradeShipView.ShowCurrentUpgradeSpriteByType(i, this.upgradesInTheShip[i]);
+                upgradeShipView.ShowCurrentUpgradeSpriteByType(i, upgradesInTheShip[i]);
             }
             SaveUpgradeStates();
         }
@@ -143,11 +143,11 @@ public class ShipContainer : MonoBehaviour
         if (upgradeShipView != null)
         {
 
-            for (int i = 0; i < this.upgradesInTheShip.Length; i++)
+            for (int i = 0; i < upgradesInTheShip.Length; i++)
             {
-                if (this.upgradesInTheShip[i] != UpgradeTypeEnum.EmptyUpgrade)
+                if (upgradesInTheShip[i] != UpgradeTypeEnum.EmptyUpgrade)
                 {
-                    this.shipConfig.AddConfigParameterByUpgrade(this.upgradesInTheShip[i]);
+                    shipConfig.AddConfigParameterByUpgrade(upgradesInTheShip[i]);
                 }
             }
             SaveUpgradeStates();
@@ -163,19 +163,19 @@ public class ShipContainer : MonoBehaviour
     /// </summary>
     public void SubSingleUpdates()
     {
-        if (this.upgradesInTheShip != null)
+        if (upgradesInTheShip != null)
         {
-            for (int i = 0; i < this.upgradesInTheShip.Length; i++)
+            for (int i = 0; i < upgradesInTheShip.Length; i++)
             {
-                if (this.upgradesInTheShip[i] == UpgradeTypeEnum.LightArmor ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.GunPump ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.ShellAccelerator ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.LightTurbine ||
-                this.upgradesInTheShip[i] == UpgradeTypeEnum.MineSwepper)
+                if (upgradesInTheShip[i] == UpgradeTypeEnum.LightArmor ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.GunPump ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.ShellAccelerator ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.LightTurbine ||
+                upgradesInTheShip[i] == UpgradeTypeEnum.MineSwepper)
                 {
-                    this.upgradesInTheShip[i] = UpgradeTypeEnum.EmptyUpgrade;
+                    upgradesInTheShip[i] = UpgradeTypeEnum.EmptyUpgrade;
                     SpentItems.team_ups++;
-                    this.upgradeShipView.ShowCurrentUpgradeSpriteByType(i, this.upgradesInTheShip[i]);
+                    upgradeShipView.ShowCurrentUpgradeSpriteByType(i, upgradesInTheShip[i]);
                 }
             }
             SaveUpgradeStates();
@@ -231,21 +231,20 @@ public class ShipContainer : MonoBehaviour
     /// </summary>
     public int TryAddWeapon(int count)
     {
-        int gro = weaponCount + count;
-        int check = 0;
-        check = maxWeaponCount - gro;
+        int total = weaponCount + count;
+        int check = maxWeaponCount - total;
         if (check >= 0)
         {
-            this.weaponCount = gro;
+            weaponCount = total;
             check = 0;
         }
         else
         {
-            this.weaponCount = gro + check;
+            weaponCount = total + check;
             check = -check;
         }
 
-        SaveCurrentWeaponToData(this.weaponType, this.weaponCount);
+        SaveCurrentWeaponToData(weaponType, weaponCount);
         ShowWeaponInfo();
 
         return check;
@@ -258,7 +257,7 @@ public class ShipContainer : MonoBehaviour
     {
         weaponCount = 0;
         weaponType = WeaponTypeEnum.Empty;
-        SaveCurrentWeaponToData(this.weaponType, this.weaponCount);
+        SaveCurrentWeaponToData(weaponType, weaponCount);
         ShowWeaponInfo();
     }
 
@@ -279,7 +278,7 @@ public class ShipContainer : MonoBehaviour
 
     private void SaveUpgradeStates()
     {
-        currentDataShip.upgrades = this.upgradesInTheShip;
+        currentDataShip.upgrades = upgradesInTheShip;
     }
     #endregion
 
@@ -292,9 +291,9 @@ public class ShipContainer : MonoBehaviour
     public void ChangeLifeValue(int LifeCount)
     {
         lifeCount = LifeCount;
-        isAlive = lifeCount > 0 ? true : false;
+        isAlive = lifeCount > 0;
         SetActiveNotAvailable(!isAlive);
-        SaveLifeToData(this.lifeCount);
+        SaveLifeToData(lifeCount);
         ShowLifeQuantity();
     }
 
@@ -303,7 +302,7 @@ public class ShipContainer : MonoBehaviour
         weaponCount = WeaponCount;
         weaponType = WeaponType;
         tempWeaponType = WeaponTypeEnum.Empty;
-        SaveCurrentWeaponToData(this.weaponType, this.weaponCount);
+        SaveCurrentWeaponToData(weaponType, weaponCount);
         ShowWeaponInfo();
     }
     #endregion
@@ -315,23 +314,22 @@ public class ShipContainer : MonoBehaviour
     /// </summary>
     public int TryAddLife(int count)
     {
-        int gro = lifeCount + count;
-        int check = 0;
-        check = maxLifeCount - gro;
+        int total = lifeCount + count;
+        int check = maxLifeCount - total;
         if (check >= 0)
         {
-            this.lifeCount = gro;
+            lifeCount = total;
             check = 0;
         }
         else
         {
-            this.lifeCount = gro + check;
+            lifeCount = total + check;
             check = -check;
         }
-        isAlive = lifeCount > 0 ? true : false;
+        isAlive = lifeCount > 0;
         SetActiveNotAvailable(!isAlive);
 
-        SaveLifeToData(this.lifeCount);
+        SaveLifeToData(lifeCount);
         ShowLifeQuantity();
 
        return check;
@@ -352,7 +350,7 @@ public class ShipContainer : MonoBehaviour
 
     private void ShowWeaponSprite()
     {
-        weaponSprite.SetSprite(SpriteSelector.instance.GetWeaponAtlas(), SpriteSelector.instance.GetWeaponSpriteIndexByType(this.weaponType), false);
+        weaponSprite.SetSprite(SpriteSelector.instance.GetWeaponAtlas(), SpriteSelector.instance.GetWeaponSpriteIndexByType(weaponType), false);
     }
 
     private void ShowWeaponQuantity()
