@@ -103,9 +103,8 @@ public class GameShopContainer : MonoBehaviour
 
 	void BuyShipButtonClickHandler(EVENT_TYPE Event_Type, Component Sender, object Param = null)
 	{
-		// The event parameter is a boxed ShipType, which unboxes to its underlying byte. A boxed int
-		// fails the unboxing cast.
-		ShipType shipType = (ShipType)((byte)Param);
+		// The event parameter is a boxed ShipType. A boxed int fails the unboxing cast.
+		ShipType shipType = (ShipType)Param;
 		TryBuyShipByType(shipType);
 	}
 	

@@ -65,7 +65,7 @@ public class ItemsInShopButtonsEventer : MonoBehaviour
         Sound.Play("UIButtonSound");
 		// The cost lookup casts the button index straight to WeaponTypeEnum, so the order of
 		// itemButtons is tied to the enum values.
-		if(MoneyScript.Instance.Money < AllItemsContainer.instance.weaponShopCostDictionary[(WeaponTypeEnum)((byte)index)])
+		if(MoneyScript.Instance.Money < AllItemsContainer.instance.weaponShopCostDictionary[(WeaponTypeEnum)index])
 		{
 			GameObjectSingleTon.Instance.SuperShopPanel.SetActive(true);
 			DisableButtonScript.instance.EnableDel ( false ); 

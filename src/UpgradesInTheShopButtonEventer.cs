@@ -71,7 +71,7 @@ public class UpgradesInTheShopButtonEventer : MonoBehaviour
 	{
 		Sound.Play("UIButtonSound");
 
-		if(MoneyScript.Instance.Money < AllItemsContainer.instance.upgradeShopCostDictionary[(UpgradeTypeEnum)((byte)index)])
+		if(MoneyScript.Instance.Money < AllItemsContainer.instance.upgradeShopCostDictionary[(UpgradeTypeEnum)index])
 		{
 			GameObjectSingleTon.Instance.SuperShopPanel.SetActive(true);
 			DisableButtonScript.instance.EnableDel(false);
