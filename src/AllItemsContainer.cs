@@ -202,11 +202,9 @@ public class AllItemsContainer : MonoBehaviour
         availableShipDictionary = new Dictionary<ShipType, bool>();
         foreach(KeyValuePair<ShipType, bool> item in instance.shipShopStateDictionary)
         {
-            if(item.Value == true)
+            if(item.Value)
             {
-                var key = item.Key;
-                var val = item.Value;                
-                availableShipDictionary.Add(key, val);
+                availableShipDictionary.Add(item.Key, item.Value);
             }
         }
     }

@@ -52,8 +52,7 @@ public class BagView : MonoBehaviour {
     {
         // Param must be a boxed int, or the unboxing throws. 0 means weapons, 1 lives and 2
         // upgrades. Any other value changes nothing.
-        int ItemTypeIndex = (int)Param;
-        switch (ItemTypeIndex)
+        switch ((int)Param)
         {
             case 0:
                 ShowAllWeaponCountText();

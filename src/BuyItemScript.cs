@@ -53,7 +53,6 @@ public class BuyItemScript : MonoBehaviour {
 
     void BuyItemFormStorageEventHandler(EVENT_TYPE Event_Type, Component Sender, object Param = null)
     {
-        EVENT_TYPE eventType = Event_Type;
     }
 
     void BuyItemEventHandler(EVENT_TYPE Event_Type, Component Sender, object Param = null)

@@ -121,8 +121,7 @@ public class FirstMenu : MonoBehaviour
     /// </summary>
     private void SoundClicked()
     {
-        bool soundSwitch = UIControllerScript.instance.isSound;
-        if (soundSwitch) { UIControllerScript.instance.isSound = false; SoundOn.SetActive(false); SoundOff.SetActive(true); }
+        if (UIControllerScript.instance.isSound) { UIControllerScript.instance.isSound = false; SoundOn.SetActive(false); SoundOff.SetActive(true); }
         else { UIControllerScript.instance.isSound = true; SoundOn.SetActive(true); SoundOff.SetActive(false); }
         Debug.Log("SoundClicked");
     }

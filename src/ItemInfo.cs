@@ -36,8 +36,7 @@ public class ItemInfo : MonoBehaviour
 	
 	void InitItem()
 	{
-		string text = price.ToString();
-		PriceObj.GetComponent<exSpriteFont>().text = text;
+		PriceObj.GetComponent<exSpriteFont>().text = price.ToString();
 		NameObj.GetComponent<exSpriteFont>().text = name;
 	}
 

@@ -15,8 +15,7 @@ public class RecordingScoreScript : MonoBehaviour
             {
                 // AddComponent runs Awake at once, which sets _instance, so the getter returns the
                 // new component.
-                GameObject obj = new GameObject("RecordingScore");
-                obj.AddComponent <RecordingScoreScript>();
+                new GameObject("RecordingScore").AddComponent<RecordingScoreScript>();
             }
             return _instance;
         }

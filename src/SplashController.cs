@@ -18,7 +18,6 @@ public class SplashController : MonoBehaviour, SuperLoginCallback
 
     void Awake()
     {
-        var fullPath = System.IO.Path.Combine(Application.streamingAssetsPath, "_GameplaySettings.xml");
         // Fixes a 1200x800 fullscreen resolution and turns off vSync so targetFrameRate takes
         // effect.
         Screen.SetResolution(1200, 800, true);

@@ -44,8 +44,7 @@ public class SpriteSelector : MonoBehaviour
 
     int GetWeaponSpriteByName(string spriteName)
     {
-        int spriteIndex = GetSpriteIndexByName(weaponAtlas, spriteName);
-        return spriteIndex;
+        return GetSpriteIndexByName(weaponAtlas, spriteName);
     }
 
     public int GetLifeSpriteIndex()
@@ -56,8 +55,7 @@ public class SpriteSelector : MonoBehaviour
     }
     int GetLifeSpriteByName(string spriteName)
     {
-        int spriteIndex = GetSpriteIndexByName(itemAtlas, spriteName);
-        return spriteIndex;
+        return GetSpriteIndexByName(itemAtlas, spriteName);
     }
 
     public int GetUpgradeSpriteIndexByType(UpgradeTypeEnum upgradeType)
@@ -71,8 +69,7 @@ public class SpriteSelector : MonoBehaviour
     /// </summary>
     int GetUpgradeSpriteByName(string upgradeName)
     {
-        int spriteIndex = GetSpriteIndexByName(weaponAtlas, upgradeName);
-        return spriteIndex;
+        return GetSpriteIndexByName(weaponAtlas, upgradeName);
     }
 
     public int GetShipSpriteIndexByType(ShipType shipType)
@@ -83,13 +80,11 @@ public class SpriteSelector : MonoBehaviour
 
     int GetShipSpriteByName(string shipName)
     {
-        int spriteIndex = GetSpriteIndexByName(itemAtlas, shipName);
-        return spriteIndex;
+        return GetSpriteIndexByName(itemAtlas, shipName);
     }
 
     int GetSpriteIndexByName(exAtlas currentAtlas, string spriteName)
     {
-        int spriteIndex = currentAtlas.GetIndexByName(spriteName);
-        return spriteIndex;
+        return currentAtlas.GetIndexByName(spriteName);
     }
 }
