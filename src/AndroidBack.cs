@@ -35,7 +35,7 @@ public class AndroidBack : MonoBehaviour {
             {
                 // The SDK is given this GameObject's name. onExitCancel and onExitComplete live on
                 // this object and are public with a string argument.
-                com.dataeye.apptutti.supersdk.SuperSDK.getInstance().exit(this.gameObject.transform.name);
+                com.dataeye.apptutti.supersdk.SuperSDK.getInstance().exit(transform.name);
             }
 
 

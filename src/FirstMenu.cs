@@ -77,10 +77,10 @@ public class FirstMenu : MonoBehaviour
         if (buttonParameter == 0)
         {
             GameMenuClicked();
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             ItemsInfo.SetActive(true);
             Money.SetActive(true);
-            this.gameObject.SetActive(false);
+            gameObject.SetActive(false);
             Debug.Log("GAME MENU");
         }
         if (buttonParameter == 1)

@@ -42,9 +42,9 @@ public class LeaderBoardScript : MonoBehaviour
 	{
 		InitScores();
 
-		CampaignTextObj.GetComponent<exSpriteFont>().text = (CampaignScore).ToString();
-		SurvivalTextObj.GetComponent<exSpriteFont>().text = (SurvivalScore).ToString();
-		DeathMatchTextObj.GetComponent<exSpriteFont>().text = (DeathMatchScore).ToString();
+		CampaignTextObj.GetComponent<exSpriteFont>().text = CampaignScore.ToString();
+		SurvivalTextObj.GetComponent<exSpriteFont>().text = SurvivalScore.ToString();
+		DeathMatchTextObj.GetComponent<exSpriteFont>().text = DeathMatchScore.ToString();
 
 	}
 

@@ -17,12 +17,12 @@ public class ShopPanelButton : MonoBehaviour
         if (this.name == "Items")
         {
             IsEnable = true;
-            this.gameObject.GetComponent<UnityEngine.UI.Image>().color = new Color(0.45f, 0.25f, 0.15f);
+            GetComponent<UnityEngine.UI.Image>().color = new Color(0.45f, 0.25f, 0.15f);
         }
         else
         {
             IsEnable = false;
-            this.gameObject.GetComponent<UnityEngine.UI.Image>().color = new Color(0.22f, 0.1f, 0.05f);
+            GetComponent<UnityEngine.UI.Image>().color = new Color(0.22f, 0.1f, 0.05f);
         }
     }
 

@@ -57,25 +57,25 @@ public class TopShopButtonEventer : MonoBehaviour
             case 0:
                 {
                     SwitchColorButton(0);
-                    this.SetActiveItemsPanel(true);
-                    this.SetActiveShipsPanel(false);
-                    this.SetActiveUpgradesPanel(false);
+                    SetActiveItemsPanel(true);
+                    SetActiveShipsPanel(false);
+                    SetActiveUpgradesPanel(false);
                     break;
                 }
             case 1:
                 {
                     SwitchColorButton(1);
-                    this.SetActiveItemsPanel(false);
-                    this.SetActiveShipsPanel(true);
-                    this.SetActiveUpgradesPanel(false);
+                    SetActiveItemsPanel(false);
+                    SetActiveShipsPanel(true);
+                    SetActiveUpgradesPanel(false);
                     break;
                 }
             case 2:
                 {
                     SwitchColorButton(2);
-                    this.SetActiveItemsPanel(false);
-                    this.SetActiveShipsPanel(false);
-                    this.SetActiveUpgradesPanel(true);
+                    SetActiveItemsPanel(false);
+                    SetActiveShipsPanel(false);
+                    SetActiveUpgradesPanel(true);
                     break;
                 }
         }
@@ -108,9 +108,9 @@ public class TopShopButtonEventer : MonoBehaviour
     private void StartState() 
     {
         SwitchColorButton(0);
-        this.SetActiveItemsPanel(true);
-        this.SetActiveShipsPanel(false);
-        this.SetActiveUpgradesPanel(false);        
+        SetActiveItemsPanel(true);
+        SetActiveShipsPanel(false);
+        SetActiveUpgradesPanel(false);        
     }
 
 }
