@@ -53,13 +53,13 @@ public class MusicScript : MonoBehaviour {
 		}
 	}
 	
-	void onSound(UIControllerScript UIControllerScr2)
+	void onSound(UIControllerScript UIControllerScr)
 	{
-		if(UIControllerScr2.isSound)
+		if(UIControllerScr.isSound)
 		{
 			Sound.Shutuping(false);
 		}
-		else if(!UIControllerScr2.isSound)
+		else if(!UIControllerScr.isSound)
 		{
 			Sound.Shutuping(true);
 			
