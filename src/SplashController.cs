@@ -1,6 +1,5 @@
 using com.dataeye.apptutti.supersdk;
 using UnityEngine;
-using System.IO;
 
 /// <summary>
 /// Splash screen. It sets display options, starts SDK login, and loads Menu after TIME_SHOW_SPLASH
