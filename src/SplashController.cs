@@ -1,6 +1,5 @@
 using com.dataeye.apptutti.supersdk;
 using UnityEngine;
-using System.IO;
 
 /// <summary>
 /// Splash screen. It sets display options, starts SDK login, and loads Menu after TIME_SHOW_SPLASH
@@ -18,7 +17,6 @@ public class SplashController : MonoBehaviour, SuperLoginCallback
 
     void Awake()
     {
-        var fullPath = System.IO.Path.Combine(Application.streamingAssetsPath, "_GameplaySettings.xml");
         // Fixes a 1200x800 fullscreen resolution and turns off vSync so targetFrameRate takes
         // effect.
         Screen.SetResolution(1200, 800, true);
