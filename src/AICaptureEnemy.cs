@@ -67,7 +67,7 @@ public class AICaptureEnemy : BaseShipControls
 
         myFlagScript = myFlag.GetComponent<FlagParent>();
 
-        flag = GameObject.FindGameObjectWithTag(Console.ToOpposite(tank.team).ToString() + "Flag").transform;
+        flag = GameObject.FindGameObjectWithTag(tank.team.ToOpposite().ToString() + "Flag").transform;
         // The setter writes the shared Game carrier slot, so this line stores back the value it
         // just read.
         myFlagCarrier = GetFlagCarrier(tank.team);

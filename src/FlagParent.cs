@@ -125,7 +125,7 @@ public class FlagParent : MonoBehaviour
         
         _cd = DT._time + 1f;
         Sound.Play("EnemyFlagIsDeliveredSound");
-        Console.Trace(Console.ToArs(team) + " 军旗被上交了。");
+        Console.Trace(team.ToArs() + " 军旗被上交了。");
         // Clears the carrier slot and puts the flag back on its pedestal.
         Return();
     }

@@ -1096,10 +1096,10 @@ public class ShipBehaviour : MonoBehaviour
                     c.GetComponent<FlagBase>().flag.Parent(transform);
 
                     myFlagCarrier = this;
-                    Console.Trace(Console.ToArs(Console.ToOpposite(team)) + " 军旗被偷走了。");
+                    Console.Trace(team.ToOpposite().ToArs() + " 军旗被偷走了。");
                     // The sound check compares the text produced by Console.ToArs, so it depends
                     // on that exact string.
-                    if (Console.ToArs(Console.ToOpposite(team)) == "你的")
+                    if (team.ToOpposite().ToArs() == "你的")
                     {
                         Sound.Play("YourFlagIsStolenSound");
                     }
@@ -1117,7 +1117,7 @@ public class ShipBehaviour : MonoBehaviour
             if (FlagHasParent(team))
                 return;
             Instantiate(poof, (c.transform.position + transform.position) * 0.5f, Quaternion.identity);
-            Console.Trace(Console.ToArs(team) + " 军旗重新归位了。");
+            Console.Trace(team.ToArs() + " 军旗重新归位了。");
             fp.Return();
         }
         else
@@ -1128,7 +1128,7 @@ public class ShipBehaviour : MonoBehaviour
                 fp.Parent(transform);
 
                 myFlagCarrier = this;
-                Console.Trace(Console.ToArs(team) + " 军旗重新归位了。");
+                Console.Trace(team.ToArs() + " 军旗重新归位了。");
             }
         }
     }
@@ -1301,8 +1301,8 @@ public class ShipBehaviour : MonoBehaviour
 
             if (myFlagCarrier == this)
             {
-                Console.Trace(Console.ToArs(Console.ToOpposite(team)) + " 军旗掉落了。");
-                var f = GameObject.FindGameObjectWithTag(Console.ToOpposite(team).ToString() + "Flag");
+                Console.Trace(team.ToOpposite().ToArs() + " 军旗掉落了。");
+                var f = GameObject.FindGameObjectWithTag(team.ToOpposite().ToString() + "Flag");
                 f.transform.parent = null;
                 f.GetComponent<FlagParent>().Unparent();
                 myFlagCarrier = null;

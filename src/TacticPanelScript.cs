@@ -20,7 +20,7 @@ public class TacticPanelScript : MonoBehaviour {
 
 	private void EnableButton()
 	{
-		HelpFuncClacc.DisableButton(BackFromSelection, false);
+		BackFromSelection.DisableButton(false);
 	}
 	
 	private void ShopButtonClicked()
