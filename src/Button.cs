@@ -395,9 +395,9 @@ public class HUDFlags : MonoBehaviour
 public class HUDFlagsIco : MonoBehaviour 
 {
 	
-	private int iUp = 0;
+	private int childIndex = 0;
 	
-	private Transform t;
+	private Transform child;
 	
 	private int lastMode = -1;
 	
@@ -412,12 +412,12 @@ public class HUDFlagsIco : MonoBehaviour
 	/// </summary>
 	private void OnUpdate()
 	{
-		iUp = 0;
-		while(iUp < transform.childCount) 
+		childIndex = 0;
+		while(childIndex < transform.childCount) 
 		{
-			t = transform.GetChild(iUp);
-			t.gameObject.SetActive(false);
-			++iUp;
+			child = transform.GetChild(childIndex);
+			child.gameObject.SetActive(false);
+			++childIndex;
 		}
 		transform.FindChild(Game.gameMode.ToString()).gameObject.SetActive(true);
 		
