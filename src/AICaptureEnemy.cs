@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 /// <summary>
 /// Computer-controlled ship that goes for the enemy flag, carries it home, chases down whoever
-/// holds its own flag and attacks enemies near it; gameMode 1 switches to plain deathmatch.
+/// holds its own flag and attacks enemies near it; in deathmatch it goes for the nearest enemy instead.
 /// </summary>
 public class AICaptureEnemy : BaseShipControls
 {
@@ -357,7 +357,7 @@ public class AICaptureEnemy : BaseShipControls
             return;
         }
 
-        if (Game.gameMode == 1)
+        if (Game.gameMode == (int)ModeTypes.DeathMatch)
         {
             DeathmatchLogic();
             return;

@@ -150,12 +150,3 @@ public enum WeaponTypeEnum : byte
 	IceCube,
     Empty
 }
-
-/// <summary>
-/// Game.gameMode is an int. PvE is deathmatch (1): every ship attacks there, so its tactics are
-/// fixed.
-/// </summary>
-public static class GameModeEnum
-{
-    public const int PvE = 1;
-}

@@ -360,21 +360,21 @@ public class HUDFlags : MonoBehaviour
 	}
 
 	/// <summary>
-	/// In survival (mode 2) the caller's text is shown as is. In other modes the text is rebuilt
+	/// In survival the caller's text is shown as is. In other modes the text is rebuilt
 	/// from the counters, and the end screen opens 1 s after a side reaches the win score. The
 	/// IsInvoking check keeps repeat updates from scheduling it twice.
 	/// </summary>
 	public void UpdateCounter(string str = "") 
 	{
-		if(Game.gameMode == 2) 
+		if(Game.gameMode == (int)ModeTypes.Survival) 
 		{
 			_font.text = str;
 		} 
 		else 
 		{
 			_font.text = Game.BlueFlagsCounter + "  " + Game.RedFlagsCounter;
-			// Mode 0 uses the flag target; every other non-survival mode uses the kill target.
-			int ScoreToWin = ((Game.gameMode == 0)
+			// Capture the flag uses the flag target; every other non-survival mode uses the kill target.
+			int ScoreToWin = ((Game.gameMode == (int)ModeTypes.CTF)
                               ? GameSettingsController.Config.CTF_ScoreToWin
                               : GameSettingsController.Config.DM_ScoreToWin);
 			if(((Game.BlueFlagsCounter >= ScoreToWin) || (Game.RedFlagsCounter >= ScoreToWin))
@@ -495,17 +495,17 @@ public class UIGameMode : MonoBehaviour {
 		_dmGoalText.transform.parent.gameObject.SetActive(false);
 		switch(Game.gameMode) 
 		{
-		case 0:
+		case (int)ModeTypes.CTF:
 			t.text = "夺旗模式";
 			_dmGoalText.text = "目标：获得 "+GameSettingsController.Config.CTF_ScoreToWin+" 面旗帜";
 			_dmGoalText.transform.parent.gameObject.SetActive(true);
 			break;
-		case 1:
+		case (int)ModeTypes.DeathMatch:
 			t.text = "歼敌模式";
 			_dmGoalText.text = "目标：消灭" + GameSettingsController.Config.DM_ScoreToWin + " 个敌人 ";
 			_dmGoalText.transform.parent.gameObject.SetActive(true);
 			break;
-		case 2:
+		case (int)ModeTypes.Survival:
 			t.text = "生存模式";
 			int timeleft= GameSettingsController.Config.SURV_TimeInSec;
 			int minuteleft = timeleft / 60;

@@ -250,8 +250,6 @@ public class ConfigLevelScript : MonoBehaviour
         mapNameTV.text = Game.mapNames[0];
         SelectModeview();
         BuyButton.SetActive(false);
-        // gameMode is the enum's integer value, so the case numbers in InitDescription must match
-        // ModeTypes' underlying values.
         gameMode = (int)modeType;
         descriptionTV.text = InitDescription(gameMode);
     }
@@ -279,20 +277,20 @@ public class ConfigLevelScript : MonoBehaviour
     }
 
     /// <summary>
-    /// Case 0 is capture the flag, 1 is deathmatch and 2 is survival. Any other value returns null.
+    /// One description per ModeTypes value. Any other value returns null.
     /// </summary>
     private string InitDescription(int mode)
     {
         string description = null;
         switch (mode)
         {
-            case 0:
+            case (int)ModeTypes.CTF:
                 description = "目标：获得 " + GameSettingsController.Config.CTF_ScoreToWin + " 面旗帜";
                 break;
-            case 1:
+            case (int)ModeTypes.DeathMatch:
                 description = "目标：消灭" + GameSettingsController.Config.DM_ScoreToWin + " 个敌人 ";
                 break;
-            case 2:
+            case (int)ModeTypes.Survival:
                 int time = GameSettingsController.Config.SURV_TimeInSec;
                 // Seconds are padded to two digits: 150 gives "2:30" and 65 gives "1:05". Minutes
                 // are not padded.

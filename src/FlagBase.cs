@@ -14,8 +14,8 @@ public class FlagBase : MonoBehaviour {
     
     void FixedUpdate()
     {
-        // The base trigger is off in game mode 1. It is re-evaluated every physics step.
-        if (Game.gameMode == 1)
+        // The base trigger is off in deathmatch. It is re-evaluated every physics step.
+        if (Game.gameMode == (int)ModeTypes.DeathMatch)
             baseCollider.enabled = false;
         else
             baseCollider.enabled = true;

@@ -70,14 +70,14 @@ public class FlagParent : MonoBehaviour
         // The effect shows only when the flag has no parent to follow.
         _flagEffect.SetActive(par == null);
         
-        // Mode 1 hides every flag. Mode 2 hides only the red one.
-        if (Game.gameMode == 1)
+        // Deathmatch hides every flag. Survival hides only the red one.
+        if (Game.gameMode == (int)ModeTypes.DeathMatch)
         {
             _renderer.enabled = false;
             _collider.enabled = false;
             _flag.SetActive(false);
         } 
-        else if (Game.gameMode == 2 && team == TeamType.Red)
+        else if (Game.gameMode == (int)ModeTypes.Survival && team == TeamType.Red)
         {
             _renderer.enabled = false;
             _collider.enabled = false;
@@ -113,14 +113,14 @@ public class FlagParent : MonoBehaviour
         if (team == TeamType.Blue)
         {
             Game.BlueFlagsCounter++;
-            if (Game.gameMode == 2) GameController.Instance.InvokeDelayedEnd();
+            if (Game.gameMode == (int)ModeTypes.Survival) GameController.Instance.InvokeDelayedEnd();
             hudFlags.UpdateCounter(string.Empty);
         } 
         else if (team == TeamType.Red)
         {
             Game.RedFlagsCounter++;
             hudFlags.UpdateCounter(string.Empty);
-            if (Game.gameMode == 2) GameController.Instance.InvokeDelayedEnd();
+            if (Game.gameMode == (int)ModeTypes.Survival) GameController.Instance.InvokeDelayedEnd();
         }
         
         _cd = DT._time + 1f;

@@ -111,7 +111,7 @@ public class GameController : MonoBehaviour
         State = GameState.GAME;
         UpdateState();
         Camera.main.SendMessage("Prestart", !enabled);
-        if(Game.gameMode == 2)
+        if(Game.gameMode == (int)ModeTypes.Survival)
         {
             secondsLeft = GameSettingsController.Config.SURV_TimeInSec;
             // Survival mode counts down once a second, starting 0.5 seconds in.

@@ -1074,7 +1074,7 @@ public class ShipBehaviour : MonoBehaviour
     /// <summary>
     /// Flag handling. Nothing happens until FlagParent._cd has passed. Touching an enemy FlagBase
     /// steals that flag, while it stands on its pedestal, if this team has no carrier, except for
-    /// Blue when gameMode is 2. Touching a dropped flag of one's own team returns it, unless it is
+    /// Blue in survival. Touching a dropped flag of one's own team returns it, unless it is
     /// on its pedestal or the enemy flag is being carried. Touching a dropped enemy flag picks it
     /// up. A sunk ship touches nothing, so the flag it drops stays where it fell.
     /// </summary>
@@ -1086,7 +1086,7 @@ public class ShipBehaviour : MonoBehaviour
         {
             if (c.GetComponent<FlagBase>().team != team && myFlagCarrier == null && c.GetComponent<FlagBase>().flag.onPedestal)
             {
-                if (Game.gameMode != 2 || team != TeamType.Blue)
+                if (Game.gameMode != (int)ModeTypes.Survival || team != TeamType.Blue)
                 {
 
                     if (myFlagCarrier == this)
@@ -1268,7 +1268,7 @@ public class ShipBehaviour : MonoBehaviour
 
     /// <summary>
     /// Applies damage. The death branch runs once, because kostilok blocks any later hits that drop
-    /// HitPoints further. In gameMode 1 a death scores a point for the opposing team. A carried
+    /// HitPoints further. In deathmatch a death scores a point for the opposing team. A carried
     /// flag is dropped, and a replacement ship is queued with this ship's weapon, upgrades and
     /// path. The wreck keeps only its mesh, and the component destroys itself.
     /// </summary>
@@ -1286,7 +1286,7 @@ public class ShipBehaviour : MonoBehaviour
         if (HitPoints <= 0 && !kostilok)
         {
             kostilok = true;
-            if (Game.gameMode == 1)
+            if (Game.gameMode == (int)ModeTypes.DeathMatch)
             {
                 if (team == TeamType.Blue)
                 {

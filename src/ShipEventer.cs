@@ -50,9 +50,9 @@ public class ShipEventer : MonoBehaviour
 
     public void InvokeTacticsPanel()
     {
-        // Tactics are fixed in PvE, where the text is forced to CaptureEnemy, so the list never
+        // Tactics are fixed in deathmatch, where the text is forced to CaptureEnemy, so the list never
         // opens there.
-        if (Game.gameMode == GameModeEnum.PvE) return;
+        if (Game.gameMode == (int)ModeTypes.DeathMatch) return;
 
         shipTacticsSelection.DisableEquipItemsButton(true);
         shipTacticsSelection.DisableTacticsSelectButton(true);

@@ -188,9 +188,9 @@ public class ShipTacticsSelection : MonoBehaviour
 
     private void InitTacticsText()
     {
-        if (Game.gameMode == GameModeEnum.PvE)
+        if (Game.gameMode == (int)ModeTypes.DeathMatch)
         {
-            // PvE forces CaptureEnemy in the container, but it is not saved through
+            // Deathmatch forces CaptureEnemy in the container, but it is not saved through
             // SaveControllerType here.
             shipContainer.controllerType = AIType.CaptureEnemy;
             shipTacticsName = GetTacticsNameByType(shipContainer.controllerType);

@@ -69,13 +69,14 @@ public class UIResultScr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Each mode has its own win test and its own score. Mode 0 needs red strictly ahead, mode 1
-	/// needs red strictly behind blue and adds the player's kills, and mode 2 also accepts a tie.
+	/// Each mode has its own win test and its own score. Capture the flag needs red strictly ahead,
+	/// deathmatch needs red strictly behind blue and adds the player's kills, and survival also
+	/// accepts a tie.
 	/// Attempts rise by one per counted win but never past _maxAttempts.
 	/// </summary>
 	static void AddScoreWin()
 	{
-		if (Game.gameMode == 0)
+		if (Game.gameMode == (int)ModeTypes.CTF)
 		{
 			if (Game.RedFlagsCounter > Game.BlueFlagsCounter)
 			{
@@ -87,7 +88,7 @@ public class UIResultScr : MonoBehaviour
 			}
 		}
 
-		if (Game.gameMode == 1)
+		if (Game.gameMode == (int)ModeTypes.DeathMatch)
 		{
 			if (Game.RedFlagsCounter < Game.BlueFlagsCounter)
 			{
@@ -99,7 +100,7 @@ public class UIResultScr : MonoBehaviour
 			}
 		}
 
-		if (Game.gameMode == 2)
+		if (Game.gameMode == (int)ModeTypes.Survival)
 		{
 			if (Game.RedFlagsCounter >= Game.BlueFlagsCounter)
 			{
@@ -161,13 +162,13 @@ public class UIResultScr : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Modes 0 and 2 show the red counter (the red flags the player took) on the left and count a
-	/// tie as the player's win. Mode 1 swaps the sides and counts red &lt;= blue (the enemy's kills
+	/// Capture the flag and survival show the red counter (the red flags the player took) on the left and count a
+	/// tie as the player's win. Deathmatch swaps the sides and counts red &lt;= blue (the enemy's kills
 	/// against the player's) as the player's win.
 	/// </summary>
 	public void Show()
 	{
-		if (Game.gameMode == 0 || Game.gameMode == 2)
+		if (Game.gameMode == (int)ModeTypes.CTF || Game.gameMode == (int)ModeTypes.Survival)
 		{
 			_leftScore.text = Game.RedFlagsCounter.ToString();
 			_rightScore.text = Game.BlueFlagsCounter.ToString();
@@ -196,11 +197,11 @@ public class UIResultScr : MonoBehaviour
 			Time.timeScale = 0.0f;
 			_hud.SetActive(false);
 			_visual.SetActive(true);
-			if (Game.gameMode == 0) _gameMode.text = "夺旗模式";
-			if (Game.gameMode == 2) _gameMode.text = "生存模式";
+			if (Game.gameMode == (int)ModeTypes.CTF) _gameMode.text = "夺旗模式";
+			if (Game.gameMode == (int)ModeTypes.Survival) _gameMode.text = "生存模式";
 		}
 
-		if (Game.gameMode == 1) //Team Death Match
+		if (Game.gameMode == (int)ModeTypes.DeathMatch) //Team Death Match
 		{
 			_rightScore.text = Game.RedFlagsCounter.ToString();
 			_leftScore.text = Game.BlueFlagsCounter.ToString();

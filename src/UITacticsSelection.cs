@@ -36,7 +36,7 @@ public class UITacticsSelection : MonoBehaviour
 	}
 
 	/// <summary>
-	/// Mode 1 forces Attack and locks the picker. Mode 2 disables only the Attack option, and a
+	/// Deathmatch forces Attack and locks the picker. Survival disables only the Attack option, and a
 	/// saved Attack is not applied, so the label keeps its current text. What an earlier mode
 	/// locked is unlocked first.
 	/// </summary>
@@ -48,14 +48,14 @@ public class UITacticsSelection : MonoBehaviour
 		attack.GetComponent<exSpriteFont>().topColor = attack.GetComponent<exSpriteFont>().botColor = Color.white;
 		attack.GetComponent<Button>().enabled = attack.GetComponent<BoxCollider>().enabled = true;
 
-		if (Game.gameMode == 1)
+		if (Game.gameMode == (int)ModeTypes.DeathMatch)
 		{
 			Label.StartSet("Attack");
 			GetComponent<BoxCollider>().enabled = false;
 			GetComponent<Button>().enabled = false;
 			GetComponent<exSprite>().color = Color.gray;
 		}
-		else if (Game.gameMode == 2)
+		else if (Game.gameMode == (int)ModeTypes.Survival)
 		{
 			GameObject Icon = transform.FindChild("Icons").FindChild("Attack").gameObject;
 			GameObject tacticsAI = transform.FindChild("TacticsList").FindChild("Attack").gameObject;
@@ -169,8 +169,8 @@ public class UITacticsSelection : MonoBehaviour
 		for (int i = 0; i < FakeList.transform.childCount; i++)
 		{
 			Transform CurTransform = FakeList.transform.GetChild(i);
-			// In mode 2 the Attack option keeps its collider state, so it stays disabled.
-			if (!(CurTransform.name.ToLower() == "attack" && (Game.gameMode == 2)) ) 
+			// In survival the Attack option keeps its collider state, so it stays disabled.
+			if (!(CurTransform.name.ToLower() == "attack" && (Game.gameMode == (int)ModeTypes.Survival)) ) 
 			{
 				CurTransform.collider.enabled = enabled;
 			}

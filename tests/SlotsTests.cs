@@ -96,7 +96,7 @@ public class SlotsTests : GameTest
         Assert.Equal("奖励: 300$", Label(options, "prizeCountText"));
 
         options.gameObject.SendMessage("NextButtonClicked");
-        Assert.Equal(GameModeEnum.PvE, Game.gameMode);
+        Assert.Equal((int)ModeTypes.DeathMatch, Game.gameMode);
         Assert.Equal(new[] { 3, 2, 60, 60 }, new[] { Game.GameQuantityWeapon, Game.GameQuantityUpdate, Game.ProbabilityWeapon, Game.ProbabilityUpdate });
         Assert.True(options.GetField<GameObject>("LoadingBoard").activeSelf);
         EngineHost.Run(0.9f);
@@ -233,7 +233,7 @@ public class SlotsTests : GameTest
     [Fact]
     public void InDeathmatchTheOtherSlotsAttackWithTheirPickersLockedAndThePlayerSteersHisOwnShip()
     {
-        Game.gameMode = GameModeEnum.PvE;
+        Game.gameMode = (int)ModeTypes.DeathMatch;
         PlayerPrefs.SetString("uitactics_slot1", "Follow");
         UITacticsSelection picker = null;
         MatchScene m = null;
