@@ -209,10 +209,10 @@ public class SelectItem : MonoBehaviour
         CalculateOnBagBasketLimitFromStore();
 
         // The "to board" button lights only while the bag holds at least one of the shown type.
-        SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0 ? true : false);
+        SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0);
         // The "to bag" button lights only when the shown type is the one loaded on the ship and at
         // least one is on board.
-        SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0  ? true : false);
+        SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0);
         CheckContainerWeaponState();
         CheckStateUnequipContent();
     }
@@ -448,8 +448,8 @@ public class SelectItem : MonoBehaviour
                 weaponCountOnBoardBasket++;
                 // The basket of 1 is applied at once, so each click moves a single weapon.
                 AddOnBoardFromBagOperations();
-                SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0 ? true : false);
-                SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0 ? true : false);
+                SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0);
+                SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0);
             }
         }
     }
@@ -463,8 +463,8 @@ public class SelectItem : MonoBehaviour
             {
                 weaponCountOnBagBasket++;
                 AddOnBagFromBoardOperations();
-                SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0 ? true : false);
-                SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0 ? true : false);
+                SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0);
+                SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0);
             }
         }
     }
@@ -617,8 +617,8 @@ public class SelectItem : MonoBehaviour
             SubMoneyAfterPurchase();
             SetDefaultValue();
             ShowDefaultValue();
-            SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0 ? true : false);
-            SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0 ? true : false);
+            SetActiveOnBoardBagSprite(addOnBoardSprite, weaponCountOnBag > 0);
+            SetActiveOnBoardBagSprite(addOnBagSprite, (currentWeaponType == containerWeaponType && containerWeaponType != WeaponTypeEnum.Empty) && weaponCountOnBoard > 0);
         }
         else
         {

@@ -179,8 +179,8 @@ public class SelectLife : MonoBehaviour
 
         CalculateOnBagBasketLimitFromStore();
 
-        SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0 ? true : false);
-        SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0 ? true : false);
+        SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0);
+        SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0);
         CheckStateUnequipContent();
     }
 
@@ -322,8 +322,8 @@ public class SelectLife : MonoBehaviour
             lifeCountOnBoardBasket++;
             ShowLifeCountOnBoardBasket();
             AddOnBoardFromBagOperations();
-            SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0 ? true : false);
-            SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0 ? true : false);
+            SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0);
+            SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0);
         }
     }
 
@@ -335,8 +335,8 @@ public class SelectLife : MonoBehaviour
             lifeCountOnBagBasket++;
             ShowLifeCountOnBagBasket();
             AddOnBagFromBoardOperations();
-            SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0 ? true : false);
-            SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0 ? true : false);
+            SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0);
+            SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0);
         }
     }
 
@@ -454,8 +454,8 @@ public class SelectLife : MonoBehaviour
             SubMoneyAfterPurchase();
             SetDefaultValue();
             ShowDefaultValue();
-            SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0 ? true : false);
-            SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0 ? true : false);
+            SetActiveOnBoardBagSprite(addOnBoardSprite, lifeCountOnBag > 0);
+            SetActiveOnBoardBagSprite(addOnBagSprite, lifeCountOnBoard > 0);
         }
         else
         {

@@ -160,8 +160,8 @@ public class SelectUpgrade : MonoBehaviour {
 
 		// The colours cross over: the add-to-board sprite follows the bag count, because moving
 		// onto the board needs a bag copy.
-		SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0 ? true : false);
-		SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0 ? true : false);
+		SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0);
+		SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0);
 	}
 
 	/// <summary>
@@ -381,8 +381,8 @@ public class SelectUpgrade : MonoBehaviour {
 			upgradeCountOnBoardBasket++;
 			AddOnBoardFromBagOperations();
 		
-			SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0 ? true : false);
-			SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0 ? true : false);
+			SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0);
+			SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0);
 		}
 	}
 
@@ -395,8 +395,8 @@ public class SelectUpgrade : MonoBehaviour {
 		{
 			upgradeCountOnBagBasket = upgradeCountOnBoard;
 			AddOnBagFromBoardOperations();
-			SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0 ? true : false);
-			SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0 ? true : false);
+			SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0);
+			SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0);
 		}
 	}
 
@@ -510,8 +510,8 @@ public class SelectUpgrade : MonoBehaviour {
 				SubMoneyAfterPurchase();
 				SetDefaultValue();
 				ShowDefaultValue();
-				SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0 ? true : false);
-				SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0 ? true : false);
+				SetActiveOnBoardBagSprite(addOnBoardSprite, upgradeCountOnBag > 0);
+				SetActiveOnBoardBagSprite(addOnBagSprite, upgradeCountOnBoard > 0);
 			}
 			else
 			{
