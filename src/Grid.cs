@@ -13,8 +13,6 @@ public class Grid : MonoBehaviour {
     
     internal float CellOffset, DiagonalDistance;
     
-    private Vector3 def = new Vector3(0, 0, 0);
-    
     Vector3[] points;
     
     /// <summary>
